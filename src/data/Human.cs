@@ -1,5 +1,4 @@
 using System;
-using bririlin.util;
 using bririlin.unity.util;
 using main;
 using UnityEngine;

@@ -1,24 +1,10 @@
 namespace form {
     using System;
-    using data.status;
-    using enemy;
     using game;
-    using bririlin.common;
     using bririlin.common.cfg;
-    using bririlin.common.io;
-    using bririlin.unity;
-    using bririlin.unity.extend;
     using bririlin.unity.util;
-    using bririlin.unity.util.@native;
-    using bririlin.util;
-    using bririlin.util.kobash;
-    using Lib.Utils;
     using main;
     using UnityEngine;
-    using UnityEngine.SceneManagement;
-    using UnityEngine.Serialization;
-    using UnityEngine.UI;
-    using Object = UnityEngine.Object;
 
     public partial class SubForm : MyFormBase {
         private bool _update2() {

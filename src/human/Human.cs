@@ -1,6 +1,5 @@
 using java.lang;
 using bririlin.unity.util;
-using game.data;
 
 namespace game
 {

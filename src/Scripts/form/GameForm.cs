@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using bririlin;
-using bririlin.unity;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 

@@ -1,11 +1,9 @@
-using bririlin.common;
 using bririlin.common.cfg;
 using bririlin.unity.io;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using game;
 using data;
-using common;
 
 using java.io;
 using java.lang;

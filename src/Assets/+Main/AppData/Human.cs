@@ -1,14 +1,9 @@
-using bririlin;
 using bririlin.unity.ui;
 using main;
-using model;
-using java = bririlin.java;
 using data;
-using res;
 
 using System.IO.Compression;
 using game;
-using lconfig;
 
 namespace game
 {

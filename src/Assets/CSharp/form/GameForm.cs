@@ -1,6 +1,4 @@
 using System;
-using bririlin.unity.drawing;
-using bririlin.unity.gamelib;
 using bririlin.unity.io;
 using bririlin.unity.ui;
 using bririlin.unity.util;
@@ -9,8 +7,6 @@ using game;
 using java.lang;
 using main;
 using UnityEngine;
-using bririlin.unity;
-using bririlin.unity.data;
 
 namespace form
 {

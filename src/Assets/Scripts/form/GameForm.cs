@@ -1,6 +1,4 @@
 using System;
-using bririlin.type;
-using bririlin.ui;
 using bririlin.unity.util;
 using bririlin.common.cfg;
 using main;
@@ -9,12 +7,7 @@ using game;
 using bririlin.unity.ui;
 using bririlin.unity.graph;
 using bririlin.unity.graphics;
-using bririlin.unity.nativejni;
-using bririlin.unity.component;
 using UnityEngine;
-using bririlin.unity.os;
-using event_;
-using UnityEngine.UI;
 
 namespace form
 {

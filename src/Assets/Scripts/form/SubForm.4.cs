@@ -1,7 +1,5 @@
 using java.lang;
-using kairo;
-using kairo.unity;
-using kairo.unity.ui;
+using bririlin.unity.ui;
 
 namespace form
 {

@@ -1,23 +1,12 @@
 using UnityEngine;
 using game;
 using data;
-using util;
-using window;
 using main;
-using bririlin.unity.actor;
 using bririlin.unity.util;
-using java;
 using java.lang;
 using bririlin.common.cfg;
-using bririlin.unity;
-using bririlin.unity.resource;
 using bririlin.unity.ui;
 using bririlin.unity.io;
-using bririlin.common.math;
-using bririlin.common.json;
-using bririlin.common.csharp.text;
-using bririlin.common.engine.lang;
-using bririlin.common;
 
 namespace form {
 	public partial class SubForm : MyFormBase {

@@ -1,11 +1,7 @@
 #define JAVA
 #define UNITY
 using java.lang;
-using java.nio;
-using java.text;
 using java.util;
-using bririlin;
-using bririlin.unity;
 using bririlin.unity.graph;
 using bririlin.unity.io;
 using bririlin.unity.res;
@@ -15,6 +11,7 @@ using bririlin.unity.util;
 using main;
 using data;
 using game;
+using UnityEngine;
 
 //--------------------------------
 //	būƂFunc
@@ -400,7 +397,7 @@ namespace form
 				string roleid="&roleid="+Singleton<Globals>.Instance.MGameDataManager.MActorData.PlayerID;
 				string buttonid="&buttonid="+(int)0;
 				string isclick1="&isclick="+isClick;
-				Http.Connect(cfg.MyConfig.URL_SITECLICK+pid+channel+roleid+buttonid+isclick1);
+				Http.Connect(MyConfig.URL_SITECLICK+pid+channel+roleid+buttonid+isclick1);
 			}
 			catch(System.Exception e)
 			{

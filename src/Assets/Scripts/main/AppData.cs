@@ -4,7 +4,6 @@ using java.lang;
 
 using bririlin.common.cfg;
 
-using bririlin.unity;
 using bririlin.unity.form;
 using bririlin.unity.ui;
 using bririlin.unity.util;

@@ -1,5 +1,3 @@
-using bririlin.common;
-using bririlin.common.save;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using UnityEngine;

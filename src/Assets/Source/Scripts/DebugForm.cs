@@ -1,7 +1,6 @@
 using System;
 using game;
 using bririlin.common.cfg;
-using bririlin.unity.main;
 using bririlin.unity.res;
 using bririlin.unity.surface;
 using bririlin.unity.ui;

@@ -1,8 +1,8 @@
-using bririlin;using java.lang;using java.util;
+using java.lang;using java.util;
 using bririlin.unity.form;using bririlin.unity.util;using bririlin.unity.ui;using bririlin.unity.io;using bririlin.unity.graph;using bririlin.unity.surface;using panel;using data;using game;using main;
 using cfg=bririlin.common.cfg.Config;
 
-using Thread=System.Threading.Thread;using System.Threading;using Application=UnityEngine.Application;using LayerMask=UnityEngine.LayerMask;using NetworkView=UnityEngine.MonoBehaviour;using RPCMode=UnityEngine.Object;using Screen=UnityEngine.Screen;using Font=UnityEngine.Font;
+using Thread=System.Threading.Thread;using System.Threading;using Application=UnityEngine.Application;
 namespace form
 {
 public class TitleForm : MyFormBase

@@ -1,10 +1,7 @@
 using System;
-using bririlin.unity.core;
 using bririlin.unity.graph;
-using bririlin.unity.script;
 using bririlin.unity.util;
 using game;
-using graph;
 using main;
 
 namespace form

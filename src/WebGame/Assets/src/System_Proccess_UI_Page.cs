@@ -1,4 +1,3 @@
-using bririlin.io;
 using bririlin.unity.io;
 using bririlin.unity.ui;
 using bririlin.unity.surface;
@@ -9,7 +8,6 @@ using data;
 using main;
 using java.lang;
 using java.util;
-using data.battle;
 
 namespace form
 {

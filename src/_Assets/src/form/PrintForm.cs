@@ -4,7 +4,6 @@ using java.lang;
 
 using main;
 
-using bririlin;
 using bririlin.unity.ui;
 
 public class PrintForm : MyFormBase

@@ -5,7 +5,6 @@ using java.lang;
 using main;
 using surface;
 
-using bririlin;
 using bririlin.unity.ui;
 
 public class RankForm : MyFormBase

@@ -2,23 +2,15 @@ using java.lang;
 using bririlin.unity.surface;
 using bririlin.unity.util;
 using game;
-using util;
 using data;
 using form;
-using res;
 using surface;
 using main;
-using img;
-using raita;
 using bririlin.unity.ui;
 using java.io;
 using bririlin.unity.io;
 using bririlin.unity.res;
 using bririlin.unity.graph;
-using bririlin.unity;
-using j2me;
-using tool;
-using simulate;
 
 namespace form {
 	public partial class SubForm : MyFormBase {

@@ -3,7 +3,6 @@ namespace form
 	using Sushi					= game.Sushi;
 	using JTool					= java.util.JTool;
 	using FastVector			= bririlin.unity.util.FastVector;
-	using MyFormBase			= bririlin.unity.ui.MyFormBase;
 
 	public partial class GameForm : MyFormBase
 	{

@@ -3,14 +3,9 @@ namespace form
 	using data;
 	using game;
 	using java.lang;
-	using bririlin.unity;
-	using bririlin.unity.collection;
-	using bririlin.unity.extension;
 	using bririlin.unity.graph;
 	using bririlin.unity.math;
-	using bririlin.unity.resource;
 	using bririlin.unity.ui;
-	using bririlin.unity.unityobject;
 	using bririlin.unity.util;
 	using main;
 	

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using bririlin.unity;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using bririlin.unity.graph;

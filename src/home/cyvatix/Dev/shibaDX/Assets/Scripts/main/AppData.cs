@@ -1,39 +1,13 @@
 using System;
 using java.io;
 using java.lang;
-#if UNITY_IPHONE || UNITY_ANDROID || UNITY_WP8
-using bririlin.preNet.cfg;
-using bririlin.preNet.exception;
-using bririlin.preNet.io;
-using bririlin.preNet.security;
-using bririlin.unity.exception;
-using bririlin.unity.io;
-using bririlin.unity.res;
-using bririlin.unity.res.font;
-#else
-using bririlin.sgbe.cfg;
-using bririlin.sgbe.exception;
-using bririlin.sgbe.io;
-using bririlin.sgbe.security;
-using bririlin.sgbe.res;
-using bririlin.sgbe.res.font;
-#endif
-using bririlin.lite.exception;
 using bririlin.common.cfg;
-using bririlin.unity.animation;
-using bririlin.unity.common;
 using bririlin.unity.util;
-using bririlin.unity.res.image;
-using bririlin.lite.util;
 using game;
-using bririlin.unity.sequence;
-using bririlin.unity.ad;
 using data;
 using bririlin.unity.graphics;
 using bririlin.unity.ui;
 using java.util;
-using data.osaka;
-using MyGame;
 
 namespace main
 {

@@ -1,0 +1,16 @@
+// Replacement of Java's java.lang.System (arraycopy, currentTimeMillis on the real clock).
+using System;
+
+namespace java.lang
+{
+	public static class JSystem
+	{
+		public static void Arraycopy(object src, int srcPos, object dest, int destPos, int length) {
+			Array.Copy((Array)src, srcPos, (Array)dest, destPos, length);
+		}
+
+		public static long CurrentTimeMillis() {
+			return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+		}
+	}
+}
