@@ -176,7 +176,7 @@ namespace game
 								} else if (apdat_.freeze_.elementCount > 0) {
 									for (int i = 0; (i < this.visit_.sushi_.Length) && (0 < apdat_.freeze_.elementCount); i++) {
 										var k1 = AppData.Random (apdat_.freeze_.elementCount);
-										var r1 = (game.data.Recipe)apdat_.freeze_.elementData [k1];
+										var r1 = (Recipe)apdat_.freeze_.elementData [k1];
 										apdat_.freeze_.RemoveElementAt (k1);
 										var sh1 = new game.Sushi ((Lane)null, r1);
 										sh1.state_ = 3;
@@ -320,7 +320,7 @@ namespace game
 								for (int i = 0; i < apdat_.recipes_.Length; i++) {
 									var v1 = apdat_.recipes_ [i];
 									for (int j = 0; j < v1.elementCount; j++) {
-										var r1 = (game.data.Recipe)v1.elementData [j];
+										var r1 = (Recipe)v1.elementData [j];
 										if (r1.GetPrice () <= money_) {
 											rec1.AddElement (r1);
 										}
@@ -328,7 +328,7 @@ namespace game
 								}
 								var rks1 = new int[rec1.elementCount];
 								for (int x = 0; x < rks1.Length; x++) {
-									var r1 = (game.data.Recipe)rec1.elementData [x];
+									var r1 = (Recipe)rec1.elementData [x];
 									rks1 [x] = (r1.qualityRank_ * 100);
 									if (((apr1 >= 80) && (r1.cookType_ == 4))) {
 										rks1 [x] *= 2;
@@ -351,7 +351,7 @@ namespace game
 									var ri1 = AppData.Random (AppData.ClampMax (3, rec1.elementCount));
 									this.AddCommandFukidashi (20, 20);
 									this.AddCommandWait (30);
-									this.AddCommandOrder ((game.data.Recipe)rec1.elementData [ri1]);
+									this.AddCommandOrder ((Recipe)rec1.elementData [ri1]);
 									return true;
 								}
 							}

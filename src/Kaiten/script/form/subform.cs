@@ -7,7 +7,7 @@ using main;
 namespace form
 {
 	// サブシーケンス
-	public class SubForm : MyFormBase
+	public partial class SubForm : MyFormBase
 	{
 		private bool _update3()
 		{

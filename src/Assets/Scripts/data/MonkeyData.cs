@@ -1,0 +1,4 @@
+namespace Assets.Scripts.data {
+	public class MonkeyData {
+	}
+}

@@ -1,0 +1,4 @@
+namespace data {
+	public class ContestData : BaseData {
+	}
+}

@@ -1,0 +1,4 @@
+namespace form {
+	public class FormManager : bririlin.unity.form.FormManagerBase {
+	}
+}

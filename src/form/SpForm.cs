@@ -1,0 +1,6 @@
+namespace form {
+	public class SpForm : MyFormBase {
+		public SpForm(System.Exception e) : base(0) {
+		}
+	}
+}

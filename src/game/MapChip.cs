@@ -1,0 +1,4 @@
+namespace game {
+	public class MapChip {
+	}
+}

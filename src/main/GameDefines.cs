@@ -1,0 +1,4 @@
+namespace main {
+	public class GameDefines {
+	}
+}

@@ -1,0 +1,4 @@
+namespace surface {
+	public class TouchEffect {
+	}
+}
