@@ -10,5 +10,9 @@ namespace java.lang
 		public static long Abs(long a) {
 			return a < 0 ? -a : a;
 		}
+
+		public static float Abs(float a) {
+			return a < 0 ? -a : a;
+		}
 	}
 }

@@ -18,8 +18,8 @@ namespace main
           return;
         if (flag)
         {
-          int num = 255 * this.Clamp(this.save_.ints[35] - 17, 0, 3) / 3;
-          int alpha = this.Clamp(num, 0, 255);
+          int num = 255 * Clamp(this.save_.ints[35] - 17, 0, 3) / 3;
+          int alpha = Clamp(num, 0, 255);
           g.SetRenderMode(1, alpha, 255);
           g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(72, 72, 48));
           g.FillArc((float) (x - 3), (float) (y - 3), 6f, 6f, 0.0f, 360f);
@@ -533,7 +533,7 @@ namespace main
           g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB((byte) 32, (byte) 32, (byte) 32));
           g.FillRect((float) (x + 2 + index * 2), (float) (y + 4), 1f, (float) num5);
           int val2 = val1 * num5 / num4;
-          int num6 = this.ClampMax(val2, num5);
+          int num6 = ClampMax(val2, num5);
           if (num6 > 0)
           {
             g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB((byte) 64, byte.MaxValue, (byte) 128));

@@ -31,6 +31,11 @@ namespace game
 		
 		public const int FLAG_PLATE = 4;
 		
+		/**
+		 * レーン上の皿の間隔
+		 */
+		public const int REST_LENGTH = 5;
+		
 		public Lane lane_;
 		
 		public Recipe recipe_;

@@ -17,7 +17,7 @@ namespace form
 			{
 				int[] rect = this.DrawWindow(g, 218, 186, "提案書", 8, 24, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.qlist1_.Length);
 				int left = rect[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int y = this.GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
+				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, rect, this.qlist1_[this.page_].Length, 4, 0, 131072);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 				g.DrawString(MyFormBase.LT("<0>に関する御提案", MyFormBase.LT(PlanData.CATEGORYNAMES[this.tabs_[this.page_]])), 120f, (float)y, 2);
@@ -202,7 +202,7 @@ namespace form
 					TextLayout.Draw(g, text, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)y, (float)(rect[MyFormBase.WNDRET_BOX_WIDTH] - 5 - 30), 28f, Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200), 4, TYPE_NEW_BUILD);
 					this.apdat_.DrawResident(g, rect[MyFormBase.WNDRET_BOX_LEFT] + 15, rect[MyFormBase.WNDRET_BOX_BOTTOM] - 3, 2, this.loopCounter_, this.apdat_.characters_[3].talk_);
 				}
-				y = this.GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
+				y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
 				count = 0;
 				for (int l = 0; l < this.apdat_.planData_.Length; l++)
 				{
@@ -244,7 +244,7 @@ namespace form
 			else if (this.type_ == TYPE_RECIPE_UPDATE)
 			{
 				int[] rect = this.DrawWindow(g, 218, 186, "料理の更新", 8, 24, 21, MyFormBase.WNDFLAG_BOX);
-				int y = this.GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
+				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, rect, this.value1_, 114, 0, 131072);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 				g.DrawString2(MyFormBase.LT("料理が <co=30,30,30><0>個</co>更新されました", (long)this.ary1_.elementCount), 120f, (float)y, 2);
@@ -367,7 +367,7 @@ namespace form
 					}
 				}
 				g.ClearClip();
-				y = this.GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
+				y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
 				if (this.mode_ == 1)
 				{
 					g.SetColor(30, 30, 30);
@@ -379,7 +379,7 @@ namespace form
 			{
 				int[] rect = this.DrawWindow(g, 218, 199, "客層の一覧", 8, 8, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.pagesNum_);
 				int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int y = this.GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
+				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				int rowLeft = rect[MyFormBase.WNDRET_BOX_LEFT] + 2;
 				int rowRight = rect[MyFormBase.WNDRET_BOX_RIGHT] - 3;
 				y = rect[MyFormBase.WNDRET_BOX_TOP] + 7;
@@ -417,7 +417,7 @@ namespace form
 						y += 6;
 					}
 				}
-				y = this.GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
+				y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
 				data.Character selected = null;
 				if (this.select_ < this.list1_.Length)
 				{
@@ -459,7 +459,7 @@ namespace form
 				int flags = MyFormBase.WNDFLAG_BOX;
 				int[] rect = this.DrawWindow(g, 218, 186, "維持費の詳細", 8, 24, 21, flags);
 				int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int y = this.GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
+				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, rect, this.ary1_.elementCount, 7, 0, -1);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 				g.DrawString("名前", (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 17);
@@ -493,7 +493,7 @@ namespace form
 						y += 16;
 					}
 				}
-				y = this.GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
+				y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
 				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
 				g.DrawString("合計", (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 17);
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
@@ -504,9 +504,9 @@ namespace form
 			{
 				int[] rect = this.DrawWindow(g, 218, 186, "アイテムの一覧", 8, 24, 21, MyFormBase.WNDFLAG_BOX, this.page_, this.pagesNum_);
 				int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 10;
-				int y = this.GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
+				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, rect, this.list1_.Length, 5, 0, 131072);
-				y = this.GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
+				y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				g.SetColor(TYPE_JUDGMENT, 100, 200);
 				if (this.type_ == TYPE_POWERUP_INGRITEM)
 				{
@@ -615,7 +615,7 @@ namespace form
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 					g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("", (long)useCount), (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)(y + 16), 4);
 				}
-				y = this.GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
+				y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
 				g.SetColor(TYPE_JUDGMENT, 100, 200);
 				g.DrawString("決定キーで使用します", 120f, (float)y, 2);
 			}
@@ -641,7 +641,7 @@ namespace form
 				{
 					building = this.mapchip_.GetBuilding();
 				}
-				int y = this.GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
+				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 				if (this.type_ == TYPE_POWERUP_INGREXEC && this.recipe_ != null)
 				{
@@ -1009,7 +1009,7 @@ namespace form
 							}
 						}
 					}
-					y = this.GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
+					y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
 					if (noEffect)
 					{
 						if (!hasMore)
@@ -1197,7 +1197,7 @@ namespace form
 							cookY += 19;
 						}
 					}
-					y = this.GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
+					y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
 					if (this.frame_ >= TYPE_LEVELUP_INGREXEC && header[0] != 0)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));

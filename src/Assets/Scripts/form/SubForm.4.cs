@@ -13,7 +13,7 @@ namespace form
         private void DrawCharacterList(Graphics g, int[] wnd, int pageId, int[] list, int showMax, int[] check)
         {
             int left = wnd[MyFormBase.WNDRET_BOX_LEFT] + 10;
-            int y = this.GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
+            int y = GetBoxHeaderY(wnd[MyFormBase.WNDRET_BOX_TOP]);
             int right = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10;
             this.DrawScroll(g, wnd, list.Length, showMax, 0, 131072);
             g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));

@@ -168,7 +168,7 @@ namespace form {
                     } else if (action == 4) {
                         if (Config.TRIAL_VERSION)
                         {
-                            return this.Push(this.MakeTalkForm(0, "ハイスコアは正式版でご利用頂けます!!", null));
+                            return this.Push(MakeTalkForm(0, "ハイスコアは正式版でご利用頂けます!!", null));
                         }
                         else
                         {
@@ -180,12 +180,12 @@ namespace form {
                             TalkingDataGA.DoSDKCallQuit();
                             return false;
                         } else {
-                            dialog_ = this.MakeDialog("ゲームを終了します", BUTTONSTR_HAI_IIE, 1);
+                            dialog_ = MakeDialog("ゲームを終了します", BUTTONSTR_HAI_IIE, 1);
                             dialog_.dialogId_ = 100;
                             return Push(dialog_);
                         }
 					} else if (action == 9) {
-						dialog_ = this.MakeDialog("タイトルへ戻ります", BUTTONSTR_HAI_IIE);
+						dialog_ = MakeDialog("タイトルへ戻ります", BUTTONSTR_HAI_IIE);
 						return Push(dialog_);
 					}
 					return apdat_.RemoveAllMenuForms();
@@ -242,11 +242,11 @@ namespace form {
 						return Pop();
 					} else if (action == 7) {
 						result_ = 1;
-						dialog_ = this.MakeDialog("今のセーブデータに\n上書きされます", BUTTONSTR_HAI_IIE, 1);
+						dialog_ = MakeDialog("今のセーブデータに\n上書きされます", BUTTONSTR_HAI_IIE, 1);
 						return Push(dialog_);
 					} else if (action == 8) {
 						result_ = 2;
-						dialog_ = this.MakeDialog("今のセーブデータは\n消えてしまいます", BUTTONSTR_HAI_IIE, 1);
+						dialog_ = MakeDialog("今のセーブデータは\n消えてしまいます", BUTTONSTR_HAI_IIE, 1);
 						return Push(dialog_);
 					}
 				}
@@ -394,7 +394,7 @@ namespace form {
 					saveState_ = 1;
 				} else if (saveState_ == 1) {
 					try {
-						apdat_.SaveGame();
+						apdat_.SaveGame(false);
 						text_ = "ゲームセーブ完了";
 					} catch (System.OutOfMemoryException e) {
 						if (Config.PRINT) {

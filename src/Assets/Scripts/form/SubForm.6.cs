@@ -34,7 +34,7 @@ namespace form
 			apdat_.save_.ints[9] = chara.id_;
 			apdat_.SubMoney(chara.money_, 4);
 			if (chara.employScript_.Length > 0)
-				apdat_.ExecuteScript(chara.employScript_, true);
+				apdat_.ExecuteScript(chara.employScript_, true, null, null, 0);
 			else
 				apdat_.ExecEvent(300 + chara.id_ % 3);
 			return chara.id_;
@@ -46,7 +46,7 @@ namespace form
 			apdat_.staves_.RemoveElement(chara);
 			apdat_.save_.ints[9] = chara.id_;
 			if (chara.layoffScript_.Length > 0)
-				apdat_.ExecuteScript(chara.layoffScript_, true);
+				apdat_.ExecuteScript(chara.layoffScript_, true, null, null, 0);
 			else
 				apdat_.ExecEvent(320 + chara.id_ % 4);
 

@@ -650,5 +650,20 @@ namespace data
 			}
 			return result;
 		}
+
+		// ENDORSE (endorseEffect_ の値, ENDORSEEFFNAMES の順)
+		public const int ENDORSE_MAN = 0;
+		public const int ENDORSE_WOMAN = 1;
+		public const int ENDORSE_KID = 2;
+		public const int ENDORSE_YOUNG = 3;
+		public const int ENDORSE_ADULT = 4;
+		public const int ENDORSE_ELD = 5;
+
+		// 旬 (季節の数)
+		public const int AVAILABILITY_END = 4;
+
+		// NAMING (namingWord_ / namingPriority_ の番号)
+		public const int NAMING_0 = 0;
+		public const int NAMING_1 = 1;
 	}
 }

@@ -56,9 +56,9 @@ namespace bririlin.unity.form
 			return IApplication.GetCurrentApp().GetFormManager();
 		}
 
-		// フォームをスタックの一番上に積む
+		// フォームをこのフォームのすぐ上に積む (続けて積んだフォームは積んだ順に出る)
 		public bool Push(FormBase form) {
-			return Manager().Push(form);
+			return Manager().Push(this, form);
 		}
 
 		// このフォームをスタックから取り除く

@@ -12,8 +12,10 @@ namespace bririlin.unity.util
 		}
 
 		// trim: 各セルの前後の空白を除く / skipEmpty: 空のセルを除く / unescape: "\n" "\t" の文字列を改行・タブにする
+		// 空の文字列はセル0個 (PlanData は空のセルを Length == 0 で調べる)
 		public static string[] Split(string src, string sep, bool trim, bool skipEmpty, bool unescape) {
 			List<string> ret = new List<string>();
+			if (src.Length == 0) return ret.ToArray();
 			foreach (string c in src.Split(sep)) {
 				string s = trim ? c.Trim() : c;
 				if (unescape) s = s.Replace("\\n", "\n").Replace("\\t", "\t");
