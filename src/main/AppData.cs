@@ -231,6 +231,7 @@ public partial class AppData
 			if (apdat_ == null) {
 				AppData a = apdat_ = new AppData();
 				a.canvas_ = Canvas.GetInstance();
+				a.frmBoot_ = new BootForm();
 				a.frmTitle_ = new TitleForm();
 				a.frmGame_ = new GameForm();
 				a.tea_ = new Recipe();
@@ -240,6 +241,7 @@ public partial class AppData
 						if (s[1] == 0) a.bodyHeadHeight_[i] = -s[7];
 					}
 				}
+				a.LoadTables();
 				// システムセーブ (レコード0), 無ければ既定値
 				int chars = a.characterSource_.Length;
 				a.sysSave_ = new Property(null, defSysSaveI_, defSysSaveL_, defSysSaveS_, new byte[][] { new byte[chars], new byte[chars], new byte[0] });
@@ -247,6 +249,60 @@ public partial class AppData
 				if (sys != null) a.sysSave_.Load(sys);
 			}
 			return apdat_;
+		}
+
+		// ゲームの表を読む (レコード(1,0) の表ファイル: 1行1件, 列はタブ区切り, 行番号が id)
+		private void LoadTables()
+		{
+			JarInflater jar = new JarInflater(RecordStore.ReadRecord(1, 0));
+			try {
+				string[] t = StringUtil.LoadStringArray(jar, "chipmodel.txt");
+				ChipModel[] models = new ChipModel[t.Length];
+				for (int i = 0; i < t.Length; i++) models[i] = new ChipModel(i, t[i]);
+				chipModels_ = (ChipModel[])AdjustDataList(models, 0);
+				t = StringUtil.LoadStringArray(jar, "cooktype.txt");
+				cookTypeData_ = new CookTypeData[t.Length];
+				for (int i = 0; i < t.Length; i++) cookTypeData_[i] = new CookTypeData(i, t[i]);
+				t = StringUtil.LoadStringArray(jar, "ingredient.txt");
+				ingredientData_ = new IngredientData[t.Length];
+				for (int i = 0; i < t.Length; i++) ingredientData_[i] = new IngredientData(i, t[i]);
+				t = StringUtil.LoadStringArray(jar, "item.txt");
+				itemData_ = new ItemData[t.Length];
+				for (int i = 0; i < t.Length; i++) itemData_[i] = new ItemData(i, t[i]);
+				t = StringUtil.LoadStringArray(jar, "regularrecipe.txt");
+				regularRecipeData_ = new RegularRecipeData[t.Length];
+				for (int i = 0; i < t.Length; i++) regularRecipeData_[i] = new RegularRecipeData(i, t[i]);
+				t = StringUtil.LoadStringArray(jar, "plan.txt");
+				planData_ = new PlanData[t.Length];
+				for (int i = 0; i < t.Length; i++) planData_[i] = new PlanData(i, t[i]);
+				t = StringUtil.LoadStringArray(jar, "contest.txt");
+				contestData_ = new ContestData[t.Length];
+				for (int i = 0; i < t.Length; i++) contestData_[i] = new ContestData(i, t[i]);
+				t = StringUtil.LoadStringArray(jar, "ranking.txt");
+				rankingData_ = new RankingData[t.Length];
+				for (int i = 0; i < t.Length; i++) rankingData_[i] = new RankingData(i, t[i]);
+				t = StringUtil.LoadStringArray(jar, "event.txt");
+				eventData_ = new EventData[t.Length];
+				for (int i = 0; i < t.Length; i++) eventData_[i] = new EventData(i, t[i]);
+				characterSource_ = StringUtil.LoadStringArray(jar, "character.txt");
+				talks_ = StringUtil.LoadStringArray(jar, "talk.txt");
+				eventMsgs_ = StringUtil.LoadStringArray(jar, "eventmsg.txt");
+				newsTitles_ = StringUtil.LoadStringArray(jar, "news.txt");
+				manualTexts_ = StringUtil.LoadStringArray(jar, "manual.txt");
+				FUKIDASHITEXT = StringUtil.LoadStringArray(jar, "fukidashi.txt");
+			} finally {
+				jar.Close();
+			}
+			// タイトル画面が客を並べる (新しいゲームを始めるときと同じ作り方)
+			characters_ = new Character[characterSource_.Length];
+			for (int i = 0; i < characters_.Length; i++) characters_[i] = new Character(i, characterSource_[i]);
+			characters_ = (Character[])AdjustDataList(characters_, 0);
+			FastVector list = new FastVector();
+			for (int i = 0; i < characters_.Length; i++) {
+				if (characters_[i].Check(Character.INIT_0008)) list.AddElement(characters_[i]);
+			}
+			customers_ = new Character[list.elementCount];
+			for (int i = 0; i < customers_.Length; i++) customers_[i] = (Character)list.elementData[i];
 		}
 
 		public void SaveSystem()
