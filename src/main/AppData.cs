@@ -190,11 +190,12 @@ public partial class AppData
 			defSaveI_ = d;
 
 			// レーンは時計回りに流れるので内側は進む向きの右
+			// {来る方向, 行く方向}: 0-3 まっすぐ (座席になる: ChipModel.GetCounterDirect の内側), 4-11 角 (ChipModel.LANE_DATA の並び)
+			int[] order = { 1, 3, 0, 2, 2, 0, 3, 1, 3, 2, 1, 0, 0, 3, 2, 1, 2, 3, 0, 1, 1, 2, 3, 0 };
 			FastVector param = new FastVector();
-			for (int p = 0; p < 4; p++) {
-				for (int n = 0; n < 4; n++) {
-					if (p != n) param.AddElement(new int[] { p, n, DIRECT1[p][0], DIRECT1[p][1], DIRECT1[n][0], DIRECT1[n][1] });
-				}
+			for (int i = 0; i < order.Length; i += 2) {
+				int p = order[i], n = order[i + 1];
+				param.AddElement(new int[] { p, n, DIRECT1[p][0], DIRECT1[p][1], DIRECT1[n][0], DIRECT1[n][1] });
 			}
 			LANE_PARAM = new int[param.elementCount][];
 			LANE_CLOSE = new int[param.elementCount][];
@@ -289,7 +290,7 @@ public partial class AppData
 				eventMsgs_ = StringUtil.LoadStringArray(jar, "eventmsg.txt");
 				newsTitles_ = StringUtil.LoadStringArray(jar, "news.txt");
 				manualTexts_ = StringUtil.LoadStringArray(jar, "manual.txt");
-				FUKIDASHITEXT = StringUtil.LoadStringArray(jar, "fukidashi.txt");
+				fukidashi = FUKIDASHITEXT = StringUtil.LoadStringArray(jar, "fukidashi.txt");
 			} finally {
 				jar.Close();
 			}

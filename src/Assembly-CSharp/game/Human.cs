@@ -1292,7 +1292,7 @@ namespace game
                                 if (CheckLockPushLane(ribbonType, index, num35))
                                 {
                                     script[1] = 0;
-                                    break;
+                                    goto provide;	// 流せる (Java の break ラベル)
                                 }
 
                                 bool flag10 = false;
@@ -1319,6 +1319,7 @@ namespace game
                                 }
                             }
 
+                            provide:
                             if (ribbonType != -1)
                             {
                                 if (SCR_PROVIDE_SUSHI_lock == null)

@@ -11,6 +11,7 @@ namespace bririlin.unity.form
 	public class FormManagerBase
 	{
 		private readonly List<FormBase> forms_ = new List<FormBase>();
+		private FormBase current_;			// Init / Update を実行中のフォーム
 		private int targetFps_ = 20;
 		private long fps_;
 		private int fpsCount_;
@@ -32,7 +33,9 @@ namespace bririlin.unity.form
 				IApplication.GetCurrentApp().Terminate();
 				return;
 			}
+			this.current_ = top;
 			top.Update();
+			this.current_ = null;
 			InitForms();
 		}
 
@@ -42,7 +45,9 @@ namespace bririlin.unity.form
 				FormBase form = this.forms_[i];
 				if (!form.inited_) {
 					form.inited_ = true;
+					this.current_ = form;
 					form.Init();
+					this.current_ = null;
 					i = -1;
 				}
 			}
@@ -151,8 +156,9 @@ namespace bririlin.unity.form
 			return true;
 		}
 
+		// 実行中のフォーム (実行中でなければ一番上のフォーム)
 		public FormBase GetCurrentForm() {
-			return GetForm(0);
+			return this.current_ ?? GetTopForm();
 		}
 
 		public FormBase GetTopForm() {

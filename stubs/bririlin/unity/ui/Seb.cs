@@ -1,5 +1,5 @@
 // Stand-in for the bririlin framework's sprite animation ("seb"): blank placeholder data. Every seb has
-// FRAMES frames of one 16x16 sprite {?, image 0, src x 0, src y 0, w 16, h 16, offset x 0, offset y 0}
+// FRAMES frames of one 16x16 sprite {?, image 0, src x 0, src y 0, w 16, h 16, offset x 0, offset y 0, flip x 0, flip y 0}
 // (16 frames: merged map chips use frames 0..15), and draws nothing.
 namespace bririlin.unity.ui {
 	public class Seb {
@@ -7,7 +7,7 @@ namespace bririlin.unity.ui {
 		private static readonly int SIZE = 16;
 
 		private readonly ResourceManager manager_;
-		private readonly int[] sprite_ = { 0, 0, 0, 0, SIZE, SIZE, 0, 0 };
+		private readonly int[] sprite_ = { 0, 0, 0, 0, SIZE, SIZE, 0, 0, 0, 0 };
 		private int curFrame_;
 
 		internal Seb(ResourceManager manager) {

@@ -31,6 +31,7 @@ namespace bririlin.unity.util
 		// <0> <1> ... をタブ区切りの args の各項目に置き換える
 		public static string Replace(string text, string args) {
 			if (args == null) return text;
+			if (text.Length == 0) return args;		// LT("", 値): 値そのもの
 			string[] a = args.Split('\t');
 			for (int i = 0; i < a.Length; ++i) text = text.Replace("<" + i + ">", a[i]);
 			return text;

@@ -96,6 +96,8 @@ namespace form
 					clist1_[j] = idary2;
 				}
 			} else if(type_ == 3) {
+				AddMenu(14, 1);
+				AddMenu(19, apdat_.GetUseItemStock() > 0 ? 1 : 0);
 				AddMenu(16, 1);
 				int num = 0;
 				for(int i = 0 ; i < apdat_.contestData_.Length ; i ++) {
