@@ -12,6 +12,16 @@ namespace tests {
 			return dir;
 		}
 
+		// タイトル → スタート → 空きスロット → 店の名前 → 開店の会話を送る (ゲーム画面で終わる)
+		public static string[] NewGame(string name) {
+			var c = new System.Collections.Generic.List<string> { "frames 10", "key OK", "frames 5", "key OK", "frames 5", "text " + name, "frames 50", "screen" };
+			for (int i = 0; i < 12; i++) {
+				c.Add("key OK");
+				c.Add("frames 10");
+			}
+			return c.ToArray();
+		}
+
 		public static string Run(string saveDir, params string[] commands) {
 			ProcessStartInfo psi = new ProcessStartInfo("dotnet");
 			psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
