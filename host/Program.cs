@@ -3,6 +3,7 @@
 //   frames N        run N frames
 //   key NAME        one press of OK, LEFT, RIGHT, UP, DOWN, SOFT1, SOFT2, 0-9, STAR or POUND
 //   tap X Y         a tap at game coordinates, through the touch areas the forms registered
+//   drag X0 Y0 X1 Y1  press at (X0, Y0), move to (X1, Y1) and release, running the frames it takes
 //   text WORDS      the answer to the next text entry;  cancel: cancels it
 //   screen          the strings the last frame drew, with their positions, in reading order
 // Option: --save DIR (or the environment variable SUSHI_SAVE_DIR) names the save folder.
@@ -71,6 +72,12 @@ namespace host {
 				string[] xy = w[1].Split(' ');
 				surface.GameView.GetInstance().Tap(int.Parse(xy[0]), int.Parse(xy[1]));
 				Frame();
+				break;
+			case "drag":
+				int[] d = Array.ConvertAll(w[1].Split(' '), int.Parse);
+				for (int n = surface.GameView.GetInstance().Drag(d[0], d[1], d[2], d[3]); n > 0 && !app_.terminated_; n--) {
+					Frame();
+				}
 				break;
 			case "text":
 			case "cancel":

@@ -298,6 +298,12 @@ public partial class AppData
 			characters_ = new Character[characterSource_.Length];
 			for (int i = 0; i < characters_.Length; i++) characters_[i] = new Character(i, characterSource_[i]);
 			characters_ = (Character[])AdjustDataList(characters_, 0);
+			MakeCustomers();
+		}
+
+		// 客になるキャラクター (TitleForm.NewGame と同じ作り方. LoadGame も characters_ を作り直した後に呼ぶ)
+		public void MakeCustomers()
+		{
 			FastVector list = new FastVector();
 			for (int i = 0; i < characters_.Length; i++) {
 				if (characters_[i].Check(Character.INIT_0008)) list.AddElement(characters_[i]);
@@ -326,6 +332,7 @@ public partial class AppData
 			save_.strs[0] = name;
 			NewData();
 			UpdateRegularRecipe();
+			UpdateBestRecipe();
 
 			JarInflater jarInflater = new JarInflater(RecordStore.ReadRecord(1, 8));
 			try {

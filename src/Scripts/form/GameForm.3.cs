@@ -174,6 +174,11 @@ namespace form
 				}
 			}
 
+			// 建築中のポップアップ (座席が増えました) はステート0の UpdatePopupMessage が進めないので、ここで進める
+			if (state_ == 1 || state_ == 2 || state_ == 3) {
+				apdat_.UpdatePopupMessage(DLGID_TESTLIMIT);
+			}
+
 			// オートセーブ (日付が変わった時)
 			if (autoSave_) {
 				autoSave_ = false;

@@ -146,6 +146,7 @@ namespace main
                 }
 
                 this.characters_ = (Character[])this.AdjustDataList(characters_, 0);
+                MakeCustomers();
 
                 bais = new ByteArrayInputStream(save_.bins[2]);
                 for (int l = 0; l < characters_.Length; l++)
@@ -267,6 +268,7 @@ namespace main
                 for (int i = 0; i < count; i++)
                 {
                     CustomerTask item = new CustomerTask();
+                    item.Deserialize(bais);
                     customerTask_.AddElement(item);
                 }
                 bais.Close();

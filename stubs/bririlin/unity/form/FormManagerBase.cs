@@ -12,6 +12,7 @@ namespace bririlin.unity.form
 	{
 		private readonly List<FormBase> forms_ = new List<FormBase>();
 		private FormBase current_;			// Init / Update を実行中のフォーム
+		private int removedAt_;				// 実行中のフォームが自分を取り除いた位置
 		private int targetFps_ = 20;
 		private long fps_;
 		private int fpsCount_;
@@ -86,6 +87,9 @@ namespace bririlin.unity.form
 		// form を parent のすぐ上に積む (parent がスタックに無ければ一番上)
 		public bool Push(FormBase parent, FormBase form) {
 			int idx = this.forms_.IndexOf(parent);
+			if (idx < 0 && parent != null && parent == this.current_) {
+				idx = Math.Min(this.removedAt_, this.forms_.Count) - 1;	// 取り除かれた実行中のフォームの位置に積む
+			}
 			if (idx < 0) {
 				this.forms_.Add(form);
 			} else {
@@ -106,6 +110,9 @@ namespace bririlin.unity.form
 				return false;
 			}
 			this.forms_.RemoveAt(idx);
+			if (form == this.current_) {
+				this.removedAt_ = idx;
+			}
 			FormBase under = (idx == this.forms_.Count && idx > 0) ? this.forms_[idx - 1] : null;
 			Finish(form);
 			if (under != null && under.inited_) {

@@ -117,6 +117,7 @@ namespace form
 				AddMenu(3, 1);
 				AddMenu(4, 1);
 				AddMenu(5, 1);
+				AddMenu(9, 1);
 			} else if(type_ == 6) {
 				int[]tary = new int[]{0, 2, 3, 4};
 				qlist1_ = new int[tary.Length][];

@@ -895,6 +895,7 @@ namespace form
 			}
 			// 店情報
 			else if(type_ == TYPE_SHOPINFO) {
+				apdat_.UpdateBestRecipe();
 				FastVector ibi = new FastVector();
 				for(int i=0; i<apdat_.chipModels_.Length; i++) {
 					if(apdat_.chipModels_[i] == null) {continue;}
