@@ -1,5 +1,6 @@
 // Stand-in for the bririlin framework's sound mixer and sound handles: silent, but they keep their play state
-// (GetState: 0 stopped, 2 playing) and the channel volumes / mutes.
+// (GetState: 0 stopped, 3 played to the end: a silent sound has no length, so it ends as it starts) and the
+// channel volumes / mutes.
 namespace bririlin.unity.ui {
 	public class SoundBase {
 		internal int state_;
@@ -23,7 +24,7 @@ namespace bririlin.unity.ui {
 
 		public void Play(SoundBase sound) {
 			if (sound != null) {
-				sound.state_ = 2;
+				sound.state_ = 3;
 			}
 		}
 
