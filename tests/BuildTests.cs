@@ -172,40 +172,14 @@ namespace tests {
 			return int.Parse(Regex.Match(screen, @"合計\n *147 +157  (\d+)\n").Groups[1].Value);
 		}
 
-		// ホストを一つ動かしたまま遊ぶ: コマンドを送り、そのあとの画面を読む (お客さんやお寿司の位置は乱数で決まる)
+		// ホストを一つ動かしたまま遊ぶ (お客さんやお寿司の位置は乱数で決まる): Do は命令のあとの画面を返す
 		sealed class Session : IDisposable {
-			static readonly Regex SOFT = new Regex(@"^\[.*\] \[.*\]$");
-			readonly Process p_;
-			readonly StringBuilder log_ = new StringBuilder();
+			readonly Play.Session p_ = new Play.Session();
 
-			public string Log { get { return log_.ToString(); } }
+			public string Log { get { return p_.Log; } }
 
-			public Session() {
-				ProcessStartInfo psi = new ProcessStartInfo("dotnet");
-				psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-				psi.ArgumentList.Add("--save");
-				psi.ArgumentList.Add(Play.NewSaveDir());
-				psi.RedirectStandardInput = true;
-				psi.RedirectStandardOutput = true;
-				p_ = Process.Start(psi);
-			}
-
-			// コマンドのあと screen: その画面 (ソフトキーの行まで) を返す
 			public string Do(params string[] commands) {
-				foreach (string c in commands) {
-					p_.StandardInput.WriteLine(c);
-				}
-				p_.StandardInput.WriteLine("screen");
-				StringBuilder screen = new StringBuilder();
-				string line;
-				while ((line = p_.StandardOutput.ReadLine()) != null) {
-					log_.Append(line).Append('\n');
-					if (SOFT.IsMatch(line)) {
-						return screen.Append(line).ToString();
-					}
-					screen.Append(line).Append('\n');
-				}
-				throw new Exception("the host ended:\n" + log_);
+				return p_.Screen(commands);
 			}
 
 			// 会話 (ソフトキーのない画面) とメッセージを閉じる
@@ -247,8 +221,6 @@ namespace tests {
 			}
 
 			public void Dispose() {
-				p_.StandardInput.Close();
-				p_.WaitForExit();
 				p_.Dispose();
 			}
 		}

@@ -9,61 +9,9 @@ using Xunit;
 namespace tests {
 	// jobs 19 開発, 20 ショップ, 21 食材強化, 22 食材のレベルアップ, 24 おすすめ, 25 料理の管理, 26 コンクール
 	public class RecipeTests {
-		// 画面を見ながら遊ぶ: ホストを開いたままにして, 命令のあとの画面を読んでから次を決める
-		// (開発の途中の会話や目利きは乱数で時期が変わるため, 決まった命令の列では追えない)
-		sealed class Session : IDisposable {
-			readonly Process p_;
-			readonly StringBuilder log_ = new StringBuilder();
-			public string screen_ = "";
-
-			public Session() {
-				ProcessStartInfo psi = new ProcessStartInfo("dotnet");
-				psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-				psi.ArgumentList.Add("--save");
-				psi.ArgumentList.Add(Play.NewSaveDir());
-				psi.RedirectStandardInput = true;
-				psi.RedirectStandardOutput = true;
-				psi.RedirectStandardError = true;
-				p_ = Process.Start(psi);
-				p_.ErrorDataReceived += (s, e) => { };
-				p_.BeginErrorReadLine();
-			}
-
-			public string Log { get { return log_.ToString(); } }
-
-			// 命令を送り, 最後に画面を出させて, そこまでの出力を返す
-			public string Do(params string[] commands) {
-				int screens = commands.Count(c => c == "screen") + 1;
-				foreach (string c in commands.Append("screen")) {
-					p_.StandardInput.WriteLine(c);
-				}
-				p_.StandardInput.Flush();
-				StringBuilder sb = new StringBuilder();
-				string line;
-				while (screens > 0 && (line = p_.StandardOutput.ReadLine()) != null) {
-					sb.Append(line).Append('\n');
-					if (line.StartsWith("[")) {		// 画面の最後はソフトキーの行
-						screens--;
-					}
-				}
-				log_.Append(sb);
-				string all = sb.ToString();
-				// 最後の画面: 一つ前のソフトキーの行の後から
-				string[] lines = all.TrimEnd('\n').Split('\n');
-				int begin = Array.FindLastIndex(lines, Math.Max(lines.Length - 2, 0), l => l.StartsWith("[")) + 1;
-				screen_ = string.Join("\n", lines, begin, lines.Length - begin);
-				return all;
-			}
-
-			public string Keys(params string[] keys) {
-				return Do(keys.SelectMany(k => new[] { "key " + k, "frames 3" }).ToArray());
-			}
-
-			public void Dispose() {
-				p_.StandardInput.Close();
-				p_.WaitForExit();
-				p_.Dispose();
-			}
+		// 画面を見ながら遊ぶ (開発の途中の会話や目利きは乱数で時期が変わるため, 決まった命令の列では追えない)
+		static string Keys(Play.Session s, params string[] keys) {
+			return s.Do(keys.SelectMany(k => new[] { "key " + k, "frames 3" }).ToArray());
 		}
 
 		// 決定キーで閉じる (送る) 画面: 会話, イベント, メッセージ, 新聞, 新しい○○, 採点, 食材のレベルアップ, 料理の更新, 試食会
@@ -80,7 +28,7 @@ namespace tests {
 		}
 
 		// want (正規表現) が (talk でなければ会話の外に) 出るまで時間を進める. その間に出た会話などは決定キーで閉じる
-		static void Wait(Session s, string want, bool talk = false) {
+		static void Wait(Play.Session s, string want, bool talk = false) {
 			for (int i = 0; i < 600; i++) {
 				if (Regex.IsMatch(Joined(s.screen_), want) && (talk || !s.screen_.Contains("会話ウィンドウ"))) {
 					return;
@@ -95,7 +43,7 @@ namespace tests {
 		}
 
 		// 出ている会話やメッセージを閉じる
-		static void Close(Session s) {
+		static void Close(Play.Session s) {
 			for (int i = 0; i < 100 && Popup(s.screen_); i++) {
 				s.Do("key OK", "frames 3");
 			}
@@ -103,21 +51,21 @@ namespace tests {
 
 		// 地図からメインメニュー (建設 料理 ショップ [提案書] 開発 情報 システム) の開発 → サブメニューの n 番目
 		// (開発 食材強化 おすすめ コンクール 職人)
-		static void DevelopmentMenu(Session s, int n) {
-			s.Keys(new[] { "SOFT2", "UP", "UP", "UP", "OK" }.Concat(Enumerable.Repeat("DOWN", n)).Append("OK").ToArray());
+		static void DevelopmentMenu(Play.Session s, int n) {
+			Keys(s, new[] { "SOFT2", "UP", "UP", "UP", "OK" }.Concat(Enumerable.Repeat("DOWN", n)).Append("OK").ToArray());
 		}
 
-		static Session Start() {
-			Session s = new Session();
+		static Play.Session Start() {
+			Play.Session s = new Play.Session();
 			s.Do(Play.NewGame("寿司太郎"));
 			return s;
 		}
 
 		// 建設 → 施設 → 試作室を今のカーソルの所 (調理場の内側) に建て, 一番弟子の会話を閉じる
-		static void BuildRoom(Session s) {
-			s.Keys("SOFT2", "OK");
+		static void BuildRoom(Play.Session s) {
+			Keys(s, "SOFT2", "OK");
 			Close(s);
-			s.Keys("RIGHT", "RIGHT", "RIGHT", "DOWN", "OK");
+			Keys(s, "RIGHT", "RIGHT", "RIGHT", "DOWN", "OK");
 			Close(s);
 			s.Do("tap 150 150", "frames 150");
 			Close(s);
@@ -125,32 +73,32 @@ namespace tests {
 
 		// 開発 (room: 地図のカーソルの所の試作室から, でなければメニューから): 握り → タマゴ → 開始 → 目利き → ネギを追加
 		// → 試食会 → 創作寿司の完成 (保管はしない)
-		static void Develop(Session s, bool room = false) {
+		static void Develop(Play.Session s, bool room = false) {
 			if (room) {
-				s.Keys("OK");
+				Keys(s, "OK");
 				Assert.Contains("試作室", s.screen_);
-				s.Keys("OK");
+				Keys(s, "OK");
 			} else {
 				DevelopmentMenu(s, 0);
 			}
 			Wait(s, "お寿司の種類を選択");
-			s.Keys("OK");
+			Keys(s, "OK");
 			Wait(s, "ベースにする料理の一覧");
-			s.Keys("OK");
+			Keys(s, "OK");
 			Wait(s, "次へ進む");
-			s.Keys("OK");
+			Keys(s, "OK");
 			Wait(s, "開発を開始する");
-			s.Keys("OK");
+			Keys(s, "OK");
 			Wait(s, "目利きスタート");
-			s.Keys("OK");
+			Keys(s, "OK");
 			Wait(s, "目利き評価");
-			s.Keys("OK");
+			Keys(s, "OK");
 			Wait(s, "開発続行");
-			s.Keys("OK");
+			Keys(s, "OK");
 			Wait(s, "トッピングの追加");
-			s.Keys("OK", "DOWN", "OK");
+			Keys(s, "OK", "DOWN", "OK");
 			Wait(s, "これで宜しいですか");
-			s.Keys("OK");
+			Keys(s, "OK");
 			Wait(s, "創作寿司の完成");
 		}
 
@@ -162,7 +110,7 @@ namespace tests {
 		// 創作寿司を保管する. 料理の一覧に載る
 		[Fact]
 		public void DevelopANewRecipe() {
-			using (Session s = Start()) {
+			using (Play.Session s = Start()) {
 				DevelopmentMenu(s, 0);
 				Wait(s, "開発には『開発室』が必要です", true);
 				Close(s);
@@ -172,11 +120,11 @@ namespace tests {
 				Assert.Contains("試食会", s.Log);
 				string name = Regex.Match(s.screen_, @"^ +\d+ +81  (\S+)$", RegexOptions.Multiline).Groups[1].Value;
 				Assert.NotEqual("", name);
-				s.Keys("OK");
+				Keys(s, "OK");
 				Assert.Contains("レシピ『" + name + "』", s.screen_);
 				Assert.Contains("を保管しました", s.screen_);
 				Close(s);
-				s.Keys("SOFT2", "DOWN", "OK");
+				Keys(s, "SOFT2", "DOWN", "OK");
 				Assert.Contains("料理の一覧", s.screen_);
 				Assert.Matches(@"(?m)^ +45 +\d+  " + name + "$", s.screen_);
 			}
@@ -185,16 +133,16 @@ namespace tests {
 		// job 20: 買うとお金が減り在庫が増える (値段は上がる). 食材の品物は新しい食材を取り扱えるようにする
 		[Fact]
 		public void BuyItemsAtTheFishShop() {
-			using (Session s = Start()) {
-				s.Keys("SOFT2", "DOWN", "DOWN", "OK");
+			using (Play.Session s = Start()) {
+				Keys(s, "SOFT2", "DOWN", "DOWN", "OK");
 				Wait(s, "決定キーで購入します");
 				long money = Money(s.screen_);
 				Assert.Matches(@"特製醤油\n +\d+ +\d+  3,000円", s.screen_);
-				s.Keys("OK");
+				Keys(s, "OK");
 				Assert.Equal(money - 3000, Money(s.screen_));
 				Assert.Matches(@"特製醤油\n +\d+ +\d+  3,500円", s.screen_);
 				Assert.Matches(@"所有数\n +\d+ +\d+  1\n", s.screen_);
-				s.Keys("DOWN", "DOWN", "DOWN", "DOWN", "OK");
+				Keys(s, "DOWN", "DOWN", "DOWN", "DOWN", "OK");
 				Assert.Contains("新たにトロが", s.screen_);
 				Assert.Equal(money - 8000, Money(s.screen_));
 			}
@@ -203,26 +151,26 @@ namespace tests {
 		// job 21: アイテムが無ければ断られる. 特製醤油を使うとタマゴの旨味が上がり, タマゴを使う料理が更新される
 		[Fact]
 		public void StrengthenAnIngredientWithAnItem() {
-			using (Session s = Start()) {
+			using (Play.Session s = Start()) {
 				DevelopmentMenu(s, 1);
 				Assert.Contains("ｱｲﾃﾑを持っていません", s.screen_);
 				Close(s);
-				s.Keys("SOFT2", "SOFT2");
-				s.Keys("SOFT2", "DOWN", "DOWN", "OK");
+				Keys(s, "SOFT2", "SOFT2");
+				Keys(s, "SOFT2", "DOWN", "DOWN", "OK");
 				Wait(s, "決定キーで購入します");
-				s.Keys("OK", "SOFT2");
+				Keys(s, "OK", "SOFT2");
 				Close(s);
 				DevelopmentMenu(s, 1);
 				Wait(s, "食材の一覧");
-				s.Keys("OK");
+				Keys(s, "OK");
 				Wait(s, "アイテムを使う");
 				Assert.Matches(@"旨味\n +\d+ +\d+  \+\n +\d+ +\d+  12\n", s.screen_);
-				s.Keys("OK");
+				Keys(s, "OK");
 				Wait(s, "アイテムの一覧");
-				s.Keys("OK");
+				Keys(s, "OK");
 				Wait(s, "旨味が大幅にアップしました");
 				Assert.Matches(@"旨味\n +\d+ +\d+  20\n", s.screen_);
-				s.Keys("OK");
+				Keys(s, "OK");
 				Wait(s, "料理が 1個更新されました");
 				Assert.Contains("タマゴ", s.screen_);
 			}
@@ -231,11 +179,11 @@ namespace tests {
 		// job 22: 目利きで食材の熟練度が貯まると, 食材のレベルが上がる (開発を繰り返す)
 		[Fact]
 		public void JudgmentLevelsUpTheIngredient() {
-			using (Session s = Start()) {
+			using (Play.Session s = Start()) {
 				BuildRoom(s);
 				for (int i = 0; i < 10 && !s.Log.Contains("  レベルアップ\n"); i++) {
 					Develop(s);
-					s.Keys("OK");
+					Keys(s, "OK");
 					Close(s);
 				}
 				Assert.Matches(@"  レベルアップ\n( .*\n)* +\d+ +\d+  タマゴ\n", s.Log);
@@ -245,15 +193,15 @@ namespace tests {
 		// job 24: おすすめの枠に料理を選ぶと設定され, 解除で空く
 		[Fact]
 		public void ChooseARecommendedSushi() {
-			using (Session s = Start()) {
+			using (Play.Session s = Start()) {
 				DevelopmentMenu(s, 2);
 				Wait(s, "おすすめ料理を優先して流します");
-				s.Keys("OK");
+				Keys(s, "OK");
 				Wait(s, "おすすめ料理の選択");
 				string pick = Regex.Match(s.screen_, @"^ +\d+ +96  (\S+)$", RegexOptions.Multiline).Groups[1].Value;
-				s.Keys("OK");
+				Keys(s, "OK");
 				Assert.Matches(pick + @"\n +\d+ +\d+  美味しさ", s.screen_);
-				s.Keys("SOFT1");
+				Keys(s, "SOFT1");
 				Assert.Contains("おすすめ料理を優先して流します", s.screen_);
 				Assert.DoesNotContain("美味しさ", s.screen_);
 			}
@@ -262,26 +210,26 @@ namespace tests {
 		// job 25: 普通の料理は改名できない. 創作寿司は改名 (文字入力) も消去もできる
 		[Fact]
 		public void RenameAndDeleteARecipe() {
-			using (Session s = Start()) {
-				s.Keys("SOFT2", "DOWN", "OK");
+			using (Play.Session s = Start()) {
+				Keys(s, "SOFT2", "DOWN", "OK");
 				Wait(s, "料理の一覧");
-				s.Keys("DOWN", "OK", "SOFT1", "OK");
+				Keys(s, "DOWN", "OK", "SOFT1", "OK");
 				Assert.Contains("改名は創作寿司だけ行えます", s.screen_);
 				Close(s);
-				s.Keys("SOFT2", "SOFT2", "SOFT2");
+				Keys(s, "SOFT2", "SOFT2", "SOFT2");
 				BuildRoom(s);
 				Develop(s);
-				s.Keys("OK");
+				Keys(s, "OK");
 				Close(s);
-				s.Keys("SOFT2", "DOWN", "OK");
+				Keys(s, "SOFT2", "DOWN", "OK");
 				Wait(s, "料理の一覧");
-				s.Keys("DOWN", "OK", "SOFT1", "OK");
+				Keys(s, "DOWN", "OK", "SOFT1", "OK");
 				Assert.Contains("text entry: 料理の名前変更", s.Log);
 				s.Do("text 卵の星", "frames 3");
 				Assert.Matches(@"(?m)^ +\d+ +79  卵の星$", s.screen_);
-				s.Keys("SOFT1", "DOWN", "OK");
+				Keys(s, "SOFT1", "DOWN", "OK");
 				Assert.Contains("『卵の星』を", s.screen_);
-				s.Keys("OK");
+				Keys(s, "OK");
 				Assert.Contains("消去しました。", s.screen_);
 				Close(s);
 				Assert.DoesNotMatch(@"(?m)^ +\d+ +79  卵の星$", s.screen_);
@@ -291,23 +239,23 @@ namespace tests {
 		// job 26: 最初は参加出来るコンクールが無い. 5月に募集が始まり, 応募すると翌月に大会が開かれ, 優勝なら賞金, 負ければ参加賞
 		[Fact]
 		public void EnterACookingContest() {
-			using (Session s = Start()) {
+			using (Play.Session s = Start()) {
 				DevelopmentMenu(s, 3);
 				Assert.Contains("参加出来るコンクールが", s.screen_);
 				Close(s);
-				s.Keys("SOFT2", "SOFT2");
+				Keys(s, "SOFT2", "SOFT2");
 				BuildRoom(s);
 				Wait(s, "参加者を募集中", true);
 				Close(s);
 				DevelopmentMenu(s, 3);
 				Wait(s, "応募する");
-				s.Keys("OK");
+				Keys(s, "OK");
 				Wait(s, "決定キーで詳細を見ます");
-				s.Keys("OK");
+				Keys(s, "OK");
 				Wait(s, "応募する");
-				s.Keys("OK");
+				Keys(s, "OK");
 				Assert.Contains("ｺﾝｸｰﾙに応募します", s.screen_);
-				s.Keys("OK");
+				Keys(s, "OK");
 				Close(s);
 				Wait(s, "賞金100,000円が贈られます");
 				Assert.Contains("ｴﾝﾄﾘｰNo4", s.Log);
