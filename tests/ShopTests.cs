@@ -90,6 +90,15 @@ namespace tests {
 			Assert.True(Number(s[s.Count - 1], @"  料理\n.*  ([\d,]+)円") > 0, s[s.Count - 1]);
 		}
 
+		// job 9: 店が動いている間, 地図の上にお客さんの吹き出しが出る (README の例: 地図の真ん中のタップで会話を閉じる)
+		[Fact]
+		public void CustomersSpeechBubblesShowOverTheMap() {
+			string output = Run(Play.NewSaveDir(), Play.NewGame("寿司太郎"),
+				Enumerable.Repeat(new[] { "frames 20", "tap 120 152", "screen" }, 150).SelectMany(c => c));
+			Assert.Matches(@"(?m)^ +\d+ +\d+  (ごちそうさま|おいしかった!|すみませーん!|感動!!|いいね!)$", output);
+			Assert.DoesNotContain("Exception", output);
+		}
+
 		// job 28: 8月のグルメ通信の採点: 採点、総合評価、内訳、賞金 10,000円 (星なし)。店の情報にその点数
 		[Fact]
 		public void TheMagazineRatesTheShopInAugust() {

@@ -242,6 +242,7 @@ public partial class AppData
 						if (s[1] == 0) a.bodyHeadHeight_[i] = -s[7];
 					}
 				}
+				a.resChip_[0].Load(RecordStore.ReadRecord(1, 7), 3);	// マップチップの絵 (モデルの奥行きの層を読む前に)
 				a.LoadTables();
 				// システムセーブ (レコード0), 無ければ既定値
 				int chars = a.characterSource_.Length;

@@ -42,6 +42,7 @@ namespace form
 				var cursorChip = GetCursorChip();
 				errLine_ = 4;
 				DrawTopBar(g);
+				UpdateOffscreen();
 				if (offGameScreen_ != null)
 				{
 					g.DrawScaledImage(offGameScreen_.Image, 0, 24, VIEW_W, VIEW_H, 0, VIEW_Y, GetGameWidth(), GetGameHeight());
@@ -79,6 +80,7 @@ namespace form
 				}
 			}
 			g.SetClip(0, 24, VIEW_W, VIEW_H);
+			DrawZObjects(g);
 			if (state_ == 1 || state_ == 4 || state_ == 2 || state_ == 3)
 			{
 				if (view_.CheckFirstTouch(17))

@@ -1,5 +1,6 @@
 using bririlin.unity.graphics;
 using bririlin.unity.io;
+using bririlin.unity.math;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using game;
@@ -37,6 +38,7 @@ namespace form
 		internal int scale_ = 100, pinchScaleValue_ = 100;
 		internal int[] getScaleRange_tmp = new int[2];
 		internal Offscreen offGameScreen_;
+		internal int offCamX_, offCamY_;
 		internal int offYear_, offMonth_, offMinute_, offSeason_;
 		internal long offMoney_;
 		internal int[] updateOffscreenTopBar_tmp = new int[2];
@@ -87,7 +89,7 @@ namespace form
 		// 作業用
 		internal MapChip[] drawMapChips_;
 		internal int drawMapChipCount_;
-		internal int[] makeZMapChips_rc = new int[4], i4_ = new int[4];
+		internal int[] makeZMapChips_rc = new int[4], i4_ = new int[4], drawZObjects_clips = new int[4];
 		internal Human[] tmpHumans_ = new Human[10];
 		internal int tmpHumanCount_;
 		internal int[] recipePriceBuf_, appearCustomer_list;
@@ -190,6 +192,49 @@ namespace form
 		// マップの描画キャッシュを捨てて描き直させる
 		public void ResetOffscreen() {
 			offGameScreen_ = null;
+		}
+
+		// マップ(動かないマップチップ)を倍率100の画面の大きさで offGameScreen_ に描く. 捨てられた時とカメラが動いた時だけ
+		public void UpdateOffscreen() {
+			if (offGameScreen_ != null && offCamX_ == camX_ && offCamY_ == camY_) {
+				return;
+			}
+			offCamX_ = camX_;
+			offCamY_ = camY_;
+			Image buf = offGameScreen_ != null ? offGameScreen_.Image : Image.CreateImage(GetGameWidth(), VIEW_Y + GetGameHeight(), Image.Format.ARGB32, Image.Filter.Default);
+			Offscreen.Render(buf, delegate (Graphics og, Offscreen off) {
+				offGameScreen_ = off;
+				og.SetOrigin(GetViewOffsetX(), GetViewOffsetY());
+				apdat_.ClearZSortObjects();
+				MakeZMapChips(null);
+				apdat_.Zsort(0);
+				apdat_.DrawZSortObjects(og, 0, 1 << 2);
+				return true;
+			});
+		}
+
+		// 毎フレーム, 見えている範囲(frontClips)の手前の物(人, 寿司, 吹き出し, 手前の壁)を奥行き順にマップの上へ描く
+		public void DrawZObjects(Graphics g) {
+			for (int i = 0; i < apdat_.allHumans_.elementCount; i++) {
+				Human human = (Human)apdat_.allHumans_.elementData[i];
+				human.draw_ = human.Visible() && BririlinMath.CheckHitRect(camX_, camY_, GetGameWidth(), GetGameHeight(), human.drawX_ - 8, human.drawY_ - 32, 16, 32);
+				if (human.draw_) {
+					human.UpdatePaintInfo(0, 0);
+				}
+			}
+			int[] frontClips = drawZObjects_clips;
+			frontClips[0] = camX_;
+			frontClips[1] = camY_;
+			frontClips[2] = GetGameWidth();
+			frontClips[3] = GetGameHeight();
+			apdat_.ClearZSortObjects();
+			MakeZObjects(frontClips);
+			apdat_.Zsort(0);
+			g.PushMatrix(Matrix.ScaleTemporary(scale_ / 100f, scale_ / 100f, 0, VIEW_Y));
+			g.PushOrigin(GetViewOffsetX(), GetViewOffsetY(), false);
+			apdat_.DrawZSortObjects(g, 0);
+			g.PopOrigin();
+			g.PopMatrix();
 		}
 
 		// カーソルを動かし、カメラをカーソル中心に合わせる

@@ -1,5 +1,6 @@
 // Stand-in for the bririlin framework's resource pack: no real art is read; every manager holds enough blank
-// images, sebs and silent sounds for the indices the game uses, and drawing does nothing.
+// images, sebs and silent sounds for the indices the game uses, and drawing does nothing. The sebs of an art archive
+// the game loads (map chips, events, title) have two depth layers, as map chip art has (see Seb).
 namespace bririlin.unity.ui {
 	public class ResourceManager {
 		private static readonly int SIZE = 256;
@@ -7,6 +8,7 @@ namespace bririlin.unity.ui {
 		public Image[] img;
 		public Seb[] seb;
 		public SoundBase[] sound;
+		internal bool layered_;
 
 		public ResourceManager(string imgName, string sebName, object a, object b, object c, object d, object e) {
 			img = new Image[SIZE];
@@ -21,6 +23,7 @@ namespace bririlin.unity.ui {
 
 		// 中身(置き換え用の絵のアーカイブ)は読まない
 		public void Load(byte[] data, int type) {
+			layered_ = true;
 		}
 
 		public void Dispose() {
