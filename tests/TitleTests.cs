@@ -67,13 +67,16 @@ namespace tests {
 			Assert.Contains("データを選択してください", output.Substring(output.LastIndexOf("ロードに失敗しました")));
 		}
 
-		// job 4: slot → 削除 → はい: the slot shows empty, also after a restart
+		// job 4: slot → 削除 → いいえ → 戻る keeps the slot; 削除 → はい: the slot shows empty, also after a restart
 		[Fact]
 		public void DeletedSlotShowsEmpty() {
 			string dir = SavedGame();
-			string output = Play.Run(dir, Cat(SLOTS, new[] { "key OK", "frames 5", "key DOWN", "key DOWN", "key OK", "frames 5", "screen", "key LEFT", "key OK", "frames 5", "screen" }));
-			Assert.Contains("消えてしまいます", output);
-			string after = output.Substring(output.LastIndexOf("消えてしまいます"));
+			string[] delete = { "key OK", "frames 5", "key DOWN", "key DOWN", "key OK", "frames 5", "screen" };
+			string output = Play.Run(dir, Cat(SLOTS, delete, new[] { "key OK", "frames 3", "key SOFT2", "frames 5", "screen" }, delete, new[] { "key LEFT", "key OK", "frames 5", "screen" }));
+			string[] parts = output.Split("消えてしまいます");
+			Assert.Equal(3, parts.Length);
+			Assert.Contains("寿司太郎", parts[1]);
+			string after = parts[2];
 			after = after.Substring(after.IndexOf("[戻る]"));
 			Assert.Contains("空きスロット", after);
 			Assert.DoesNotContain("寿司太郎", after);

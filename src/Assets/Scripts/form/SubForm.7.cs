@@ -385,7 +385,7 @@ namespace form {
 				return menus_[select_];
 			}
 			if (apdat_.IsPushSoftLabel(2)) {
-				Pop();
+				Pop(-1);
 			}
 			return null;
 		}
