@@ -12,10 +12,12 @@ namespace tests {
 			Assert.DoesNotContain("dialog", output);
 		}
 
-		// job 2: a typed shop name starts the game screen, and the shop runs (the month's upkeep is taken from the money)
+		// job 2: a name with a ban word is refused; a typed shop name starts the game screen, and the shop runs (the month's upkeep is taken from the money)
 		[Fact]
 		public void NewGameWithAShopNameRunsTheShop() {
-			string output = Play.Run(Play.NewSaveDir(), Play.NewGame("寿司太郎").Concat(new[] { "screen", "frames 600", "screen" }).ToArray());
+			string[] banned = { "frames 10", "key OK", "frames 5", "key OK", "frames 5", "text 寿司死ね屋", "frames 5", "screen", "key OK" };
+			string output = Play.Run(Play.NewSaveDir(), banned.Concat(Play.NewGame("寿司太郎").Skip(2)).Concat(new[] { "screen", "frames 600", "screen" }).ToArray());
+			Assert.Contains("不可使用禁用词", output);
 			Assert.Contains("寿司太郎", output);
 			Assert.Contains("[メニュー]", output);
 			Assert.Contains("500,000円", output);
