@@ -81,7 +81,7 @@ namespace host {
 				break;
 			case "text":
 			case "cancel":
-				dalviren.panel.MainPanel.Answer(w[0] == "text" ? w[1] : null);
+				dalviren.panel.MainPanel.Answer(w[0] == "text" ? (w.Length > 1 ? w[1] : "") : null);
 				Frame();
 				break;
 			case "screen":
