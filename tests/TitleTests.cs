@@ -90,7 +90,7 @@ namespace tests {
 		public void LiteHighScoresPointToTheFullVersion() {
 			string output = Play.Run(Play.NewSaveDir(), Cat(new[] { "frames 10", "key RIGHT", "key OK", "frames 2", "key LEFT" }, Play.NewGame("寿司太郎"),
 				Sys("key DOWN", "key DOWN", "key DOWN", "key OK", "frames 30", "screen")));
-			Assert.Contains("browser: market://details?id=", output);
+			Assert.Contains("browser: market://details?id=com.example.sushi\n", output);
 			Assert.Contains("ハイスコアは正式版でご利用頂", output);
 		}
 

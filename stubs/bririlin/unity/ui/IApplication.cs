@@ -68,7 +68,7 @@ namespace bririlin.unity.ui {
 		public int GetOrientation() { return orientation_; }
 		public void SetOrientation(int orientation) { if (orientation >= 0) orientation_ = orientation; }
 		public void ResetOrientation() { orientation_ = 0; }
-		public string GetPackageName() { return "com.example.sushi"; }
+		public string GetPackageName() { return "com.example.sushil"; }		// Lite: the full version's id + one character
 		public bool Focus() { return true; }
 
 		public virtual FormManagerBase GetFormManager() { return null; }
