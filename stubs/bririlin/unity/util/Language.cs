@@ -1,5 +1,6 @@
 // Replacement of the bririlin framework's Language: the language setting and the soft-key / text translation tables
-// (a row = the Japanese text, then its translation per language); a text not in the table stays as given.
+// (a row = the key, then the text per language, Japanese first; an empty key = the Japanese text); a text not in
+// the table stays as given.
 using System.Collections.Generic;
 
 namespace bririlin.unity.util
@@ -47,7 +48,7 @@ namespace bririlin.unity.util
 		private static Dictionary<string, string[]> MakeTable(string[][] table) {
 			Dictionary<string, string[]> d = new Dictionary<string, string[]>();
 			foreach (string[] row in table) {
-				if (row.Length > 0) d.TryAdd(row[0], row);
+				if (row.Length > 1) d.TryAdd(row[0].Length > 0 ? row[0] : row[1], row);
 			}
 			return d;
 		}
@@ -55,7 +56,7 @@ namespace bririlin.unity.util
 		// 見つからなければ fallback で元の文字列、さもなくば null
 		private static string Translate(Dictionary<string, string[]> table, string text, bool fallback) {
 			string[] row;
-			if (text != null && table.TryGetValue(text, out row) && lang_ < row.Length && row[lang_].Length > 0) return row[lang_];
+			if (text != null && table.TryGetValue(text, out row) && lang_ + 1 < row.Length && row[lang_ + 1].Length > 0) return row[lang_ + 1];
 			return fallback ? text : null;
 		}
 
