@@ -108,7 +108,7 @@ namespace tests {
 		public void DevelopANewRecipe() {
 			using (Play.Session s = Start()) {
 				DevelopmentMenu(s, 0);
-				Wait(s, "開発には『開発室』が必要です", true);
+				Wait(s, "開発には『試作室』が必要です", true);
 				Close(s);
 				BuildRoom(s);
 				Assert.Contains("弟子にしてください", Joined(s.Log));
