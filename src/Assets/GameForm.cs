@@ -57,7 +57,7 @@ public partial class GameForm : MyFormBase
                             apdat_.AddPopupScriptBuffer(
                                 new int[]{0,bonus[1],6},  //売上を加算
                                 1,   //商店ﾎﾟｯﾌﾟｱｯﾌﾟ
-                                LT("副賞『<co=000080>金</co><0>獲得", YEN(bonus[1]))
+                                LT("副賞『<co=000080>金</co>』<0>獲得", YEN(bonus[1]))
                             );
                         }else if(bonus[0] == -2){
                             apdat_.AddPopupScriptBuffer(

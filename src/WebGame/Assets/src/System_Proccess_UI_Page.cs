@@ -922,7 +922,7 @@ namespace form
 							g.SetColor(128, 128, 128);
 						}
 						g.DrawString(LF("10,+2,+1"), AppData.SEASONNAME[i + 0], l + 17, y, Graphics.BASELINE|Graphics.LEFT);	
-						l = l + 60 + 18;
+						l = l + 44;
 					}
 					GameView.AddTouch(2, TouchOption.Create(2));
 				}
