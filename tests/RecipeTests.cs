@@ -144,6 +144,24 @@ namespace tests {
 			}
 		}
 
+		// ショップで特製醤油を買い, 食材強化の一覧で keys の食材に使う. 使う前の食材の画面を返す
+		static string Strengthen(Play.Session s, params string[] keys) {
+			Keys(s, "SOFT2", "DOWN", "DOWN", "OK");
+			Wait(s, "決定キーで購入します");
+			Keys(s, "OK", "SOFT2");
+			Close(s);
+			DevelopmentMenu(s, 1);
+			Wait(s, "食材の一覧");
+			Keys(s, keys);
+			Wait(s, "アイテムを使う");
+			string before = s.screen_;
+			Keys(s, "OK");
+			Wait(s, "アイテムの一覧");
+			Keys(s, "OK");
+			Wait(s, "旨味が大幅にアップしました");
+			return before;
+		}
+
 		// job 21: アイテムが無ければ断られる. 特製醤油を使うとタマゴの旨味が上がり, タマゴを使う料理が更新される
 		[Fact]
 		public void StrengthenAnIngredientWithAnItem() {
@@ -152,19 +170,7 @@ namespace tests {
 				Assert.Contains("ｱｲﾃﾑを持っていません", s.screen_);
 				Close(s);
 				Keys(s, "SOFT2", "SOFT2");
-				Keys(s, "SOFT2", "DOWN", "DOWN", "OK");
-				Wait(s, "決定キーで購入します");
-				Keys(s, "OK", "SOFT2");
-				Close(s);
-				DevelopmentMenu(s, 1);
-				Wait(s, "食材の一覧");
-				Keys(s, "OK");
-				Wait(s, "アイテムを使う");
-				Assert.Matches(@"旨味\n +\d+ +\d+  \+\n +\d+ +\d+  12\n", s.screen_);
-				Keys(s, "OK");
-				Wait(s, "アイテムの一覧");
-				Keys(s, "OK");
-				Wait(s, "旨味が大幅にアップしました");
+				Assert.Matches(@"旨味\n +\d+ +\d+  \+\n +\d+ +\d+  12\n", Strengthen(s, "OK"));
 				Assert.Matches(@"旨味\n +\d+ +\d+  20\n", s.screen_);
 				Keys(s, "OK");
 				Wait(s, "料理が 1個更新されました");
@@ -232,12 +238,16 @@ namespace tests {
 			}
 		}
 
-		// job 26: 最初は参加出来るコンクールが無い. 5月に募集が始まり, 応募すると翌月に大会が開かれ, 優勝なら賞金, 負ければ参加賞
+		// job 26: 最初は参加出来るコンクールが無い. 5月に募集が始まり, 応募すると翌月に大会が開かれ, 優勝すると賞金がお金に入る
 		[Fact]
 		public void EnterACookingContest() {
 			using (Play.Session s = Start()) {
 				DevelopmentMenu(s, 3);
 				Assert.Contains("参加出来るコンクールが", s.screen_);
+				Close(s);
+				Keys(s, "SOFT2", "SOFT2");
+				Strengthen(s, "DOWN", "DOWN", "DOWN", "OK");		// サーモン: 審査が 16点から 18点になり優勝する
+				Keys(s, "OK");
 				Close(s);
 				Keys(s, "SOFT2", "SOFT2");
 				BuildRoom(s);
@@ -253,9 +263,11 @@ namespace tests {
 				Assert.Contains("ｺﾝｸｰﾙに応募します", s.screen_);
 				Keys(s, "OK");
 				Close(s);
-				Wait(s, "賞金100,000円が贈られます");
+				Wait(s, "賞金100,000円と副賞が贈られます");
+				long money = Money(s.screen_);
 				Assert.Contains("ｴﾝﾄﾘｰNo4", s.Log);
-				Wait(s, "あなたのお店です!! 賞金100,000円|参加賞『すしコイン』3枚獲得", true);
+				Wait(s, "あなたのお店です!! 賞金100,000円", true);
+				Assert.Equal(money + 100000, Money(s.screen_));
 			}
 		}
 	}
