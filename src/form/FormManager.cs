@@ -16,12 +16,12 @@ namespace form
 			return instance_;
 		}
 
-		public new void OnDraw() {
+		public void OnDraw() {
 			DrawAllForms();
 		}
 
 		// 全フォームを下から順に描画する (まだ Init していないフォームは描かない)
-		public new void DrawAllForms() {
+		public void DrawAllForms() {
 			Graphics g = Canvas.GetInstance().GetGraphics();
 			g.BeginFrame();
 			GameView view = SurfaceManager.view_;

@@ -65,21 +65,6 @@ namespace bririlin.unity.form
 			}
 		}
 
-		public void OnDraw() {
-			DrawAllForms();
-		}
-
-		// 全フォームを下から順に描画する
-		public void DrawAllForms() {
-			Graphics g = Canvas.GetInstance().GetGraphics();
-			g.BeginFrame();
-			foreach (FormBase form in this.forms_.ToArray()) {
-				if (form.inited_) {
-					form.Draw(g);
-				}
-			}
-		}
-
 		public bool Push(FormBase form) {
 			return Push(null, form);
 		}
