@@ -12,7 +12,8 @@ namespace tests {
 			Assert.DoesNotContain("dialog", output);
 		}
 
-		// job 2: a name with a ban word is refused; a typed shop name starts the game screen, and the shop runs (the month's upkeep is taken from the money)
+		// job 2: a name holding a ban word is refused; a typed shop name starts the game screen, and the shop runs (the month's
+		// upkeep is taken from the money)
 		[Fact]
 		public void NewGameWithAShopNameRunsTheShop() {
 			string[] banned = { "frames 10", "key OK", "frames 5", "key OK", "frames 5", "text 寿司死ね屋", "frames 5", "screen", "key OK" };
