@@ -60,9 +60,10 @@ namespace host {
 				}
 				break;
 			case "key":
-				int bit = Array.IndexOf(KEYS, w[1].ToUpperInvariant());
+				string name = w.Length > 1 ? w[1] : "";
+				int bit = Array.IndexOf(KEYS, name.ToUpperInvariant());
 				if (bit < 0 || KEYS[bit] == "") {
-					out_.WriteLine("unknown key " + w[1]);
+					out_.WriteLine("unknown key " + name);
 					break;
 				}
 				Canvas.GetInstance().KeyClick(1 << bit);
