@@ -74,7 +74,7 @@ namespace tests {
 				p_.StandardInput.Flush();
 				StringBuilder sb = new StringBuilder();
 				string line;
-				while (screens > 0 && (line = p_.StandardOutput.ReadLine()) != null) {
+				while (screens > 0 && (line = ReadLine()) != null) {
 					sb.Append(line).Append('\n');
 					if (line.StartsWith("[")) {		// 画面の最後はソフトキーの行
 						screens--;
@@ -88,6 +88,16 @@ namespace tests {
 				int begin = Array.FindLastIndex(lines, Math.Max(lines.Length - 2, 0), l => l.StartsWith("[")) + 1;
 				screen_ = string.Join("\n", lines, begin, lines.Length - begin);
 				return sb.ToString();
+			}
+
+			// ホストの次の行: 1分答えなければ (止まった) ホストを終わらせて失敗にする
+			string ReadLine() {
+				var next = p_.StandardOutput.ReadLineAsync();
+				if (!next.Wait(60000)) {
+					p_.Kill();
+					throw new TimeoutException("the host does not answer:\n" + log_);
+				}
+				return next.Result;
 			}
 
 			// 命令のあとの画面
