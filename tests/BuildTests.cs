@@ -4,8 +4,9 @@ using Xunit;
 
 namespace tests {
 	// jobs 10-15, 23: building on the map. The map is drawn with sprites only: the cells are tapped at their screen
-	// positions (cell (x, y) is at 30*(x-y)+30-camX, 15*(x+y)+15-camY+24). The new game's camera is (-150, 742):
-	// kitchen (27,28) at (150,122), lane (28,27) at (210,122), floor (30,32) at (120,227), (30,29) at (210,182).
+	// positions (cell (x, y) is at 30*(x-y)+30-camX, 15*(x+y)+15-camY+24). The new game's camera is (-195, 719):
+	// kitchen (27,28) at (195,145), lane (26,27) at (195,115), floor (30,32) at (165,250). The build cursor starts
+	// on (26,29) and takes the taps up to about a cell to its right: the kitchen is tapped there at (205,150).
 	// A tap on another cell than the cursor's moves the cursor there (the camera follows, the cell ends near the
 	// screen centre); a tap on the cursor's cell places, picks or removes.
 	public class BuildTests {
@@ -15,8 +16,8 @@ namespace tests {
 			using (Session s = new Session()) {
 				s.NewGame();
 				Assert.Contains("ｲﾝﾃﾘｱ", s.Menu(30, 40));
-				Assert.Contains("住所(28,30)", s.Talks(s.Do("tap 70 95", "frames 5")));
-				Assert.Contains("住所(30,32)", s.Do("tap 120 227", "frames 8"));
+				Assert.Contains("住所(26,29)", s.Talks(s.Do("tap 70 95", "frames 5")));
+				Assert.Contains("住所(30,32)", s.Do("tap 165 250", "frames 8"));
 				Assert.Contains("495,000円", s.Do("tap 120 160", "frames 2"));
 				Assert.Contains("施設と重なっています", s.Do("tap 120 160", "frames 2"));
 			}
@@ -29,7 +30,7 @@ namespace tests {
 				s.NewGame();
 				s.Menu(30, 40);
 				Assert.Contains("回転レーン", s.Talks(s.Do("tap 120 40", "frames 3", "tap 70 95", "frames 5")));
-				s.Do("tap 210 182", "frames 8");
+				s.Do("tap 165 250", "frames 8", "tap 210 115", "frames 8");	// (30,32) へ、そこから (30,29) へ
 				string rect = s.Do("drag 120 152 60 212");
 				Assert.Contains("どこまで敷きますか？", rect);
 				Assert.Contains("16,000円", rect);
@@ -39,14 +40,15 @@ namespace tests {
 			}
 		}
 
-		// job 12: 撤去で調理場を取り除く. 提案書「つるはしの購入」でつるはしが届くと、撤去が拡張予定地へ案内し、土地が広がる
+		// job 12: 撤去で調理場を取り除く. 提案書「つるはしの購入」でつるはしが届くと、撤去が拡張予定地へ案内し、土地が広がる.
+		// その後も店は動き続ける
 		[Fact]
 		public void DemolishAKitchenAndExpandTheLotWithHammers() {
 			using (Session s = new Session()) {
 				s.NewGame();
 				s.Menu(30, 40);
 				s.Do("tap 160 95", "frames 5");
-				Assert.Contains("調理場", s.Do("tap 150 122", "frames 8"));
+				Assert.Contains("調理場", s.Do("tap 205 150", "frames 8"));
 				Assert.DoesNotContain("調理場", s.Do("tap 120 152", "frames 2"));
 				s.Home(s.Do("key SOFT2", "frames 5"));
 				string menu;
@@ -64,6 +66,10 @@ namespace tests {
 				Assert.Contains("拡張予定地", s.Talks(s.Do("tap 160 95", "frames 15")));	// 撤去: つるはしの説明で拡張予定地へ
 				s.Talks(s.Do("key OK", "frames 40"));
 				Assert.Contains("お店の土地が広がりました", s.Log);
+				s.Home(s.Do("key SOFT2", "frames 5"));
+				for (int i = 0; i < 6; i++) {
+					s.Home(s.Do("frames 50"));		// 広げた後も店が動く (通りがかりの人が新しい敷地に残らない)
+				}
 			}
 		}
 
@@ -75,7 +81,7 @@ namespace tests {
 				s.Home(s.Menu(30, 40));
 				s.Menu(30, 40);
 				Assert.Contains("どの施設を配置換えしますか？", s.Do("tap 160 150", "frames 5"));
-				Assert.Contains("調理場", s.Do("tap 150 122", "frames 8"));
+				Assert.Contains("調理場", s.Do("tap 205 150", "frames 8"));
 				Assert.Contains("どこに移動しますか？", s.Do("tap 120 152", "frames 3"));
 				Assert.Contains("どこに配置しますか？", s.Do("tap 90 197", "frames 8"));
 				Assert.Contains("495,000円", s.Do("tap 120 152", "frames 3"));
@@ -89,8 +95,8 @@ namespace tests {
 		public void InspectTheMap() {
 			using (Session s = new Session()) {
 				s.NewGame();
-				s.Do("drag 150 122 90 152", "frames 20");	// 調理場を左下へ (離したあと少し流れる)
-				string facility = s.Open(56, 169);
+				s.Do("drag 195 145 135 175", "frames 20");	// 調理場を左下へ (離したあと少し流れる)
+				string facility = s.Open(101, 192);
 				Assert.Contains("施設情報", facility);
 				Assert.Contains("調理場", facility);
 				s.Home(s.Do("key SOFT2", "frames 3"));
@@ -121,12 +127,12 @@ namespace tests {
 		public void AssignACookToTheKitchen() {
 			using (Session s = new Session()) {
 				s.NewGame();
-				Assert.Contains("ミニョン", s.Open(150, 122));
+				Assert.Contains("ミニョン", s.Open(195, 145));
 				Assert.Contains("職人を雇っていません", s.Do("tap 120 195", "frames 3"));
 				s.Home(s.Do("key OK", "frames 3"));
 				s.Menu(30, 40);
 				s.Talks(s.Do("tap 120 40", "frames 3", "tap 160 150", "frames 5"));
-				s.Do("tap 120 227", "frames 8");
+				s.Do("tap 165 250", "frames 8");
 				Assert.Contains("450,000円", s.Do("tap 120 160", "frames 3"));
 				for (int i = 0; i < 20 && !s.Log.Contains("最初の職人"); i++) {
 					s.Talks(s.Do("frames 30"));
@@ -146,14 +152,14 @@ namespace tests {
 		public void UpgradeATeaHouseWithAnItem() {
 			using (Session s = new Session()) {
 				s.NewGame();
-				Assert.Contains("座席情報", s.Open(210, 122));
+				Assert.Contains("座席情報", s.Open(195, 115));
 				Assert.Contains("ｱｲﾃﾑを持っていません", s.Do("tap 120 220", "frames 3"));
 				s.Home(s.Do("key OK", "frames 3"));
 				s.Menu(30, 90);
 				s.Home(s.Do("tap 100 147", "frames 5"));
 				s.Menu(30, 40);
 				s.Talks(s.Do("tap 120 40", "frames 3", "tap 70 200", "frames 5"));
-				s.Do("tap 120 227", "frames 8");
+				s.Do("tap 165 250", "frames 8");
 				Assert.Contains("お茶処", s.Do("tap 120 160", "frames 3"));
 				s.Home(s.Do("key SOFT2", "frames 3"));
 				Assert.Equal(10, Quality(s.Open(120, 160)));
