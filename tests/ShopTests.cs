@@ -6,9 +6,9 @@ using Xunit;
 namespace tests {
 	// jobs 8, 9, 28, 34, 35: the restaurant running by itself (the world only moves while no talk or page is open)
 	public class ShopTests {
-		// 新しいゲームの後、カーソルを地図の隅 (誰も通らない所) に置く: その後の決定キーは会話を送るだけ
+		// 新しいゲームの後、カーソルを店の西の壁 (20,28) (誰も通らない所) に置く: その後の決定キーは会話を送るだけ
 		static IEnumerable<string> Start(string name) {
-			return Play.NewGame(name).Concat(new[] { "tap 2 60" });
+			return Play.NewGame(name).Concat(new[] { "tap 2 40" });
 		}
 
 		// 決定キー n 回、10 フレームおき (screen: 毎回画面を出す)
