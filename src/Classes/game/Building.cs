@@ -377,7 +377,7 @@ namespace game
 
                 if (apdat_.save_.ints[26] == 1 || apdat_.save_.ints[26] == 2)
                 {
-                    long x = mapchip_.xi_ * Building.FUKIDASHI_HEIGHT - mapchip_.yi_ * Building.FUKIDASHI_HEIGHT + 60;
+                    long x = mapchip_.xi_ * Map.STEP_X - mapchip_.yi_ * Map.STEP_X + 60;
                     long y = mapchip_.yi_ * 15 + mapchip_.xi_ * 15 + 15;
 
                     for (int i = 0; i < humanMax && !greet; i++)

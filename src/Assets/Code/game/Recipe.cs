@@ -449,7 +449,7 @@ namespace game
 			
 			if (bestSeason == true)
 			{
-				price = price * 2 / Recipe.ADDITINALRATIO_OTHER * Recipe.ADDITINALRATIO_OTHER;
+				price = price * 2 / 50 * 50;
 			}
 			
 			return price;
@@ -471,7 +471,7 @@ namespace game
 			price += AppData.ClampMax(valueRank, 5) * 100;
 			valueRank = AppData.ClampMin(valueRank - 5, 0);
 			
-			price += valueRank * Recipe.ADDITINALRATIO_OTHER;
+			price += valueRank * 50;
 
 			return price;
 		}

@@ -2092,13 +2092,13 @@ namespace game{
 			for(int yi = lotTop_; yi <= lotBottom_; yi++) {
 				for(int xi = lotLeft_; xi <= lotRight_; xi++) {
 				MapChip mc = this.mapchips_[yi][xi];
-				bool result = mc.SetFloor(Map.ONE_STEP_COST, 0);
+				bool result = mc.SetFloor(ChipModel.MODEL.CARPET, 0);
 				if(!result) {
 					if(mc.CheckSpace()) {
-						mc.InsertUnderStack(Map.ONE_STEP_COST, 0, 0);
+						mc.InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
 					}
 					else {
-				        mc.SetModelId(Map.ONE_STEP_COST, 0);
+				        mc.SetModelId(ChipModel.MODEL.CARPET, 0);
 					}
 				}
 			}}
@@ -2109,7 +2109,7 @@ namespace game{
 					MapChip mc = this.mapchips_[yi][xi];
 
 					if(mc.Check(ChipModel.CF.SET_FLOOR)) {
-						mc.SetFloor(Map.ONE_STEP_COST, mc.GetFillFloorFrame());
+						mc.SetFloor(ChipModel.MODEL.CARPET, mc.GetFillFloorFrame());
 					}
 					
 					if(mc.GetModelType() != ChipModel.TYPE.LANE) continue;
@@ -2136,9 +2136,9 @@ namespace game{
 				Building door = (Building)modelTable_[ChipModel.MODEL.DOOR].elementData[i];
 				for(int j = 0; j < door.mapchips_.Length; j++) {
 					for(int k = 0; k < door.mapchips_[j].Length; k++) {
-						bool result = door.mapchips_[j][k].SetFloor(Map.ONE_STEP_COST, 0);
+						bool result = door.mapchips_[j][k].SetFloor(ChipModel.MODEL.CARPET, 0);
 						if(!result) {
-							door.mapchips_[j][k].InsertUnderStack(Map.ONE_STEP_COST, 0, 0);
+							door.mapchips_[j][k].InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
 						}
 					}
 				}
@@ -2218,7 +2218,7 @@ namespace game{
 						if(1 <= j && j < w - 1 && 1 <= i && i < h - 1
 							&& chip.Check(ChipModel.CF.SPACE)
 						) {
-							chip.SetModelId(Map.ONE_STEP_COST, 0);
+							chip.SetModelId(ChipModel.MODEL.CARPET, 0);
 						}
 					}
 					else {
@@ -2229,13 +2229,13 @@ namespace game{
 							this.Destruct(chip);
 							if(chip.Check(ChipModel.CF.SPACE) || chip.GetModelType() == ChipModel.TYPE.DOOR)
 							{
-								chip.InsertUnderStack(Map.ONE_STEP_COST, 0, 0);
+								chip.InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
 							}
 							this.Build(newModel, (int)chip.xi_, (int)chip.yi_, true, c);
 						}
 						else if (chip.Check(ChipModel.CF.SPACE))
 						{
-							chip.InsertUnderStack(Map.ONE_STEP_COST, 0, 0);
+							chip.InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
 							this.Build(newModel, (int)chip.xi_, (int)chip.yi_, true, c);
 						}
 					}
