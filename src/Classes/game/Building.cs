@@ -1149,7 +1149,7 @@ namespace game
         /// <returns>周辺座標。</returns>
         private int[] GetAroundRect(int range)
         {
-            return GetAroundRect(model_, (int)mapchip_.xi_, (int)mapchip_.yi_, frame_, range);
+            return GetAroundRect(model_, mapchip_.xi_, mapchip_.yi_, frame_, range);
         }
 
         /// <summary>
@@ -1891,7 +1891,7 @@ namespace game
             }
 
             this.counterInfo_ = new int[4];
-            this.counterInfo_[0] = CheckCounter((int) mapchip_.xi_, (int) mapchip_.yi_, model_.id_, frame_) ? 1 : 0;
+            this.counterInfo_[0] = CheckCounter(mapchip_.xi_, mapchip_.yi_, model_.id_, frame_) ? 1 : 0;
 
             if (this.counterInfo_[0] == 1)
             {

@@ -38,7 +38,7 @@ namespace game
 			y_ = (SByte)y;
 			fromX_ = -1;
 			fromY_ = -1;
-			flag_ = (SByte)0;
+			flag_ = 0;
 		}
 	}
 }

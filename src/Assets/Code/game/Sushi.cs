@@ -186,7 +186,7 @@ namespace game
 			for (int i = 0; i < apdat.orderQueue_.elementCount; i ++)
 			{
 				object[] obj = (object[])apdat.orderQueue_.elementData[i];
-				if (obj[2] == (object)this)
+				if (obj[2] == this)
 				{
 					obj[2] = null;
 				}

@@ -756,7 +756,7 @@ namespace game{
 			
 			///////////////////////////////// 建物の配置
 			if(buildModel.Check(ChipModel.CF.BUILD)) {
-				Building mostParent = new Building((int)mapchip.xi_, (int)mapchip.yi_);
+				Building mostParent = new Building(mapchip.xi_, mapchip.yi_);
 				mostParent.SetModelId(buildModel.id_, frame);
 				mostParent.buildWait_ = mostParent.buildMaxWait_ = buildModel.buildWait_;
 				
@@ -1286,7 +1286,7 @@ namespace game{
 				}
 				
 				for(int i = 0; i < AppData.DIRECT3.Length; i++) {
-					MapChip mapchip = mcs[(int)node1.y_][(int)node1.x_];
+					MapChip mapchip = mcs[node1.y_][node1.x_];
 					if(mapchip == null) continue;
 					int cost = mapchip.neighborRouteCost_[0][AppData.DIRECT3_DIR[i]];
 					
@@ -1588,16 +1588,16 @@ namespace game{
 
                     sbyte dir = -1;
                     if (rn.fromY_ == y - 1) {
-                        dir = (sbyte)0;
+                        dir = 0;
                     }
                     else if (rn.fromY_ == y + 1) {
-                        dir = (sbyte)2;
+                        dir = 2;
                     }
                     else if (rn.fromX_ == x - 1) {
-                        dir = (sbyte)3;
+                        dir = 3;
                     }
                     else if (rn.fromX_ == x + 1) {
-                        dir = (sbyte)1;
+                        dir = 1;
                     }
 
                     sbyte cost = (sbyte)(-1 << 7);
@@ -2231,12 +2231,12 @@ namespace game{
 							{
 								chip.InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
 							}
-							this.Build(newModel, (int)chip.xi_, (int)chip.yi_, true, c);
+							this.Build(newModel, chip.xi_, chip.yi_, true, c);
 						}
 						else if (chip.Check(ChipModel.CF.SPACE))
 						{
 							chip.InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
-							this.Build(newModel, (int)chip.xi_, (int)chip.yi_, true, c);
+							this.Build(newModel, chip.xi_, chip.yi_, true, c);
 						}
 					}
 				}
