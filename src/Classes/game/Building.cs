@@ -722,7 +722,6 @@ namespace game
         /// </summary>
         public void DestructEnd()
         {
-            MapChip[][] mapchips = apdat_.map_.mapchips_;
             ChipModel model = this.model_;
 
             // 建物の関係を整理します。
@@ -1127,8 +1126,6 @@ namespace game
         /// <returns>使用するリソース。</returns>
         public ResourceManager GetResource()
         {
-            ChipModel model = this.model_;
-
             ResourceManager resource = apdat_.resChip_[0];
             return resource;
         }
@@ -1164,7 +1161,6 @@ namespace game
                 apdat_ = AppData.GetInstance();
                 chipModels_ = apdat_.chipModels_;
             }
-            MapChip[][] mapchips = apdat_.map_.mapchips_;
 
             // 建物サイズ
             int modelWidth = model.GetWidthNum(frame);
