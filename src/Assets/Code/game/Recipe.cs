@@ -831,7 +831,7 @@ namespace game
 			return 0;
 		}
 
-		public CookTypeData GetTypeA()
+		public CookTypeData GetCookTypeData()
 		{
 			if (cookType_ == -1)
 			{

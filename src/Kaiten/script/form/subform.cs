@@ -191,7 +191,7 @@ namespace form
 									}
 									else
 									{
-										if(recipe.GetTypeA().Check(4) == true) continue;
+										if(recipe.GetCookTypeData().Check(4) == true) continue;
 									}
 									if(contest.termIngredient_ != -1)
 									{
