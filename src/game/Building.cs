@@ -377,7 +377,7 @@ namespace game
 
                 if (apdat_.save_.ints[26] == 1 || apdat_.save_.ints[26] == 2)
                 {
-                    long x = mapchip_.xi_ * Building.FUKIDASHI_HEIGHT - mapchip_.yi_ * Building.FUKIDASHI_HEIGHT + 60;
+                    long x = mapchip_.xi_ * Map.STEP_X - mapchip_.yi_ * Map.STEP_X + 60;
                     long y = mapchip_.yi_ * 15 + mapchip_.xi_ * 15 + 15;
 
                     for (int i = 0; i < humanMax && !greet; i++)
@@ -722,7 +722,6 @@ namespace game
         /// </summary>
         public void DestructEnd()
         {
-            MapChip[][] mapchips = apdat_.map_.mapchips_;
             ChipModel model = this.model_;
 
             // 建物の関係を整理します。
@@ -1127,8 +1126,6 @@ namespace game
         /// <returns>使用するリソース。</returns>
         public ResourceManager GetResource()
         {
-            ChipModel model = this.model_;
-
             ResourceManager resource = apdat_.resChip_[0];
             return resource;
         }
@@ -1149,7 +1146,7 @@ namespace game
         /// <returns>周辺座標。</returns>
         private int[] GetAroundRect(int range)
         {
-            return GetAroundRect(model_, (int)mapchip_.xi_, (int)mapchip_.yi_, frame_, range);
+            return GetAroundRect(model_, mapchip_.xi_, mapchip_.yi_, frame_, range);
         }
 
         /// <summary>
@@ -1164,7 +1161,6 @@ namespace game
                 apdat_ = AppData.GetInstance();
                 chipModels_ = apdat_.chipModels_;
             }
-            MapChip[][] mapchips = apdat_.map_.mapchips_;
 
             // 建物サイズ
             int modelWidth = model.GetWidthNum(frame);
@@ -1891,7 +1887,7 @@ namespace game
             }
 
             this.counterInfo_ = new int[4];
-            this.counterInfo_[0] = CheckCounter((int) mapchip_.xi_, (int) mapchip_.yi_, model_.id_, frame_) ? 1 : 0;
+            this.counterInfo_[0] = CheckCounter(mapchip_.xi_, mapchip_.yi_, model_.id_, frame_) ? 1 : 0;
 
             if (this.counterInfo_[0] == 1)
             {

@@ -756,7 +756,7 @@ namespace game{
 			
 			///////////////////////////////// 建物の配置
 			if(buildModel.Check(ChipModel.CF.BUILD)) {
-				Building mostParent = new Building((int)mapchip.xi_, (int)mapchip.yi_);
+				Building mostParent = new Building(mapchip.xi_, mapchip.yi_);
 				mostParent.SetModelId(buildModel.id_, frame);
 				mostParent.buildWait_ = mostParent.buildMaxWait_ = buildModel.buildWait_;
 				
@@ -1286,7 +1286,7 @@ namespace game{
 				}
 				
 				for(int i = 0; i < AppData.DIRECT3.Length; i++) {
-					MapChip mapchip = mcs[(int)node1.y_][(int)node1.x_];
+					MapChip mapchip = mcs[node1.y_][node1.x_];
 					if(mapchip == null) continue;
 					int cost = mapchip.neighborRouteCost_[0][AppData.DIRECT3_DIR[i]];
 					
@@ -1588,16 +1588,16 @@ namespace game{
 
                     sbyte dir = -1;
                     if (rn.fromY_ == y - 1) {
-                        dir = (sbyte)0;
+                        dir = 0;
                     }
                     else if (rn.fromY_ == y + 1) {
-                        dir = (sbyte)2;
+                        dir = 2;
                     }
                     else if (rn.fromX_ == x - 1) {
-                        dir = (sbyte)3;
+                        dir = 3;
                     }
                     else if (rn.fromX_ == x + 1) {
-                        dir = (sbyte)1;
+                        dir = 1;
                     }
 
                     sbyte cost = (sbyte)(-1 << 7);
@@ -2092,13 +2092,13 @@ namespace game{
 			for(int yi = lotTop_; yi <= lotBottom_; yi++) {
 				for(int xi = lotLeft_; xi <= lotRight_; xi++) {
 				MapChip mc = this.mapchips_[yi][xi];
-				bool result = mc.SetFloor(Map.ONE_STEP_COST, 0);
+				bool result = mc.SetFloor(ChipModel.MODEL.CARPET, 0);
 				if(!result) {
 					if(mc.CheckSpace()) {
-						mc.InsertUnderStack(Map.ONE_STEP_COST, 0, 0);
+						mc.InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
 					}
 					else {
-				        mc.SetModelId(Map.ONE_STEP_COST, 0);
+				        mc.SetModelId(ChipModel.MODEL.CARPET, 0);
 					}
 				}
 			}}
@@ -2109,7 +2109,7 @@ namespace game{
 					MapChip mc = this.mapchips_[yi][xi];
 
 					if(mc.Check(ChipModel.CF.SET_FLOOR)) {
-						mc.SetFloor(Map.ONE_STEP_COST, mc.GetFillFloorFrame());
+						mc.SetFloor(ChipModel.MODEL.CARPET, mc.GetFillFloorFrame());
 					}
 					
 					if(mc.GetModelType() != ChipModel.TYPE.LANE) continue;
@@ -2136,9 +2136,9 @@ namespace game{
 				Building door = (Building)modelTable_[ChipModel.MODEL.DOOR].elementData[i];
 				for(int j = 0; j < door.mapchips_.Length; j++) {
 					for(int k = 0; k < door.mapchips_[j].Length; k++) {
-						bool result = door.mapchips_[j][k].SetFloor(Map.ONE_STEP_COST, 0);
+						bool result = door.mapchips_[j][k].SetFloor(ChipModel.MODEL.CARPET, 0);
 						if(!result) {
-							door.mapchips_[j][k].InsertUnderStack(Map.ONE_STEP_COST, 0, 0);
+							door.mapchips_[j][k].InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
 						}
 					}
 				}
@@ -2218,7 +2218,7 @@ namespace game{
 						if(1 <= j && j < w - 1 && 1 <= i && i < h - 1
 							&& chip.Check(ChipModel.CF.SPACE)
 						) {
-							chip.SetModelId(Map.ONE_STEP_COST, 0);
+							chip.SetModelId(ChipModel.MODEL.CARPET, 0);
 						}
 					}
 					else {
@@ -2229,14 +2229,14 @@ namespace game{
 							this.Destruct(chip);
 							if(chip.Check(ChipModel.CF.SPACE) || chip.GetModelType() == ChipModel.TYPE.DOOR)
 							{
-								chip.InsertUnderStack(Map.ONE_STEP_COST, 0, 0);
+								chip.InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
 							}
-							this.Build(newModel, (int)chip.xi_, (int)chip.yi_, true, c);
+							this.Build(newModel, chip.xi_, chip.yi_, true, c);
 						}
 						else if (chip.Check(ChipModel.CF.SPACE))
 						{
-							chip.InsertUnderStack(Map.ONE_STEP_COST, 0, 0);
-							this.Build(newModel, (int)chip.xi_, (int)chip.yi_, true, c);
+							chip.InsertUnderStack(ChipModel.MODEL.CARPET, 0, 0);
+							this.Build(newModel, chip.xi_, chip.yi_, true, c);
 						}
 					}
 				}
