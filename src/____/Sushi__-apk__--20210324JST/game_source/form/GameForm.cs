@@ -828,7 +828,7 @@ namespace form
 											num12 -= 14;
 										}
 									}
-									if (BririlinMath.CheckHitRect(0, 24, VIEW_W, VIEW_H, num + num12 - 30, num2 + num13 - 20, num12 + 60, num13 + 40))
+									if (BririlinMath.CheckHitRect(0, 24, VIEW_W, VIEW_H, num + num12 - 30, num2 + num13 - 20, 60, 40))
 									{
 										apdat_.InsertGameObject(0, 15, i, human.paintInfo_[0][2] + 10000, 0, firstScript[1], num12, num13, 0, -1, 255);
 									}
