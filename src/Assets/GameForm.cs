@@ -237,7 +237,7 @@ public partial class GameForm : MyFormBase
                     int time = task[1];
                     if(taskNo == 1){ //点数を表示
                         task[1]++;
-                        int maxTime = DLGID_TESTLIMIT;
+                        int maxTime = 100;
                         if(contestJudgNo_ != contestChara_.Length-1){
                             maxTime = 50;
                         }
@@ -587,7 +587,7 @@ public partial class GameForm : MyFormBase
 
             if(ef>=18){
                 if((apdat_.save_.ints[34]-=1)<=0){
-                    apdat_.RemovePopupMessages(DLGID_TESTLIMIT);
+                    apdat_.RemovePopupMessages(100);
                     ChangeState(0);
                 }else{
                     DestructMode();
@@ -714,7 +714,7 @@ public partial class GameForm : MyFormBase
                 if(java.lang.StringEx.Length(msg)>0){
                     int icon = ((java.lang.JInteger)poop[1]).IntValue();
                     if(icon==6){
-                        apdat_.AddPopupMessage(icon, (string)poop[2], 0, DLGID_TESTLIMIT); //金貨ｱﾆﾒｰﾋｮﾝ
+                        apdat_.AddPopupMessage(icon, (string)poop[2], 0, 100); //金貨ｱﾆﾒｰﾋｮﾝ
                     }else{
                         apdat_.AddPopupMessage(icon, (string)poop[2]);
                     }

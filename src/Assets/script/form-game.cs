@@ -315,7 +315,7 @@ namespace form
                         frame = apdat_.GetBodyFrame(act, v);
                         if (tid[2] == -1 && i == contestChara_.Length - 1 && v < 40)
                         {
-                            drawItems.AddElement(new int[] { 6, contestPos_[i][0], contestPos_[i][1] - 35, DLGID_TESTLIMIT, 19, frame, kind, -1 });
+                            drawItems.AddElement(new int[] { 6, contestPos_[i][0], contestPos_[i][1] - 35, 100, 19, frame, kind, -1 });
                         }
                     }
                     else if (t == 6)
@@ -329,7 +329,7 @@ namespace form
                         frame = apdat_.GetBodyFrame(act, v);
                         if (tid[2] == -1 && i == contestChara_.Length - 1 && v < 40)
                         {
-                            drawItems.AddElement(new int[] { 6, contestPos_[i][0], contestPos_[i][1] - 35, DLGID_TESTLIMIT, 32, frame, kind, -1 });
+                            drawItems.AddElement(new int[] { 6, contestPos_[i][0], contestPos_[i][1] - 35, 100, 32, frame, kind, -1 });
                         }
                     }
                 }

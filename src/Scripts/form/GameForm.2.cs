@@ -100,8 +100,8 @@ namespace form
 								g.SetRenderMode(1, alpha);
 								var cell = GetCurCellLocation();
 								var iso = apdat_.GetIsometric(cell[0], cell[1]);
-								var limitX = 0 + (iso[0] + 30 - camX_) * scale_ / DLGID_TESTLIMIT;
-								var limitY = VIEW_Y + (iso[1] + 15 - camY_) * scale_ / DLGID_TESTLIMIT;
+								var limitX = 0 + (iso[0] + 30 - camX_) * scale_ / 100;
+								var limitY = VIEW_Y + (iso[1] + 15 - camY_) * scale_ / 100;
 								apdat_.resGame_.DrawSeb(g, limitX + 60, limitY - 30, 72, 0);
 								apdat_.resGame_.DrawSeb(g, limitX + 60, limitY + 30, 72, 1);
 								apdat_.resGame_.DrawSeb(g, limitX - 60, limitY + 30, 72, 2);
@@ -368,7 +368,7 @@ namespace form
 							apdat_.DrawIcon(g, zoomX + (int)(curX * zoomRatio), ellipticalY, apdat_.ingredientData_[pIndex], recipe.cookType_, false, apdat_.trialIngredientProgress_ == 0);
 							if (apdat_.trialMaxTime_ == 0)
 							{
-								apdat_.DrawMeter(g, zoomX + (int)(curX * zoomRatio), ellipticalY + 16, (int)(64 * zoomRatio), 100, DLGID_TESTLIMIT);
+								apdat_.DrawMeter(g, zoomX + (int)(curX * zoomRatio), ellipticalY + 16, (int)(64 * zoomRatio), 100, 100);
 							}
 							else
 							{

@@ -178,7 +178,7 @@ namespace form
 
 			// 建築中のポップアップ (座席が増えました) はステート0の UpdatePopupMessage が進めないので、ここで進める
 			if (state_ == 1 || state_ == 2 || state_ == 3) {
-				apdat_.UpdatePopupMessage(DLGID_TESTLIMIT);
+				apdat_.UpdatePopupMessage(100);
 			}
 
 			// オートセーブ (日付が変わった時)

@@ -198,7 +198,7 @@ public partial class GameForm : MyFormBase
 				bb.SetFukidashi(57, 40);
 			}
 			else if (arr.elementCount > 0) {
-				for (int n = AppData.ClampMin(arr.elementCount * 10 / DLGID_TESTLIMIT, 1); 0 < n; n--)
+				for (int n = AppData.ClampMin(arr.elementCount * 10 / 100, 1); 0 < n; n--)
 				{
 					int index = AppData.Random(arr.elementCount);
 					Human bb = (Human) arr.elementData[index];
@@ -417,7 +417,7 @@ public partial class GameForm : MyFormBase
 								int ratio = 0;
 								int settingChance = 0;
 								if (chance == 0) {
-									settingChance = DLGID_TESTLIMIT;
+									settingChance = 100;
 								}
 								else if (chance == 1) {
 									settingChance = 30;
@@ -425,7 +425,7 @@ public partial class GameForm : MyFormBase
 								else if (chance == 2) {
 									settingChance = 10;
 								}
-								if (AppData.Random(DLGID_TESTLIMIT) < settingChance) {
+								if (AppData.Random(100) < settingChance) {
 									int minsale = 1;
 									if (apdat_.save_.ints[32] == 2) {
 										minsale++;
@@ -532,7 +532,7 @@ public partial class GameForm : MyFormBase
 				FastVector all = null;
 				if (storageArr.elementCount > 0) {
 
-					for (int index = 0; index < DLGID_TESTLIMIT; index++) {
+					for (int index = 0; index < 100; index++) {
 						for (int n = 0; n < storageArr.elementCount; n++) {
 							ItemData itemData = apdat_.itemData_[((JInteger) storageArr.elementData[n]).IntValue()];
 							int arv2 = itemData.arrivalData_[0] + apdat_.save_.ints[32];
@@ -541,7 +541,7 @@ public partial class GameForm : MyFormBase
 								int ratio = 0;
 								int settingArrival = 0;
 								if (arrivalPer == 0) {
-									settingArrival = DLGID_TESTLIMIT;
+									settingArrival = 100;
 								}
 								else if (arrivalPer == 1) {
 									settingArrival = 30;
@@ -549,7 +549,7 @@ public partial class GameForm : MyFormBase
 								else if (arrivalPer == 2) {
 									settingArrival = 10;
 								}
-								if (AppData.Random(DLGID_TESTLIMIT) < settingArrival) {
+								if (AppData.Random(100) < settingArrival) {
 									int minsale = 1;
 									if (apdat_.save_.ints[32] == 2) {
 										minsale++;

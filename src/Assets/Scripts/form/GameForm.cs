@@ -49,7 +49,7 @@ namespace form
                         InsertGameObjectLayer(
                             zlistBits,
                             2,
-                            cm.id_ * 10000 + mc.yi_ * DLGID_TESTLIMIT + mc.xi_,
+                            cm.id_ * 10000 + mc.yi_ * 100 + mc.xi_,
                             wave_depth, cm.seb_,
                             frame,
                             x, y, flag,
@@ -58,7 +58,7 @@ namespace form
                         InsertGameObjectLayer(
                             zlistBits,
                             2,
-                            cm.id_ * 10000 + mc.yi_ * DLGID_TESTLIMIT + mc.xi_,
+                            cm.id_ * 10000 + mc.yi_ * 100 + mc.xi_,
                             wave_depth + 1, cm.seb_,
                             frame,
                             x, y, flag,
@@ -127,7 +127,7 @@ namespace form
                 InsertGameObjectLayer(
                     zlistBits,
                     2,
-                    cm.id_ * 10000 + mc.yi_ * DLGID_TESTLIMIT + mc.xi_,
+                    cm.id_ * 10000 + mc.yi_ * 100 + mc.xi_,
                     _depth, cm.seb_,
                     frame,
                     x, y, flag,
