@@ -77,13 +77,13 @@ public partial class GameForm : MyFormBase
 						if (ty < 48) {
 							up = true;
 						}
-						if (tx > 0 + adjThresholdX - VIEW_Y) {
+						if (tx > 0 + adjThresholdX - 24) {
 							right = true;
 						}
-						if (ty > VIEW_Y + adjThresholdY - VIEW_Y) {
+						if (ty > VIEW_Y + adjThresholdY - 24) {
 							down = true;
 						}
-						if (tx < VIEW_Y) {
+						if (tx < 24) {
 							left = true;
 						}
 						touched = up || right || down || left;

@@ -141,7 +141,7 @@ namespace form
                             lessons = 5;
                         }
 
-                        clientWait = VIEW_Y;
+                        clientWait = 24;
 
                         int v;
                         if (s < (v = 0 + lessons))

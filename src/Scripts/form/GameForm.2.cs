@@ -37,7 +37,7 @@ namespace form
 				}
 				if (state_ == 0)
 				{
-					surface.GameView.AddTouch(g, 4, 0, - 200, VIEW_W, 234, VIEW_Y - 2, bririlin.unity.surface.TouchOption.Create(32));
+					surface.GameView.AddTouch(g, 4, 0, - 200, VIEW_W, 234, 22, bririlin.unity.surface.TouchOption.Create(32));
 				}
 				var cursorChip = GetCursorChip();
 				errLine_ = 4;
@@ -122,7 +122,7 @@ namespace form
 								apdat_.DrawSebScale(g, 0 + width, VIEW_Y, apdat_.resGame_.seb[70], 1, - 1, height);
 								apdat_.resGame_.DrawSeb(g, 0 + width, VIEW_Y + height / 2, 71, 1);
 							}
-							if (cursorY > VIEW_Y + height - VIEW_Y)
+							if (cursorY > VIEW_Y + height - 24)
 							{
 								apdat_.DrawSebScale(g, 0, VIEW_Y + height, apdat_.resGame_.seb[70], 2, width, - 1);
 								apdat_.resGame_.DrawSeb(g, 0 + width / 2, VIEW_Y + height, 71, 2);
@@ -469,7 +469,7 @@ namespace form
 								{
 									apdat_.trialStatusEffect_[i] += 1;
 								}
-								if (apdat_.trialStatusEffect_[i] >= VIEW_Y)
+								if (apdat_.trialStatusEffect_[i] >= 24)
 								{
 									apdat_.trialStatusEffect_[i] = 0;
 								}

@@ -644,7 +644,7 @@ public partial class GameForm : MyFormBase
 				if (planData.reAppearInterval_ != -1) {
 					if (planData.reAppearCountMax_ == -1 || planData.reAppearCount_ < planData.reAppearCountMax_) {
 						planData.reAppearTime_ += add;
-						if (planData.reAppearTime_ >= planData.reAppearInterval_ * VIEW_Y * 60 * 60 * 4 / 4) {
+						if (planData.reAppearTime_ >= planData.reAppearInterval_ * 24 * 60 * 60 * 4 / 4) {
 							planData.state_ = 0;
 							apdat_.AddPopupScriptBuffer(new int[] {16, planData.id_}, 2, null);
 							planData.reAppearCount_++;

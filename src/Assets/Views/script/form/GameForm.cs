@@ -9,7 +9,7 @@ namespace form
 		public void AppearCustomer()
 		{
 			int hour = apdat_.GetHour() + 1;
-			hour %= VIEW_Y;
+			hour %= 24;
 			game.Map.EntryPoint ep = null;
 			if (apdat_.humans_[1].elementCount == 0)
 			{
