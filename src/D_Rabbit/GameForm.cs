@@ -463,7 +463,7 @@ public partial class GameForm : MyFormBase
 			from = from.GetParent();
 			replaceFromX_ = from.xi_;
 			replaceFromY_ = from.yi_;
-			buildNo_ = (int)from.GetModelId();
+			buildNo_ = from.GetModelId();
 			BuildMode(buildNo_, false, from, from.GetFrame());
 			buildRotate_ = false;
 		}
@@ -636,7 +636,7 @@ public partial class GameForm : MyFormBase
 		int price = 0;
 		for (int i = 0; i < buildMapLane_.Length; i++) {
 			for (int j = 0; j < buildMapLane_[i].Length; j++) {
-				if (buildMapLane_[i][j] >= 0 && (long)apdat_.map_.mapchips_[i][j].GetModelId() != buildNo_) {
+				if (buildMapLane_[i][j] >= 0 && apdat_.map_.mapchips_[i][j].GetModelId() != buildNo_) {
 					price += apdat_.chipModels_[buildNo_].price_;
 				}
 			}
@@ -646,7 +646,6 @@ public partial class GameForm : MyFormBase
 	
 	public int GetDestructRoadPrice(int[][] buildList, int modelNo)
 	{
-		MapChip[][] mapchips = apdat_.map_.mapchips_;
 		int price = 0;
 		if (buildList == null) {
 			return 0;

@@ -15,7 +15,6 @@ namespace form
             g.FillRect(0, 0, 240, 240);
             int ux = 0;
             int uy = 0;
-            int uw = 240;
             int uh = 140;
             apdat_.resContest_.DrawSeb(g, ux, uy, 0);
             g.SetColor(255, 255, 255);
@@ -51,7 +50,6 @@ namespace form
 
             int gx = 0;
             int gy = 240 - 54;
-            int gw = 240;
             int gh = 38;
             int jy = gy - gh;
             apdat_.resContest_.DrawSeb(g, gx, jy, 5, 0);

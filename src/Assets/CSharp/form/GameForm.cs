@@ -337,7 +337,7 @@ public partial class GameForm : MyFormBase
 			pos[0] += step[0] * offsetCell * 2;
 			pos[1] += step[1] * offsetCell * 1;
 
-			human.SetPosition(pos, (int) ep.from_[2]);
+			human.SetPosition(pos, ep.from_[2]);
 
 			int to = AppData.RandomChoice(ep.toRatio_);
 			int[] p = ep.to_[to];
@@ -414,7 +414,6 @@ public partial class GameForm : MyFormBase
 							}
 							else {
 								int chance = itemData.arrivalData_[3];
-								int ratio = 0;
 								int settingChance = 0;
 								if (chance == 0) {
 									settingChance = 100;
@@ -538,7 +537,6 @@ public partial class GameForm : MyFormBase
 							int arv2 = itemData.arrivalData_[0] + apdat_.save_.ints[32];
 							if (itemData.arrivalMonth_ > itemData.arrivalData_[1] && itemData.saleNum_ == 0) {
 								int arrivalPer = itemData.arrivalData_[3];
-								int ratio = 0;
 								int settingArrival = 0;
 								if (arrivalPer == 0) {
 									settingArrival = 100;
@@ -787,7 +785,7 @@ public partial class GameForm : MyFormBase
 							Building building = bb.workshop_;
 							if (building != null) {
 								int[] node = building.GetNode(1, 1);
-								MapChip chip = (MapChip) building.mapchip_;
+								MapChip chip = building.mapchip_;
 								int direct = building.GetRotateDirect();
 								bool flag = direct == 1 || direct == 3;
 								bb.AddCommandMoveStep(chip.drawX_ + node[2], chip.drawY_ + node[3], 0, flag);
@@ -852,7 +850,7 @@ public partial class GameForm : MyFormBase
 					//スタッフ達の提供パレットの鮨を回収させる.
 					for (int n = 0; n < apdat_.map_.laneChains_.Length; n++) {
 						for (int nn = 0; nn < apdat_.map_.laneChains_[n].Length; nn++) {
-							Lane lane = (Lane) apdat_.map_.laneChains_[n][nn];
+							Lane lane = apdat_.map_.laneChains_[n][nn];
 							for (int x = 0; x < lane.sushi_.elementCount; x++) {
 								Sushi sushi = (Sushi) lane.sushi_.elementData[x];
 								sushi.Collect();

@@ -73,7 +73,7 @@ namespace form
 				list[i] = weight;
 			}
 			int sum = main.AppData.Sum(list);
-			int index = (int)main.AppData.Random(sum);
+			int index = main.AppData.Random(sum);
 			sum = 0;
 			for (int i = 0; i < apdat_.characters_.Length; i++)
 			{
@@ -174,8 +174,8 @@ namespace form
 					}
 					for (int i = 0; i < 6; i++)
 					{
-						int j1 = (int)main.AppData.Random(judgeScores.Length);
-						int j2 = (int)main.AppData.Random(judgeScores.Length);
+						int j1 = main.AppData.Random(judgeScores.Length);
+						int j2 = main.AppData.Random(judgeScores.Length);
 						if (j1 == j2)
 						{
 							continue;
@@ -553,7 +553,7 @@ namespace form
 			apdat_.save_.ints[71]--;
 			if (apdat_.save_.ints[71] < 0)
 			{
-				apdat_.save_.ints[71] = 40 + (int)main.AppData.Random(40);
+				apdat_.save_.ints[71] = 40 + main.AppData.Random(40);
 			}
 		}
 
@@ -656,7 +656,7 @@ namespace form
 			FastVector fv = new FastVector();
 			while (fvt.elementCount > 0 && max > 0 && sum > 0)
 			{
-				int index = (int)main.AppData.Random(sum);
+				int index = main.AppData.Random(sum);
 				int cnt = 0;
 				for (int i = 0; i < fvt.elementCount; i++)
 				{
@@ -676,7 +676,7 @@ namespace form
 			for (int i = 0; i < fv.elementCount; i++)
 			{
 				main.AppData.CustomerTask ct = (main.AppData.CustomerTask)fv.elementData[i];
-				ct.time_ = 41400 + (int)main.AppData.Random(21600);
+				ct.time_ = 41400 + main.AppData.Random(21600);
 			}
 			for (int i = 0; i < fv.elementCount; i++)
 			{
@@ -707,9 +707,9 @@ namespace form
 				int xx = 10;
 				while (xx < 0x78 * 2)
 				{
-					int x = xx + ox + ((int)main.AppData.Random(6)) - 3;
-					int y = yy + ((int)main.AppData.Random(6)) - 3;
-					confettis_.AddElement(new int[] { x, y, (int)main.AppData.Random(9), (int)main.AppData.Random(0x14) });
+					int x = xx + ox + main.AppData.Random(6) - 3;
+					int y = yy + main.AppData.Random(6) - 3;
+					confettis_.AddElement(new int[] { x, y, main.AppData.Random(9), main.AppData.Random(0x14) });
 					xx += cnt;
 				}
 				ox = (ox + 8) % 20;
@@ -779,7 +779,7 @@ namespace form
 			{
 				return eps[0];
 			}
-			return eps[(int)main.AppData.Random(n)];
+			return eps[main.AppData.Random(n)];
 		}
 
 		internal void AutoBuildRotate()

@@ -310,8 +310,8 @@ namespace form
 									{
 										xi,
 										yi,
-										(int)model.sizeWidth_,
-										(int)model.sizeHeight_
+										model.sizeWidth_,
+										model.sizeHeight_
 									};
 									this.expandLotCam_ = new int[]
 									{
@@ -455,9 +455,9 @@ namespace form
 									apdat_.map_.destructDust_ = false;
 									apdat_.map_.Destruct(cursorChip8, true);
 									apdat_.map_.destructDust_ = true;
-									for (int k = 0; k < (int)chipModel3.sizeHeight_; k++)
+									for (int k = 0; k < chipModel3.sizeHeight_; k++)
 									{
-										for (int l = 0; l < (int)chipModel3.sizeHeight_; l++)
+										for (int l = 0; l < chipModel3.sizeHeight_; l++)
 										{
 											int num8 = (int)cursorChip8.xi_ - l;
 											int num9 = (int)cursorChip8.yi_ - k;
@@ -471,7 +471,7 @@ namespace form
 											}
 										}
 									}
-									mapChip2 = apdat_.map_.Build((int)chipModel3.id_, (int)cursorChip8.xi_, (int)cursorChip8.yi_, true, this.buildFrame_);
+									mapChip2 = apdat_.map_.Build(chipModel3.id_, (int)cursorChip8.xi_, (int)cursorChip8.yi_, true, this.buildFrame_);
 									building = mapChip2.GetBuilding();
 									if (num7 != -1)
 									{
@@ -507,9 +507,9 @@ namespace form
 								apdat_.PlaySe(6);
 								apdat_.SubMoney(5000, 1);
 								this.BuildBefore();
-								for (int m = 0; m < (int)chipModel3.sizeHeight_; m++)
+								for (int m = 0; m < chipModel3.sizeHeight_; m++)
 								{
-									for (int n = 0; n < (int)chipModel3.sizeHeight_; n++)
+									for (int n = 0; n < chipModel3.sizeHeight_; n++)
 									{
 										int num10 = (int)cursorChip8.xi_ - n;
 										int num11 = (int)cursorChip8.yi_ - m;
@@ -523,7 +523,7 @@ namespace form
 										}
 									}
 								}
-								mapChip2 = apdat_.map_.Build((int)chipModel3.id_, (int)cursorChip8.xi_, (int)cursorChip8.yi_, false, this.buildFrame_);
+								mapChip2 = apdat_.map_.Build(chipModel3.id_, (int)cursorChip8.xi_, (int)cursorChip8.yi_, false, this.buildFrame_);
 								building = mapChip2.GetBuilding();
 								building.kitchenComfortable_ = kitchenComfortable2;
 								building.chairLevel_ = chairLevel_;
