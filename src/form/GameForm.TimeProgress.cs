@@ -198,7 +198,7 @@ public partial class GameForm : MyFormBase
 				bb.SetFukidashi(57, 40);
 			}
 			else if (arr.elementCount > 0) {
-				for (int n = AppData.ClampMin(arr.elementCount * 10 / DLGID_TESTLIMIT, 1); 0 < n; n--)
+				for (int n = AppData.ClampMin(arr.elementCount * 10 / 100, 1); 0 < n; n--)
 				{
 					int index = AppData.Random(arr.elementCount);
 					Human bb = (Human) arr.elementData[index];
@@ -337,7 +337,7 @@ public partial class GameForm : MyFormBase
 			pos[0] += step[0] * offsetCell * 2;
 			pos[1] += step[1] * offsetCell * 1;
 
-			human.SetPosition(pos, (int) ep.from_[2]);
+			human.SetPosition(pos, ep.from_[2]);
 
 			int to = AppData.RandomChoice(ep.toRatio_);
 			int[] p = ep.to_[to];
@@ -414,10 +414,9 @@ public partial class GameForm : MyFormBase
 							}
 							else {
 								int chance = itemData.arrivalData_[3];
-								int ratio = 0;
 								int settingChance = 0;
 								if (chance == 0) {
-									settingChance = DLGID_TESTLIMIT;
+									settingChance = 100;
 								}
 								else if (chance == 1) {
 									settingChance = 30;
@@ -425,7 +424,7 @@ public partial class GameForm : MyFormBase
 								else if (chance == 2) {
 									settingChance = 10;
 								}
-								if (AppData.Random(DLGID_TESTLIMIT) < settingChance) {
+								if (AppData.Random(100) < settingChance) {
 									int minsale = 1;
 									if (apdat_.save_.ints[32] == 2) {
 										minsale++;
@@ -532,16 +531,15 @@ public partial class GameForm : MyFormBase
 				FastVector all = null;
 				if (storageArr.elementCount > 0) {
 
-					for (int index = 0; index < DLGID_TESTLIMIT; index++) {
+					for (int index = 0; index < 100; index++) {
 						for (int n = 0; n < storageArr.elementCount; n++) {
 							ItemData itemData = apdat_.itemData_[((JInteger) storageArr.elementData[n]).IntValue()];
 							int arv2 = itemData.arrivalData_[0] + apdat_.save_.ints[32];
 							if (itemData.arrivalMonth_ > itemData.arrivalData_[1] && itemData.saleNum_ == 0) {
 								int arrivalPer = itemData.arrivalData_[3];
-								int ratio = 0;
 								int settingArrival = 0;
 								if (arrivalPer == 0) {
-									settingArrival = DLGID_TESTLIMIT;
+									settingArrival = 100;
 								}
 								else if (arrivalPer == 1) {
 									settingArrival = 30;
@@ -549,7 +547,7 @@ public partial class GameForm : MyFormBase
 								else if (arrivalPer == 2) {
 									settingArrival = 10;
 								}
-								if (AppData.Random(DLGID_TESTLIMIT) < settingArrival) {
+								if (AppData.Random(100) < settingArrival) {
 									int minsale = 1;
 									if (apdat_.save_.ints[32] == 2) {
 										minsale++;
@@ -644,7 +642,7 @@ public partial class GameForm : MyFormBase
 				if (planData.reAppearInterval_ != -1) {
 					if (planData.reAppearCountMax_ == -1 || planData.reAppearCount_ < planData.reAppearCountMax_) {
 						planData.reAppearTime_ += add;
-						if (planData.reAppearTime_ >= planData.reAppearInterval_ * VIEW_Y * 60 * 60 * 4 / 4) {
+						if (planData.reAppearTime_ >= planData.reAppearInterval_ * 24 * 60 * 60 * 4 / 4) {
 							planData.state_ = 0;
 							apdat_.AddPopupScriptBuffer(new int[] {16, planData.id_}, 2, null);
 							planData.reAppearCount_++;
@@ -787,7 +785,7 @@ public partial class GameForm : MyFormBase
 							Building building = bb.workshop_;
 							if (building != null) {
 								int[] node = building.GetNode(1, 1);
-								MapChip chip = (MapChip) building.mapchip_;
+								MapChip chip = building.mapchip_;
 								int direct = building.GetRotateDirect();
 								bool flag = direct == 1 || direct == 3;
 								bb.AddCommandMoveStep(chip.drawX_ + node[2], chip.drawY_ + node[3], 0, flag);
@@ -852,7 +850,7 @@ public partial class GameForm : MyFormBase
 					//スタッフ達の提供パレットの鮨を回収させる.
 					for (int n = 0; n < apdat_.map_.laneChains_.Length; n++) {
 						for (int nn = 0; nn < apdat_.map_.laneChains_[n].Length; nn++) {
-							Lane lane = (Lane) apdat_.map_.laneChains_[n][nn];
+							Lane lane = apdat_.map_.laneChains_[n][nn];
 							for (int x = 0; x < lane.sushi_.elementCount; x++) {
 								Sushi sushi = (Sushi) lane.sushi_.elementData[x];
 								sushi.Collect();

@@ -15,7 +15,6 @@ namespace form
             g.FillRect(0, 0, 240, 240);
             int ux = 0;
             int uy = 0;
-            int uw = 240;
             int uh = 140;
             apdat_.resContest_.DrawSeb(g, ux, uy, 0);
             g.SetColor(255, 255, 255);
@@ -51,7 +50,6 @@ namespace form
 
             int gx = 0;
             int gy = 240 - 54;
-            int gw = 240;
             int gh = 38;
             int jy = gy - gh;
             apdat_.resContest_.DrawSeb(g, gx, jy, 5, 0);
@@ -141,7 +139,7 @@ namespace form
                             lessons = 5;
                         }
 
-                        clientWait = VIEW_Y;
+                        clientWait = 24;
 
                         int v;
                         if (s < (v = 0 + lessons))
@@ -315,7 +313,7 @@ namespace form
                         frame = apdat_.GetBodyFrame(act, v);
                         if (tid[2] == -1 && i == contestChara_.Length - 1 && v < 40)
                         {
-                            drawItems.AddElement(new int[] { 6, contestPos_[i][0], contestPos_[i][1] - 35, DLGID_TESTLIMIT, 19, frame, kind, -1 });
+                            drawItems.AddElement(new int[] { 6, contestPos_[i][0], contestPos_[i][1] - 35, 100, 19, frame, kind, -1 });
                         }
                     }
                     else if (t == 6)
@@ -329,7 +327,7 @@ namespace form
                         frame = apdat_.GetBodyFrame(act, v);
                         if (tid[2] == -1 && i == contestChara_.Length - 1 && v < 40)
                         {
-                            drawItems.AddElement(new int[] { 6, contestPos_[i][0], contestPos_[i][1] - 35, DLGID_TESTLIMIT, 32, frame, kind, -1 });
+                            drawItems.AddElement(new int[] { 6, contestPos_[i][0], contestPos_[i][1] - 35, 100, 32, frame, kind, -1 });
                         }
                     }
                 }

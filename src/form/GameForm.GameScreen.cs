@@ -37,7 +37,7 @@ namespace form
 				}
 				if (state_ == 0)
 				{
-					surface.GameView.AddTouch(g, 4, 0, - 200, VIEW_W, 234, VIEW_Y - 2, bririlin.unity.surface.TouchOption.Create(32));
+					surface.GameView.AddTouch(g, 4, 0, - 200, VIEW_W, 234, 22, bririlin.unity.surface.TouchOption.Create(32));
 				}
 				var cursorChip = GetCursorChip();
 				errLine_ = 4;
@@ -100,8 +100,8 @@ namespace form
 								g.SetRenderMode(1, alpha);
 								var cell = GetCurCellLocation();
 								var iso = apdat_.GetIsometric(cell[0], cell[1]);
-								var limitX = 0 + (iso[0] + 30 - camX_) * scale_ / DLGID_TESTLIMIT;
-								var limitY = VIEW_Y + (iso[1] + 15 - camY_) * scale_ / DLGID_TESTLIMIT;
+								var limitX = 0 + (iso[0] + 30 - camX_) * scale_ / 100;
+								var limitY = VIEW_Y + (iso[1] + 15 - camY_) * scale_ / 100;
 								apdat_.resGame_.DrawSeb(g, limitX + 60, limitY - 30, 72, 0);
 								apdat_.resGame_.DrawSeb(g, limitX + 60, limitY + 30, 72, 1);
 								apdat_.resGame_.DrawSeb(g, limitX - 60, limitY + 30, 72, 2);
@@ -122,7 +122,7 @@ namespace form
 								apdat_.DrawSebScale(g, 0 + width, VIEW_Y, apdat_.resGame_.seb[70], 1, - 1, height);
 								apdat_.resGame_.DrawSeb(g, 0 + width, VIEW_Y + height / 2, 71, 1);
 							}
-							if (cursorY > VIEW_Y + height - VIEW_Y)
+							if (cursorY > VIEW_Y + height - 24)
 							{
 								apdat_.DrawSebScale(g, 0, VIEW_Y + height, apdat_.resGame_.seb[70], 2, width, - 1);
 								apdat_.resGame_.DrawSeb(g, 0 + width / 2, VIEW_Y + height, 71, 2);
@@ -368,7 +368,7 @@ namespace form
 							apdat_.DrawIcon(g, zoomX + (int)(curX * zoomRatio), ellipticalY, apdat_.ingredientData_[pIndex], recipe.cookType_, false, apdat_.trialIngredientProgress_ == 0);
 							if (apdat_.trialMaxTime_ == 0)
 							{
-								apdat_.DrawMeter(g, zoomX + (int)(curX * zoomRatio), ellipticalY + 16, (int)(64 * zoomRatio), 100, DLGID_TESTLIMIT);
+								apdat_.DrawMeter(g, zoomX + (int)(curX * zoomRatio), ellipticalY + 16, (int)(64 * zoomRatio), 100, 100);
 							}
 							else
 							{
@@ -469,7 +469,7 @@ namespace form
 								{
 									apdat_.trialStatusEffect_[i] += 1;
 								}
-								if (apdat_.trialStatusEffect_[i] >= VIEW_Y)
+								if (apdat_.trialStatusEffect_[i] >= 24)
 								{
 									apdat_.trialStatusEffect_[i] = 0;
 								}
