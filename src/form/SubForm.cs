@@ -336,14 +336,14 @@ namespace form {
             } else if (type_ == TYPE_NEW_INGREDIENT || type_ == TYPE_NEW_BUILD || type_ == TYPE_NEW_CUSTOMER ||
                        type_ == TYPE_NEW_COOKTYPE) {
                 if (bririlin.common.cfg.Config.DEBUG_CMD &&
-                    canvas_.CheckKeyState(TYPE_RECIPE_UPDATE)) {
+                    canvas_.CheckKeyState(64)) {
                     frame_ = 17;
                 }
                 if (frame_ >= 17) {
                     apdat_.resCom_.seb[27].Frame();
                     if (canvas_.CheckKeyPulse((int) EKey.Ok) ||
                         (bririlin.common.cfg.Config.DEBUG_CMD &&
-                         canvas_.CheckKeyState(TYPE_RECIPE_UPDATE))) {
+                         canvas_.CheckKeyState(64))) {
                         return Pop();
                     }
                 }
@@ -682,9 +682,9 @@ namespace form {
                         AppData.ArrayInit(
                             apdat_.trialRankUpQualityValue_,
                             0);
-                        apdat_.save_.ints[TYPE_NEW_CUSTOMER] = 0;
+                        apdat_.save_.ints[31] = 0;
                         apdat_.trialRecipe_.contentsRank_[0][0] = 2;
-                        apdat_.trialRecipe_.contentsRatio_[0][0] = TYPE_CONTEST_INFO;
+                        apdat_.trialRecipe_.contentsRatio_[0][0] = 50;
                         apdat_.trialIngredients_
                             .AddElement(new int[2]);
                         apdat_.NextTrialRecipeProgress();
@@ -735,7 +735,7 @@ namespace form {
                         if (itemData.purchaseData_[1] > 0) {
                             itemData.RaisePrice();
                         }
-                        if (itemData.Check(TYPE_NEW_BUILD)) {
+                        if (itemData.Check(data.ItemData.FLAG_USE)) {
                             itemData.stock_++;
                         }
                         if (itemData.saleNum_ == 0) {
@@ -782,7 +782,7 @@ namespace form {
                             }
                         }
                         if (!apdat_.CheckAlreadyEvent(197) &&
-                            num29 >= TYPE_ENDORSE) {
+                            num29 >= 56) {
                             apdat_.ExecEvent(197, (string) null, (int[]) null);
                         } else if (apdat_.CheckAlreadyEvent(197) &&
                                    !apdat_.CheckAlreadyEvent(198) &&
@@ -886,9 +886,9 @@ namespace form {
                             data.IngredientData ingredientData =
                                 apdat_.ingredientData_[
                                     list1_[page_]];
-                            apdat_.save_.ints[TYPE_POWERUP_INGRITEM] =
+                            apdat_.save_.ints[45] =
                                 AppData.Clamp(
-                                    apdat_.save_.ints[TYPE_POWERUP_INGRITEM] -
+                                    apdat_.save_.ints[45] -
                                     ingredientData
                                         .GetLevelupData(),
                                     0, 999);

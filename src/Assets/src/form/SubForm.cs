@@ -36,7 +36,7 @@ namespace form
                     {
                         g.SetColor(30, 30, 30);
                         g.DrawString(chipModel_.name_, (box[WNDRET_BOX_LEFT] + (120 - box[WNDRET_BOX_LEFT]) / 2), cy, 2);
-                        g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                        g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                         g.DrawString( LF(",+15"), "維持費", 120, cy, 17 );
                         g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
                         g.DrawString( chipModel_.upkeep_ == 0 ? "--" : YEN( (long)chipModel_.upkeep_ ), box[WNDRET_BOX_RIGHT], cy, 4 );
@@ -88,7 +88,7 @@ namespace form
                     }
                     else
                     {
-                        spx += TYPE_FACILITY_TOP10;
+                        spx += 70;
                     }
 
 				    cy = box[WNDRET_BOX_TOP] + 10;
@@ -99,31 +99,31 @@ namespace form
 				    if( hyoji )
 				    {
                         cy += 8;
-				        xx = spx + TYPE_NEW_COOKTYPE;
+				        xx = spx + 34;
 				        int x = box[WNDRET_BOX_RIGHT] - 10 - (spx - 2) + 5;
-				        int rowH = TYPE_COOK_SETTING;
+				        int rowH = 49;
 				        if( chipModel_.type_ == 3 )
 				        {
 				            g.SetColor( Graphics.GetColorOfRGB( 206, 187, 153 ) );
                             g.DrawRect( spx - 5, cy + 12 + 1, x - 1 + 2, 16 );
                             g.DrawRect( spx - 5, cy + 12 + 1 + 16, x - 1 + 2, 16 );
-                            g.DrawRect( spx + TYPE_SHOP, cy - 3, x - TYPE_SHOP - 4, rowH - 1 );
+                            g.DrawRect( spx + 76, cy - 3, x - 76 - 4, rowH - 1 );
 				            int specIndex = chipModel_.specTable_[0];
-				            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
-                            g.DrawString( LF("10,,+1"), data.ChipModel.SPECNAMES[specIndex], spx + TYPE_SHOP + (x - TYPE_SHOP) / 2, cy, 2 );
+				            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
+                            g.DrawString( LF("10,,+1"), data.ChipModel.SPECNAMES[specIndex], spx + 76 + (x - 76) / 2, cy, 2 );
                             cy += 16;
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( LF("10,,+1"), "基本", spx + 5, cy, 17 );
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( JString.ValueOf(specs0[specIndex]), spx + x - 15, cy, 4 );
                             cy += 16;
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( LF("10,,+1"), "ﾎﾞｰﾅｽ", spx + 5, cy, 17 );
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( JString.ValueOf(specs1[specIndex]), spx + x - 15, cy, 4 );
 
                             cy += 20;
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( "合計", spx + 5, cy, 17 );
                             g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
                             if( specIndex != -1 )
@@ -131,7 +131,7 @@ namespace form
                                 g.DrawString( JString.ValueOf(specs2[specIndex]), spx + x - 15, cy, 4 );
                             }
 
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( data.ChipModel.SPECNAMES[0], box[WNDRET_BOX_LEFT] + 10, cy, 17 );
                             if( specs0[0] == 0 )
                             {
@@ -140,7 +140,7 @@ namespace form
                             }
                             else
                             {
-                                apdat_.DrawNumImage( g, TYPE_BEST_RECIPE, (long)v1, spx - 13, cy, 0, 4 );
+                                apdat_.DrawNumImage( g, 42, (long)v1, spx - 13, cy, 0, 4 );
                             }
 
                         }
@@ -149,13 +149,13 @@ namespace form
                             g.SetColor( Graphics.GetColorOfRGB( 206, 187, 153 ) );
                             g.DrawRect( spx - 5, cy + 12 + 1, x - 1 + 2, 16 );
                             g.DrawRect( spx - 5, cy + 12 + 1 + 16, x - 1 + 2, 16 );
-                            int qx = Jp() ? TYPE_NEW_BUILD : 30;
-                            int qw = Jp() ? TYPE_NEW_CUSTOMER : TYPE_CUSTOMER;
+                            int qx = Jp() ? 32 : 30;
+                            int qw = Jp() ? 31 : 35;
                             g.DrawRect( spx + qx, cy - 3, qw, rowH - 1 );
-                            g.DrawRect( spx + qx + qw, cy - 3, x - TYPE_UPKEEP - (Jp() ? 0 : 2), rowH - 1 );
+                            g.DrawRect( spx + qx + qw, cy - 3, x - 67 - (Jp() ? 0 : 2), rowH - 1 );
                             int specIndex1 = chipModel_.specTable_[0];
                             int specIndex2 = chipModel_.specTable_[1];
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             if( specIndex1 != -1 )
                             {
                                 g.DrawString( LF("10,,+1"), data.ChipModel.SPECNAMES[specIndex1], xx + 14, cy, 2 );
@@ -166,9 +166,9 @@ namespace form
                             }
 
                             cy += 16;
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( LF("10,,+1"), "基本", spx, cy, 17 );
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             if( specIndex1 != -1 )
                             {
                                 g.DrawString( JString.ValueOf(specs0[specIndex1]), xx + 28 - 2, cy, 4 );
@@ -179,9 +179,9 @@ namespace form
                             }
 
                             cy += 16;
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( LF("10,,+1"), "ﾎﾞｰﾅｽ", spx, cy, 17 );
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             if( specIndex1 != -1 )
                             {
                                 g.DrawString( JString.ValueOf(specs1[specIndex1]), xx + 28 - 2, cy, 4 );
@@ -192,7 +192,7 @@ namespace form
                             }
 
                             cy += 20;
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( LF("10,,+1"), "合計", spx, cy, 17 );
                             g.SetColor( Graphics.GetColorOfRGB( 30, 30, 30 ) );
                             if( specIndex1 != -1 )
@@ -204,7 +204,7 @@ namespace form
                                 g.DrawString( YEN("\\",(long)specs2[specIndex2]), box[WNDRET_BOX_RIGHT] - 10, cy, 4 );
                             }
 
-                            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
                             g.DrawString( LF("10,,+1"), data.ChipModel.SPECNAMES[0], box[WNDRET_BOX_LEFT] + 10, cy, 17 );
                             if( specs0[0] == 0 )
                             {
@@ -213,7 +213,7 @@ namespace form
                             }
                             else
                             {
-                                apdat_.DrawNumImage( g, TYPE_BEST_RECIPE, (long)v1, spx - 13, cy, 0, 4 );
+                                apdat_.DrawNumImage( g, 42, (long)v1, spx - 13, cy, 0, 4 );
                             }
 
                         }
@@ -224,12 +224,12 @@ namespace form
                     int clipX = box[WNDRET_BOX_LEFT] + 2;
                     int clipY = box[WNDRET_BOX_TOP] + 2;
 				    int clipW = spx - 5 - 2 - clipX;
-				    int clipH = TYPE_JUDGMENT;
+				    int clipH = 60;
 				    if( !hyoji )
 				    {
                         clipX = box[WNDRET_BOX_LEFT];
                         clipW = box[WNDRET_BOX_WIDTH];
-                        clipH = TYPE_JUDGMENT;
+                        clipH = 60;
 				        if( !chipModel_.specEnables_[0] )
 				        {
                             clipH += 16;
@@ -265,14 +265,14 @@ namespace form
 				    apdat_.DrawChipModel( g, chipModel_, width, height, true, buildFrame_, true, ch, him, mapchip_, loopCounter_ );
 				    g.ClearClip();
                     
-					cy = box[WNDRET_BOX_BOTTOM] - TYPE_ORG_BASESEL - 3;
+					cy = box[WNDRET_BOX_BOTTOM] - 38 - 3;
                     xx = cx;
 					if( chipModel_.specEnables_[0] && !hyoji )
                     {
-                        cy = box[WNDRET_BOX_BOTTOM] - TYPE_LEVELUP_INGREXEC;
-		                g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+                        cy = box[WNDRET_BOX_BOTTOM] - 54;
+		                g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 		                g.DrawString( LF("10,,+1"), data.ChipModel.SPECNAMES[0], 115, cy, 4 );
-						apdat_.DrawNumImage( g, TYPE_BEST_RECIPE, ":", (long)specs2[0], "", 125, cy, 0 );
+						apdat_.DrawNumImage( g, 42, ":", (long)specs2[0], "", 125, cy, 0 );
                     }
 
 				    int sebX = box[WNDRET_BOX_BOTTOM] - 5 - 28 - 2;
@@ -286,13 +286,13 @@ namespace form
 						    text = chipModel_.explain2_;
 				        TextLayout.Draw( g, text,
 					        box[WNDRET_BOX_LEFT] + 8, sebX, box[WNDRET_BOX_RIGHT] - box[WNDRET_BOX_LEFT] - 16, sebY,
-					        Graphics.GetColorOfRGB( 30, 30, 30 ), 4, TYPE_NEW_COOKTYPE );
+					        Graphics.GetColorOfRGB( 30, 30, 30 ), 4, 34 );
 				    }
 				    else
 				    {
 				        TextLayout.Draw( g, "玄関から辿りつけません",
 					        box[WNDRET_BOX_LEFT] + 8, sebX, box[WNDRET_BOX_RIGHT] - box[WNDRET_BOX_LEFT] - 16, sebY,
-					        Graphics.GetColorOfRGB( 255, 0, 0 ), 4, TYPE_NEW_COOKTYPE );
+					        Graphics.GetColorOfRGB( 255, 0, 0 ), 4, 34 );
 				    }
 
                     cy = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
@@ -303,7 +303,7 @@ namespace form
 					    for( int l = 0; l < apdat_.itemData_.Length; l++ )
 					    {
 						    data.ItemData itemData = apdat_.itemData_[l];
-						    if( itemData.state_ == 1 && itemData.Check(TYPE_NEW_BUILD) && itemData.stock_ > 0 )
+						    if( itemData.state_ == 1 && itemData.Check(data.ItemData.FLAG_USE) && itemData.stock_ > 0 )
 						    {
 							    hasItem = true;
 						    }
@@ -384,7 +384,7 @@ namespace form
                             if( data.IngredientData.AFFINITY_NUM[ca] != 0 )
                             {
 				                int ca1 = data.IngredientData.AFFINITY_NUM[ca];
-                                int icon = ca < 2 ? TYPE_POWERUP_FACIEXEC : TYPE_POWERUP_FACIITEM;
+                                int icon = ca < 2 ? 48 : 47;
 						        int sx = sp[0] + (sp[1] - sp[0]) / 2 - 2 - (ca1 - 1) * 5;
                                 for( int k = 0; k < ca1; k++ )
                                 {
@@ -395,10 +395,10 @@ namespace form
 				    }
                     cy = GetBoxFooterY(box[WNDRET_BOX_BOTTOM]);
 
-					g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+					g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 				    if( chipModel_.specialEffect_ == 0 )
 					{
-                        apdat_.resGame_.DrawSeb( g, box[WNDRET_BOX_LEFT] + 5, cy-3, TYPE_RECIPELIST_CONTEST );
+                        apdat_.resGame_.DrawSeb( g, box[WNDRET_BOX_LEFT] + 5, cy-3, 68 );
                         g.DrawString( "食欲を増す効果がある施設です", 130, cy, 2 );
 					}
 					else
@@ -438,18 +438,18 @@ namespace form
 					}
 				    g.ClearClip();
                 
-				    cy = box[WNDRET_BOX_BOTTOM] - TYPE_ORG_BASESEL - 3;
+				    cy = box[WNDRET_BOX_BOTTOM] - 38 - 3;
                     xx = cx;
 
 				    if( building == null || building.buildWait_ > 0 )
 					{
 					    cy = box[WNDRET_BOX_BOTTOM] - 22;
 					    {
-					        g.SetColor(TYPE_JUDGMENT,100,200);
+					        g.SetColor(60,100,200);
 					        g.DrawString( LF(",-20"), "職人", box[WNDRET_BOX_LEFT] + 30, cy, 17 );
 					        g.SetColor(30,30,30);
 					        g.DrawString( LF(",-20"), LT("<0>人",(long)apdat_.staves_.elementCount), 110, cy, 4 );
-					        g.SetColor(TYPE_JUDGMENT,100,200);
+					        g.SetColor(60,100,200);
 					        g.DrawString( LF(",-22"), "調理場", 130, cy, 17 );
 					        g.SetColor(30,30,30);
 					        g.DrawString( LF(",+18"), LT("<0>個", (long)apdat_.map_.modelTypeTable_[4].elementCount ), box[WNDRET_BOX_RIGHT] - 30, cy, 4 );
@@ -467,18 +467,18 @@ namespace form
 		                g.SetColor(30,30,30);
 		                g.DrawString( ch == null ? "職人が未設定" : ch.name_, mx, cy, 2 );
 					    cy += 20;
-					    g.SetColor(TYPE_JUDGMENT,100,200);
+					    g.SetColor(60,100,200);
 					    g.DrawString( LF("10,-10,+1"), data.Character.STATUSNAME[1], xx, cy, 17 );
 					    g.SetColor(30,30,30);
 
 					    if( ch != null ) g.DrawString( LF("10,-10,+1"), JString.ValueOf(ch.status_[1]), mx - 3, cy, 4 );
-					    g.SetColor(TYPE_JUDGMENT,100,200);
+					    g.SetColor(60,100,200);
 					    g.DrawString( LF("10,-10,+1"), data.Character.STATUSNAME[3], mx + 3, cy, 17 );
 					    g.SetColor(30,30,30);
 					    if( ch != null ) g.DrawString( LF("10,,+1"), JString.ValueOf(ch.status_[3]), box[WNDRET_BOX_RIGHT] - 10, cy, 4 );
 					    cy += 16;
 					    
-					    g.SetColor(TYPE_JUDGMENT,100,200);
+					    g.SetColor(60,100,200);
 					    g.DrawString( LF("10,-10,+1"), data.Character.STATUSNAME[0], xx, cy, 17 );
 					    g.SetColor(30,30,30);
 					    if( ch != null )
@@ -509,11 +509,11 @@ namespace form
 
                         cy += 18;
 					    cy += 4;
-						g.SetColor(TYPE_JUDGMENT,100,200);
+						g.SetColor(60,100,200);
 					    g.DrawString( LF("10,-10,+1"), "魅力", xx, cy, 17 );
 					    if( ch != null )
 					    {
-						    apdat_.DrawNumImage( g, TYPE_BEST_RECIPE, ":", (long)building.kitchenComfortable_, "", box[WNDRET_BOX_RIGHT] - 10, cy + 1, 0, 4 );
+						    apdat_.DrawNumImage( g, 42, ":", (long)building.kitchenComfortable_, "", box[WNDRET_BOX_RIGHT] - 10, cy + 1, 0, 4 );
 					    }
 
 					    cy = box[WNDRET_BOX_BOTTOM] - 22;
@@ -547,7 +547,7 @@ namespace form
 					}
 
 				    cy = GetBoxFooterY( box[WNDRET_BOX_BOTTOM] );
-					g.SetColor(TYPE_JUDGMENT,100,200);
+					g.SetColor(60,100,200);
 					// 説明
 					if( mapchip_ == null )
 					{
@@ -569,7 +569,7 @@ namespace form
 						else
 						{
 							apdat_.DrawHuman( g, box[WNDRET_BOX_LEFT] + 10 - 2, cy + 7, 0, 1, ch.id_ );
-							apdat_.resCom_.DrawSeb( g, box[WNDRET_BOX_LEFT] + 20 - 3, cy - 3, TYPE_COMMAND_MENU );
+							apdat_.resCom_.DrawSeb( g, box[WNDRET_BOX_LEFT] + 20 - 3, cy - 3, 63 );
 
 							g.SetColor(30,30,30);
 							if( hu == null || hu.state_ == 1 )
@@ -630,7 +630,7 @@ namespace form
 			    int bw = box[WNDRET_BOX_RIGHT] - bx;
 			    int bh = 120;
 				apdat_.DrawBox( g, bx, by, bx+bw, by+bh );
-			    int charbox_y = by + bh - TYPE_CUSTOMER;
+			    int charbox_y = by + bh - 35;
 
 				g.SetColor(247,221,177);
 				g.DrawLine( box[WNDRET_BOX_LEFT], charbox_y, box[WNDRET_BOX_RIGHT] - 1, charbox_y, 1 );
@@ -647,7 +647,7 @@ namespace form
 			    int vy = by + 6;
 		        apdat_.resGame_.DrawSeb( g, vx, vy, 17 );
 			    vx += 28;
-			    vy += TYPE_INGREDIENT_LIST;
+			    vy += 65;
 			    for( int i = 0; i < list1_.Length; i++ )
 			    {
 			        data.Character ch = apdat_.characters_[list1_[i]];
@@ -731,7 +731,7 @@ namespace form
 	                int[] ages = data.Customer.VERTICAL_TABLE[i];
 	                int a = ages[0];
 	                // 年代
-			        g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+			        g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 			        g.DrawString( LF("9,-2,+2"), data.Customer.AGE_NAME[a], cx, cy, 17 );
 				    // 相性
 				    for( int j = 0; j < ages.Length; j++ )
@@ -775,15 +775,15 @@ namespace form
 					int[] areax = apdat_.GetEvenlyDivisionArea( box[WNDRET_BOX_LEFT], box[WNDRET_BOX_RIGHT], 0, i/2, 2 );
 
 					int dy = cy + i%2 * 19 + 2;
-					apdat_.resCom_.DrawSeb( g, areax[0], dy-4, TYPE_LEVELUP_INGREXEC, i );
+					apdat_.resCom_.DrawSeb( g, areax[0], dy-4, 54, i );
 					int sy = dy;
 					if( qlist2_[2][i] != -1 )
 					{
 						sy -= heights[main.AppData.ClampMax(qlist2_[2][i],heights.Length-1)];
 					}
-					apdat_.resCom_.DrawSebAnchor( g, areax[0] + 16 + 20, sy + 11, 78, recipe.elementRank_[i], TYPE_RECIPELIST_CONTEST );
+					apdat_.resCom_.DrawSebAnchor( g, areax[0] + 16 + 20, sy + 11, 78, recipe.elementRank_[i], 68 );
 
-					int x0 = areax[0] + TYPE_RECIPE_EDITOR_INGREDIENT;
+					int x0 = areax[0] + 40;
 				    int x1 = areax[1] - 30;
 				    int pw = x1 - x0;
 					apdat_.DrawRankingGauge( g, x0, dy+1, pw, recipe.elementsPoint_[i], recipe.GetRankUpPoint(i), 0 );
@@ -792,11 +792,11 @@ namespace form
 					{
 						if( qlist1_[1][i] > 0 )
 						{
-							apdat_.DrawNumImage( g, TYPE_POWERUP_FACIITEM, ";", (long)qlist1_[1][i], "", x1 + main.AppData.ClampMax(qlist2_[0][i],3), dy+1 );
+							apdat_.DrawNumImage( g, 47, ";", (long)qlist1_[1][i], "", x1 + main.AppData.ClampMax(qlist2_[0][i],3), dy+1 );
 						}
 						else if( qlist1_[1][i] < 0 )
 						{
-					        apdat_.DrawNumImage( g, TYPE_POWERUP_FACIEXEC, ";", (long)(-qlist1_[1][i]), "", x1 + 3, dy+1 );
+					        apdat_.DrawNumImage( g, 48, ";", (long)(-qlist1_[1][i]), "", x1 + 3, dy+1 );
 						}
 					}
 			    }
@@ -813,7 +813,7 @@ namespace form
 				            textLay_.SetSize( box[WNDRET_BOX_RIGHT] - 5 - chr_x, 28 );
 							textLay_.SetFontSize( 10 );
 							textLay_.SetLineSpace( 4 );
-							textLay_.SetAnchor( TYPE_NEW_BUILD );
+							textLay_.SetAnchor( 32 );
 					    }
 					    
 						// 文字列を渡す
@@ -890,7 +890,7 @@ namespace form
 							{
 								if( select_ == 3 )
 								{
-									apdat_.resPlate_.DrawSeb( g, Graph.Easing( xr - TYPE_CONTEST_INFO, xr, 3, frame_, TYPE_CONTEST_INFO ), yr, 0, recipe.plate_ );
+									apdat_.resPlate_.DrawSeb( g, Graph.Easing( xr - 50, xr, 3, frame_, 50 ), yr, 0, recipe.plate_ );
 								}
 								else
 								{
@@ -903,32 +903,32 @@ namespace form
 							}
 
 						    g.PopClip();
-					        int dy = yr + TYPE_FACILITY_TOP10 + 7;
+					        int dy = yr + 70 + 7;
 					        if( select_ >= 1 )
 					        {
-					            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
-						        g.DrawString( "美味しさ", box2[WNDRET_BOX_LEFT] + TYPE_CUSTOMER, dy, 17 );
+					            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
+						        g.DrawString( "美味しさ", box2[WNDRET_BOX_LEFT] + 35, dy, 17 );
 					            if( value1_ != 0 )
 					            {
-							        apdat_.DrawNumImage( g, 76, (long)value1_, box2[WNDRET_BOX_RIGHT] - TYPE_CUSTOMER, dy, 0, 4 );
+							        apdat_.DrawNumImage( g, 76, (long)value1_, box2[WNDRET_BOX_RIGHT] - 35, dy, 0, 4 );
 					            }
-					            if( value1_ > apdat_.save_.ints[TYPE_UPKEEP] )
+					            if( value1_ > apdat_.save_.ints[67] )
 					            {
-                                    apdat_.resCom_.DrawSeb( g, box2[WNDRET_BOX_RIGHT] - TYPE_CUSTOMER + 2, dy + 2, 2 );
+                                    apdat_.resCom_.DrawSeb( g, box2[WNDRET_BOX_RIGHT] - 35 + 2, dy + 2, 2 );
 					            }
 					        }
 					        dy += 18;
 					        if( select_ >= 2 )
 					        {
-					            g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
-						        g.DrawString( "価格", box2[WNDRET_BOX_LEFT] + TYPE_CUSTOMER, dy, 17 );
+					            g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
+						        g.DrawString( "価格", box2[WNDRET_BOX_LEFT] + 35, dy, 17 );
 					            if( value2_ != 0 )
 					            {
-							        apdat_.DrawMoney( g, box2[WNDRET_BOX_RIGHT] - TYPE_CUSTOMER, dy + 1, value2_, 4, 80);
+							        apdat_.DrawMoney( g, box2[WNDRET_BOX_RIGHT] - 35, dy + 1, value2_, 4, 80);
 					            }
-					            if( value2_ > apdat_.save_.ints[TYPE_RECIPELIST_CONTEST] )
+					            if( value2_ > apdat_.save_.ints[68] )
 					            {
-                                    apdat_.resCom_.DrawSeb( g, box2[WNDRET_BOX_RIGHT] - TYPE_CUSTOMER + 2, dy + 2, 2 );
+                                    apdat_.resCom_.DrawSeb( g, box2[WNDRET_BOX_RIGHT] - 35 + 2, dy + 2, 2 );
 					            }
 					        }
 					        if( select_ >= 3 )
@@ -983,7 +983,7 @@ namespace form
 				g.SetColor( main.AppData.COLOR_RULED_LINE );
 			    g.DrawLine( box[WNDRET_BOX_LEFT] + 2, cy, box[WNDRET_BOX_RIGHT] - 3, cy, 1 );
 				cy += 3;
-				g.SetColor( TYPE_JUDGMENT, 100, 200 );
+				g.SetColor( 60, 100, 200 );
 			    g.DrawString( LF("10,,+1"), "計", cx + 1, cy, 17 );
 				g.SetColor( main.AppData.COLOR_RULED_LINE );
 
@@ -1002,7 +1002,7 @@ namespace form
 			    for( int i = 0; i < data.Character.TRIAL_STATUS.Length; i++ )
 			    {
 				    int stat = data.Character.TRIAL_STATUS[i];
-				    int x = box[WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - i - 1) * TYPE_RECIPE_EDITOR_INGREDIENT;
+				    int x = box[WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - i - 1) * 40;
                     g.SetColor( 30, 30, 30 );
 				    if( stat == 1 )
 				    {
@@ -1022,13 +1022,13 @@ namespace form
 				g.SetColor( main.AppData.COLOR_RULED_LINE );
 			    g.DrawLine( box[WNDRET_BOX_LEFT] + 2, cy, box[WNDRET_BOX_RIGHT] - 3, cy, 1 );
 				cy += 3;
-				g.SetColor( TYPE_JUDGMENT, 100, 200 );
-			    g.DrawString( LF("10,,+1"), recipe_.name_, cx + (box[WNDRET_BOX_RIGHT] - 10 - TYPE_RECIPE_EDITOR_INGREDIENT - 30 - cx) / 2, cy, 2 );
+				g.SetColor( 60, 100, 200 );
+			    g.DrawString( LF("10,,+1"), recipe_.name_, cx + (box[WNDRET_BOX_RIGHT] - 10 - 40 - 30 - cx) / 2, cy, 2 );
 
 			    data.IngredientData ing = recipe_.GetMainIngredientData();
 			    for( int i = 0; i < data.Character.TRIAL_STATUS.Length; i++ )
 			    {
-				    int x = box[WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - i - 1) * TYPE_RECIPE_EDITOR_INGREDIENT;
+				    int x = box[WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - i - 1) * 40;
 			        g.SetColor( 30, 30, 30 );
 			        if( i == 0 )
 			        {
@@ -1040,13 +1040,13 @@ namespace form
 			        }
 			        else
 			        {
-						apdat_.resCom_.DrawSebAnchor( g, x + (!Jp() && ing.judgeDifficulty_ == 5 ? 2 : 0), cy + 11, TYPE_SHOP, ing.judgeDifficulty_, TYPE_RECIPELIST_CONTEST );
+						apdat_.resCom_.DrawSebAnchor( g, x + (!Jp() && ing.judgeDifficulty_ == 5 ? 2 : 0), cy + 11, 76, ing.judgeDifficulty_, 68 );
 			        }
 			    }
 
 			    cy = GetBoxFooterY( box[WNDRET_BOX_BOTTOM] );
 
-				g.SetColor( Graphics.GetColorOfRGB( TYPE_JUDGMENT, 100, 200 ) );
+				g.SetColor( Graphics.GetColorOfRGB( 60, 100, 200 ) );
 			    g.DrawString( "調理を行う人を選んでください", 120, cy, 2 );
 			}
             else

@@ -19,14 +19,14 @@ namespace form
 				if(res[0] == 0)
 				{
 					bool win = res[1] == 0;
-					if(frame_ == TYPE_RECIPE_EDITOR_INGREDIENT)
+					if(frame_ == 40)
 					{	//行動時の音の再生
 						if(win == false) apdat_.PlaySe(12); else apdat_.PlaySe(13);
 					}
 					if(win)
 					{
 						//勝利演出終了 ＆ ボタンプッシュで終了
-						if(recipe_ == null && frame_ >= TYPE_ENDORSE || recipe_ != null && value1_ == 1)
+						if(recipe_ == null && frame_ >= 56 || recipe_ != null && value1_ == 1)
 						{
 							if(ary1_.elementCount >= 3)
 							{	//３件以上になったらもう一更新
@@ -60,7 +60,7 @@ namespace form
 						}
 					}
 				}
-				else if(frame_ >= TYPE_JUDGMENT && canvas_.CheckKeyPulse(0x100000))
+				else if(frame_ >= 60 && canvas_.CheckKeyPulse(0x100000))
 				{	//敗北の時はステート強制終了
 					ary1_.RemoveElementAt(0);
 					ary1_.RemoveElementAt(0);
@@ -116,7 +116,7 @@ namespace form
 					if(chara.CheckLevelMax() == false)
 					{
 						int cost = chara.GetLevelupData();
-						if(apdat_.save_.ints[TYPE_POWERUP_INGRITEM] < cost)
+						if(apdat_.save_.ints[45] < cost)
 						{
 							return Push("すしコインが不足しています");
 						}
@@ -134,14 +134,14 @@ namespace form
 						//イベント起動＆大会IDスタック＆レシピスタック。
 						Recipe recipe = dialog_.recipe_;
 						data.ContestData contest = apdat_.contestData_[list1_[page_]];
-						apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] = contest.id_;
-						apdat_.save_.ints[TYPE_ORG_BASESEL] = 1;
-						apdat_.save_.ints[TYPE_RECIPE_EDITOR] = 3;
+						apdat_.save_.ints[40] = contest.id_;
+						apdat_.save_.ints[38] = 1;
+						apdat_.save_.ints[39] = 3;
 						apdat_.contestRecipe_ = new Recipe(recipe);
 						string turn = string.Empty;
-						if(apdat_.save_.ints[TYPE_ORG_BASESEL] == 0) turn = LT("今月");
-						else if(apdat_.save_.ints[TYPE_ORG_BASESEL] == 1) turn = LT("来月");
-						else turn = LT("<0>ヶ月後", apdat_.save_.ints[TYPE_ORG_BASESEL]);
+						if(apdat_.save_.ints[38] == 0) turn = LT("今月");
+						else if(apdat_.save_.ints[38] == 1) turn = LT("来月");
+						else turn = LT("<0>ヶ月後", apdat_.save_.ints[38]);
 						apdat_.ExecEvent(157, contest.name_ + "\t" + turn);
 						for(int idx = 0; idx < list2_.Length; ++idx)
 						{
@@ -164,7 +164,7 @@ namespace form
 				//ボタンチェック
 				if(canvas_.CheckKeyPulse(0x100000))
 				{
-					if(apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] == -1 && apdat_.save_.ints[TYPE_RECIPE_EDITOR] == 0)
+					if(apdat_.save_.ints[40] == -1 && apdat_.save_.ints[39] == 0)
 					{
 						data.ContestData contest = apdat_.contestData_[list1_[page_]];
 						if(contest.state_ == 1)
@@ -240,14 +240,14 @@ namespace form
 				{
 					for(int idx = 0; idx < ingredient_.elements_.Length; ++idx)
 					{
-						if(10 + TYPE_NEW_BUILD * idx + 6 == frame_ * 2 && list1_[idx] > 0)
+						if(10 + 32 * idx + 6 == frame_ * 2 && list1_[idx] > 0)
 						{
 							apdat_.PlaySe(12);
 						}
 					}
 				}
 				if(mode_ == 0 && frame_ > 15) { mode_ = 1; frame_ = 0; }
-				if(mode_ == 1 && frame_ > TYPE_RECIPE_UPDATE) { mode_ = 2; frame_ = 0; }
+				if(mode_ == 1 && frame_ > 64) { mode_ = 2; frame_ = 0; }
 				if(mode_ == 2 && canvas_.CheckKeyPulse(0x100000))
 				{
 					for(int idx = 0; idx < ingredient_.elements_.Length; ++idx)
@@ -299,7 +299,7 @@ namespace form
 								{
 									++list2_[idx];
 									list3_[idx] = 1;
-									int rnd = AppData.Random(TYPE_JUDGMENT) - 30;
+									int rnd = AppData.Random(60) - 30;
 									ary1_.AddElement(new int[]{rnd, 0});
 									break;
 								}
@@ -626,11 +626,11 @@ namespace form
 					}
 					else if(value1_ == 0)
 					{
-						int end = TYPE_JUDGMENT;
+						int end = 60;
 						if(list1_[1] < 100) end = 5;
 						else if(list1_[1] < 500) end = 20;
-						else if(list1_[1] < 1000) end = TYPE_RECIPE_EDITOR_INGREDIENT;
-						list1_[0] = Graph.Easing(0, list1_[1], end, frame_, TYPE_JUDGMENT);
+						else if(list1_[1] < 1000) end = 40;
+						list1_[0] = Graph.Easing(0, list1_[1], end, frame_, 60);
 						if(frame_ >= end || (list1_[0] == list1_[1]))
 						{
 							++frame2_;
@@ -741,7 +741,7 @@ namespace form
 									else if(level == 5) levelName = LT("五つ星");
 									apdat_.ExecEvent(174, levelName, (int[])null);
 									if(bFukushou) apdat_.ExecEvent(175, levelName, (int[])null);
-									apdat_.save_.ints[TYPE_POWERUP_INGRLIST]++;
+									apdat_.save_.ints[43]++;
 								}
 								for(int rank = preRank; rank <= newRank; ++rank)
 								{
@@ -820,8 +820,8 @@ namespace form
 					else if(canvas_.CheckKeyRepeat(0x10000)) { partyIA = -1; }
 					//ダッシュ操作
 					if(partyIA == 0) { pressFrame_ = 0; }
-					else { pressFrame_++; if(pressFrame_ > TYPE_JUDGMENT) { partyIA *= 5; } else if(pressFrame_ > 10) { partyIA *= 2; } }
-					if(partyIA != 0) value3_ = AppData.Clamp(value3_ + partyIA, 0, apdat_.save_.ints[TYPE_POWERUP_INGRITEM]);
+					else { pressFrame_++; if(pressFrame_ > 60) { partyIA *= 5; } else if(pressFrame_ > 10) { partyIA *= 2; } }
+					if(partyIA != 0) value3_ = AppData.Clamp(value3_ + partyIA, 0, apdat_.save_.ints[45]);
 					if(canvas_.CheckKeyPulse(0x100000))
 					{
 						inputMode_ = false;
@@ -829,7 +829,7 @@ namespace form
 						//反映
 						int[][] result = GetJudgment(apdat_.trialRecipe_, value3_);
 						apdat_.trialRecipe_.judgeScore_ = result[JUDGEFF_SCORE][JUDGEFFP_TOTAL];
-						apdat_.save_.ints[TYPE_POWERUP_INGRITEM] -= value3_;
+						apdat_.save_.ints[45] -= value3_;
 					}
 				}
 				else if(mode_ == 3)
@@ -840,7 +840,7 @@ namespace form
 						{
 							int total = qlist1_[JUDGEFF_SCORE][JUDGEFFP_TOTAL];
 							apdat_.save_.ints[9] = list1_[0];
-							if(total >= TYPE_RECIPE_EDITOR_INGREDIENT)
+							if(total >= 40)
 							{
 								apdat_.ExecEvent(228, ingredient_.name_, (int[])null);
 							}
@@ -892,7 +892,7 @@ namespace form
 								}
 								else
 								{
-									recipe.contentsRatio_[idx][jdx] = TYPE_CONTEST_INFO;
+									recipe.contentsRatio_[idx][jdx] = 50;
 								}
 								apdat_.trialIngredients_.AddElement(new int[]{idx, jdx});
 							}

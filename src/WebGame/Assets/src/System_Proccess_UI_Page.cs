@@ -310,7 +310,7 @@ namespace form
 									g.DrawString(LF("10,,+1"), recipe.name_, l + 20, y, Graphics.BASELINE|Graphics.LEFT);
 									g.ClearClip();
 									for (int ec = 0;ec < 4;ec++) {
-										apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 10 - 28 * (4 - ec - 1), y + 11, 78, recipe.elementRank_[ec], TYPE_RECIPELIST_CONTEST);
+										apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 10 - 28 * (4 - ec - 1), y + 11, 78, recipe.elementRank_[ec], 68);
 									}
 								} else if (t == 3) {
 									// 難易度
@@ -322,7 +322,7 @@ namespace form
 										g.SetColor(255, 0, 0);
 									}
 									g.DrawString(LF("10,,+1"), JString.ValueOf(ingredientData.cookDifficulty_), win[WNDRET_BOX_RIGHT] - 60 - 30, y, Graphics.BASELINE|Graphics.RIGHT);
-									apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 36 - 16 + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+									apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 36 - 16 + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, 68);
 									int cost = ingredientData.GetDevelopCost();
 									if (apdat_.CheckMoney(cost)) {
 										g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -384,7 +384,7 @@ namespace form
 				g.SetColor(74, 100, 200);
 				g.DrawString(LF("10,,+1"), "食材ランク", x, y, Graphics.BASELINE|Graphics.LEFT);
 				g.SetColor(30, 30, 30);
-				apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 10 + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+				apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 10 + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, 68);
 				y += 19;
 				g.SetColor(74, 100, 200);
 				g.DrawString(LF("10,,+1"), "調理の手間", x, y, Graphics.BASELINE|Graphics.LEFT);
@@ -484,7 +484,7 @@ namespace form
 					g.SetColor(74, 100, 200);
 					g.DrawString("調理", win[WNDRET_BOX_RIGHT] - 95 + rv, y, Graphics.BASELINE|Graphics.RIGHT);
 					if (selectIngrType == 0) {
-						g.DrawString("食材ﾗﾝｸ", win[WNDRET_BOX_RIGHT] - TYPE_CONTEST_INFO, y, Graphics.BASELINE|Graphics.RIGHT);
+						g.DrawString("食材ﾗﾝｸ", win[WNDRET_BOX_RIGHT] - 50, y, Graphics.BASELINE|Graphics.RIGHT);
 					}
 					g.DrawString("開発費", win[WNDRET_BOX_RIGHT] - 10, y, Graphics.BASELINE|Graphics.RIGHT);
 				} else if (t == 0) {
@@ -495,9 +495,9 @@ namespace form
 					}
 				} else if (t == 1) {
 					g.SetColor(74, 100, 200);
-					int rrx = l + TYPE_POWERUP_INGRITEM;
+					int rrx = l + 45;
 					g.DrawString("Lv", rrx + 23, y, Graphics.BASELINE|Graphics.RIGHT);
-					g.DrawString("調理", rrx + TYPE_ENDORSE, y, Graphics.BASELINE|Graphics.RIGHT);
+					g.DrawString("調理", rrx + 56, y, Graphics.BASELINE|Graphics.RIGHT);
 					g.DrawString(LF(",-10"), "食材ﾗﾝｸ", rrx + 100, y, Graphics.BASELINE|Graphics.RIGHT);
 					g.DrawString(LF(",+5"), "旬季", win[WNDRET_BOX_RIGHT] - 15, y, Graphics.BASELINE|Graphics.RIGHT);
 				}
@@ -533,7 +533,7 @@ namespace form
 								g.SetColor(list2_[0] + ingredientData.cookDifficulty_ > list2_[1] ? Graphics.GetColorOfRGB(255, 0, 0) : searchColor);
 								g.DrawString(LF("10,,+1"), JString.ValueOf(ingredientData.cookDifficulty_), win[WNDRET_BOX_RIGHT] - 90 + rv, y, Graphics.BASELINE|Graphics.RIGHT);
 								if (selectIngrType == 0) {
-									apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - TYPE_RECIPE_UPDATE + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+									apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 64 + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, 68);
 								}
 								int cost = ingredientData.GetDevelopCost();
 								g.SetColor(list2_[2] + cost > apdat_.save_.lngs[(int)SAVE_DATA_LONG.MONEY] ? Graphics.GetColorOfRGB(255, 0, 0) : searchColor);
@@ -553,15 +553,15 @@ namespace form
 								g.ClipRect(l + 20 - (Jp() ? 0 : 4), y - 1, 24 + (Jp() ? 0 : 4), 14, true);
 								g.DrawString(LF("10,-4,+1"), ingredientData.name_, l + 20, y, Graphics.BASELINE|Graphics.LEFT);
 								g.ClearClip();
-								int rrx = l + TYPE_POWERUP_INGRITEM;
+								int rrx = l + 45;
 								if (ingredientData.level_ < 30) {
-									apdat_.DrawNumImage(g, TYPE_RECIPE_UPDATE, ingredientData.level_, rrx + 30 - 6, y, 0, Graphics.RIGHT|Graphics.BOTTOM);
+									apdat_.DrawNumImage(g, 64, ingredientData.level_, rrx + 30 - 6, y, 0, Graphics.RIGHT|Graphics.BOTTOM);
 								} else {
 									apdat_.resCom_.DrawSebAnchor(g, rrx + 30, y + 1, 17, 4);									
 								}
-								g.DrawString(LF("10,,+1"), JString.ValueOf(ingredientData.cookDifficulty_), rrx + TYPE_CONTEST_INFO, y, Graphics.BASELINE|Graphics.RIGHT);
+								g.DrawString(LF("10,,+1"), JString.ValueOf(ingredientData.cookDifficulty_), rrx + 50, y, Graphics.BASELINE|Graphics.RIGHT);
 								if (ingredientData.type_ == 0) {
-									apdat_.resCom_.DrawSebAnchor(g, rrx + TYPE_CUSTOMER_LIST + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+									apdat_.resCom_.DrawSebAnchor(g, rrx + 69 + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, 68);
 								}
 								for (int k = 0;k < ingredientData.season_.Length;k++) {
 									int id = k;
@@ -763,7 +763,7 @@ namespace form
 				if (ingredientData.type_ == 0 && tab == 0) {
 					g.SetColor(Graphics.GetColorOfRGB(74, 100, 200));
 					g.DrawString(LF("10,,+1"), "食材ランク", leftX + 3 + 22, y, Graphics.BASELINE|Graphics.LEFT);
-					apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 10 + ( Jp() ? 0 : 7) + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
+					apdat_.resCom_.DrawSebAnchor(g, win[WNDRET_BOX_RIGHT] - 10 + ( Jp() ? 0 : 7) + ( Jp() == false && ingredientData.judgeDifficulty_ == 5 ? 2 : 0), y + 11, 76, ingredientData.judgeDifficulty_, 68);
 				}
 				if (tab == 1) {
 					g.SetColor(Graphics.GetColorOfRGB(74, 100, 200));

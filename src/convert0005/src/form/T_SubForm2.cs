@@ -92,7 +92,7 @@ namespace form
                 //項目名描画
                 if(curTabNo == 1)
                 {
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,-5,+1"), "相性 ", 125, preY, 17);
 
                     int[] areaInfo;
@@ -106,21 +106,21 @@ namespace form
                 }
                 else if(curTabNo == 0 && type_ != TYPE_ORG_BASESEL)
                 {
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("調理の手間", headX + 10 + 22, preY, 17);
                     apdat_.resCom_.DrawSebAnchor(g,
                                                  winfo[WNDRET_BOX_RIGHT] - 1 + ((!Jp() && (recipe.cookSpeedRank_ == 5)) ? 2 : 0),
                                                  preY + 11,
-                                                 TYPE_SHOP,
+                                                 76,
                                                  recipe.cookSpeedRank_,
-                                                 TYPE_RECIPELIST_CONTEST);
+                                                 68);
                 }
 
                 DrawScroll(g, winfo, tabs_.Length, 1, 0, 131072);
                 
                 if(type_ == TYPE_ORG_BASESEL)
                 {
-                    recipeBottom -= TYPE_ORG_BASESEL;
+                    recipeBottom -= 38;
                 }
                 if(type_ == 24)
                 {
@@ -130,8 +130,8 @@ namespace form
                 if(curTabNo == 0)
                 {
                     //料理を描画
-                    recipeX = winfo[WNDRET_BOX_LEFT] + (headX - winfo[WNDRET_BOX_LEFT]) / 2 - TYPE_RECIPE_EDITOR + 1;
-                    recipeY = winfo[WNDRET_BOX_TOP] + (recipeBottom - winfo[WNDRET_BOX_TOP]) / 2 - TYPE_CUSTOMER + 1;
+                    recipeX = winfo[WNDRET_BOX_LEFT] + (headX - winfo[WNDRET_BOX_LEFT]) / 2 - 39 + 1;
+                    recipeY = winfo[WNDRET_BOX_TOP] + (recipeBottom - winfo[WNDRET_BOX_TOP]) / 2 - 35 + 1;
                     
                     apdat_.resCook_.DrawSeb(g, recipeX, recipeY, 0, 0);
                     apdat_.DrawCooks(g, recipeX, recipeY, recipe.cookType_, recipe.contents_, false, recipe.plate_, 0, false);
@@ -141,11 +141,11 @@ namespace form
                     {
                         if(Jp())
                         {
-                            apdat_.resCom_.DrawSeb(g, recipeX + 1, recipeY + 1, TYPE_CONSULTING);
+                            apdat_.resCom_.DrawSeb(g, recipeX + 1, recipeY + 1, 62);
                         }
                         else
                         {
-                            apdat_.resCom_.DrawSeb(g, recipeX + 1, recipeY + 1, TYPE_CONSULTING, (loopCounter_ / 10) % 2);
+                            apdat_.resCom_.DrawSeb(g, recipeX + 1, recipeY + 1, 62, (loopCounter_ / 10) % 2);
                         }
                     }
                     
@@ -153,7 +153,7 @@ namespace form
                     preY = winfo[WNDRET_BOX_TOP] + 9 + preYAdd;
                     recipeX = headX + 10;
                     preY += 3;
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("美味しさ", recipeX, preY, 17);
                     g.SetColor(30, 30, 30);
                     apdat_.DrawNumImage(g, 76, (long)(recipe.qualityRank_), winfo[WNDRET_BOX_RIGHT] - 10 - 12, preY, 0, 4);
@@ -169,9 +169,9 @@ namespace form
                     preY += 24;
 
                     //値ぶみ
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("価格", recipeX, preY, 17);
-                    apdat_.DrawMoney(g, winfo[WNDRET_BOX_RIGHT] - 10, preY + 1, recipe.GetPrice(), 4, recipe.CheckBestSeason() ? TYPE_RECIPE_EDITOR : 80, true);
+                    apdat_.DrawMoney(g, winfo[WNDRET_BOX_RIGHT] - 10, preY + 1, recipe.GetPrice(), 4, recipe.CheckBestSeason() ? 39 : 80, true);
                 
                     preY += 14;
                     apdat_.DrawRankingGauge(g,
@@ -197,14 +197,14 @@ namespace form
                     recipeY = preY;
                     for(int i=0; i<4; i++)
                     {
-                        apdat_.resCom_.DrawSeb(g, recipeX, recipeY - 2, TYPE_LEVELUP_INGREXEC, i);
-                        g.SetColor(TYPE_JUDGMENT, 100, 200);
+                        apdat_.resCom_.DrawSeb(g, recipeX, recipeY - 2, 54, i);
+                        g.SetColor(60, 100, 200);
                         g.DrawString(LF("10,,+1"), Recipe.ELEMENTNAME_OMIT[i], recipeX + 22, recipeY, 17);
-                        int maxValx = recipeX + TYPE_RECIPE_EDITOR_INGREDIENT;
+                        int maxValx = recipeX + 40;
                         int maxValX = headX - 5 - 20;
                         int maxValXY = maxValX - maxValx;
                         apdat_.DrawRankingGauge(g, maxValx, recipeY + 1, maxValXY, recipe.elementsPoint_[i], recipe.GetRankUpPoint(i), 0);
-                        apdat_.resCom_.DrawSebAnchor(g, headX - 5, recipeY + 11, 78, recipe.elementRank_[i], TYPE_RECIPELIST_CONTEST);
+                        apdat_.resCom_.DrawSebAnchor(g, headX - 5, recipeY + 11, 78, recipe.elementRank_[i], 68);
                         recipeY += 19;
                     }
 
@@ -215,7 +215,7 @@ namespace form
                         //年齢帯
                         int[] helper = data.Customer.VERTICAL_TABLE[age];
                         int v = helper[0];
-                        g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+                        g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                         g.DrawString(LF("9,-2,+2"), data.Customer.AGE_NAME[v], preX, preY, 17);
                         
                         for(int a=0; a<helper.Length; a++)
@@ -256,9 +256,9 @@ namespace form
                     preY = winfo[WNDRET_BOX_TOP] + 9 + preYAdd;
                     preX = winfo[WNDRET_BOX_LEFT] + 10;
                     
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,,+1"), "使った食材", preX, preY, 17);
-                    g.DrawString(LF("10,,+1"), "目利き", winfo[WNDRET_BOX_RIGHT] - TYPE_RECIPE_EDITOR_INGREDIENT, preY, 4);
+                    g.DrawString(LF("10,,+1"), "目利き", winfo[WNDRET_BOX_RIGHT] - 40, preY, 4);
                     g.SetColor(AppData.COLOR_RULED_LINE);
                     g.DrawLine(preX, preY + 13, winfo[WNDRET_BOX_RIGHT] - 10, preY + 13, 1f);
                     preY += 16;
@@ -284,7 +284,7 @@ namespace form
                             g.DrawString(LF("10,,+1"), ingredientData.name_, drawX + 20 , preY, 17);
                             if(t == 0 && i == 0 && recipe.CheckOriginal())
                             {
-                                g.DrawString(LF("10,+10,+1"), LT("<0>点", recipe.judgeScore_), winfo[WNDRET_BOX_RIGHT] - TYPE_RECIPE_EDITOR_INGREDIENT - 3, preY, 4);
+                                g.DrawString(LF("10,+10,+1"), LT("<0>点", recipe.judgeScore_), winfo[WNDRET_BOX_RIGHT] - 40 - 3, preY, 4);
                             }
                             preY += 16;
                         }
@@ -303,10 +303,10 @@ namespace form
                     IngredientData ingredient;
                     ingredient = recipe.GetMainIngredientData();
                     
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,-7,+1"), "食材ランク", winfo[WNDRET_BOX_LEFT] + 15, preY, 17);
-                    apdat_.resCom_.DrawSebAnchor(g, 110 + ((Jp()) ? 0 : 3) + ((!Jp() && (ingredient.judgeDifficulty_ == 5)) ? 2 : 0), preY + 11, TYPE_SHOP, ingredient.judgeDifficulty_, TYPE_RECIPELIST_CONTEST);
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    apdat_.resCom_.DrawSebAnchor(g, 110 + ((Jp()) ? 0 : 3) + ((!Jp() && (ingredient.judgeDifficulty_ == 5)) ? 2 : 0), preY + 11, 76, ingredient.judgeDifficulty_, 68);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,,+1"), "調理の手間", 130, preY, 17);
                     if(value2_ < ingredient.cookDifficulty_)
                     {
@@ -319,7 +319,7 @@ namespace form
                     g.DrawString(LF("10,,+1"), JString.ValueOf(ingredient.cookDifficulty_), winfo[WNDRET_BOX_RIGHT]-15, preY, 4);
                     preY += 18;
 
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("開発費", 105, preY, 4);
                     int money = ingredient.GetDevelopCost();
                     if(apdat_.CheckMoney(money))
@@ -365,7 +365,7 @@ namespace form
                     }
                     else if(type_ == 25)
                     {
-                        g.SetColor(TYPE_JUDGMENT, 100, 200);
+                        g.SetColor(60, 100, 200);
                         if(sushi_.order_ != null)
                         {
                             g.DrawString(LT("<0>さんの注文品です", sushi_.order_.GetCharacter().name_), 120, preY, 2);
@@ -419,10 +419,10 @@ namespace form
                     //旬
                     preY += 2;
                     
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,-7,+1"), "旬", winfo[WNDRET_BOX_LEFT] + 6, preY, 17);
                     
-                    preX = TYPE_ENDORSE_LIST;
+                    preX = 55;
                     for(int i=0; i<4; i++)
                     {
                         int img = i;
@@ -432,7 +432,7 @@ namespace form
                             img += 4;
                         }
                         
-                        apdat_.resCom_.DrawSeb(g, preX, preY-4, TYPE_TRIAL_ADDITION, img);
+                        apdat_.resCom_.DrawSeb(g, preX, preY-4, 61, img);
                         
                         if(recipe.season_[i])
                         {
@@ -444,7 +444,7 @@ namespace form
                         }
                         
                         g.DrawString(LF("10,+2,+1"), AppData.SEASONNAME[i], preX + 17, preY, 17);
-                        preX += TYPE_POWERUP_INGRSELECT;
+                        preX += 44;
                     }
                 }
             }
@@ -485,10 +485,10 @@ namespace form
                 
                 apdat_.DrawWindow(g, 200, 170, 0, title);
                 
-                apdat_.DrawBox(g, 26, TYPE_LEVELUP_INGREXEC, 212, 199);
+                apdat_.DrawBox(g, 26, 54, 212, 199);
                 
                 int id = eventIds_[page_];
-                int preY = TYPE_ENDORSE_LIST;
+                int preY = 55;
                 resEvents_[id].seb[0].DrawFrame(g, 29, preY + 2, resEvents_[id].img, (loopCounter_ / 4) % 3, -1);
                 
                 int seq = 5;
@@ -511,17 +511,17 @@ namespace form
                 
                 frame_++;
                 int y = frame_ * 3;
-                if(y >= TYPE_COOK_SETTING)
+                if(y >= 49)
                 {
-                    y = TYPE_COOK_SETTING;
+                    y = 49;
                 }
                 
                 if(type_ == TYPE_NEW_BUILD)
                 {
-                    resEvents_[id].DrawSeb(g, 120, preY + TYPE_SHOP, 1);
-                    g.SetClip(84, preY + TYPE_SHOP - TYPE_NEW_BUILD, 72, 64);
+                    resEvents_[id].DrawSeb(g, 120, preY + 76, 1);
+                    g.SetClip(84, preY + 76 - 32, 72, 64);
                     int prePrePos = 90;
-                    int prePos = preY + TYPE_FACILITY_TOP10 - 29;
+                    int prePos = preY + 70 - 29;
                     if(chipModel_.sizeWidth_ * chipModel_.sizeHeight_ == 9)
                     {
                         prePos += 29;
@@ -547,11 +547,11 @@ namespace form
                 }
                 else if(type_ == TYPE_NEW_INGREDIENT)
                 {
-                    apdat_.resCook_.DrawSeb(g, 120, preY + TYPE_SHOP, 0, 1);
+                    apdat_.resCook_.DrawSeb(g, 120, preY + 76, 0, 1);
                     int preX = 84;
-                    int preY2 = preY + TYPE_SHOP - TYPE_NEW_BUILD;
-                    int w = TYPE_NOTES;
-                    int h = TYPE_RECIPE_UPDATE;
+                    int preY2 = preY + 76 - 32;
+                    int w = 72;
+                    int h = 64;
                     g.SetClip(preX, preY2, w, h);
                     
                     int max = 0;
@@ -602,14 +602,14 @@ namespace form
                 }
                 else if(type_ == TYPE_NEW_COOKTYPE)
                 {
-                    apdat_.resCook_.DrawSeb(g, 120, preY + TYPE_SHOP, 0, 1);
-                    apdat_.DrawCooks(g, 120, preY + TYPE_SHOP, cookType_.id_, null, true, 0, 0, false);
+                    apdat_.resCook_.DrawSeb(g, 120, preY + 76, 0, 1);
+                    apdat_.DrawCooks(g, 120, preY + 76, cookType_.id_, null, true, 0, 0, false);
                 }
                 else if(type_ == TYPE_NEW_CUSTOMER)
                 {
-                    resEvents_[id].DrawSeb(g, 120, preY + TYPE_SHOP, 1);
-                    apdat_.DrawHuman(g, 120, preY + TYPE_CONTEST_INFO + 23, 4, apdat_.GetBodyFrame(4, loopCounter_), chara_.id_);
-                    apdat_.DrawFukidashi(g, 120, preY + TYPE_CONTEST_INFO + 20 - 30, 11, 0);
+                    resEvents_[id].DrawSeb(g, 120, preY + 76, 1);
+                    apdat_.DrawHuman(g, 120, preY + 50 + 23, 4, apdat_.GetBodyFrame(4, loopCounter_), chara_.id_);
+                    apdat_.DrawFukidashi(g, 120, preY + 50 + 20 - 30, 11, 0);
                 }
                 
                 g.SetClip(28, preY + 90, 182, y);
@@ -620,7 +620,7 @@ namespace form
                     {
                         prePreText = LT("<co=3c64c8><0></co>が\n増えました!!", chipModel_.name_);
                     }
-                    else if(chipModel_.Check(TYPE_NEW_BUILD))
+                    else if(chipModel_.Check(ChipModel.FLAG_UNIQUE))
                     {
                         prePreText = LT("<co=3c64c8><0></co>が\n建築可能になりました!!", chipModel_.name_);
                     }
@@ -642,7 +642,7 @@ namespace form
                     prePreText = LT("新たに<co=3c64c8><0></co>さんが\nお客様になりました!!", chara_.name_);
                 }
                 TextLayout.Draw(g, prePreText, 28, preY + 90, 182, 44,
-                                Graphics.GetColorOfRGB(TYPE_ORG_BASELIST, TYPE_CUSTOMER, TYPE_LEVELUP_INGREXEC), 4, TYPE_NEW_COOKTYPE);
+                                Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
                 g.ClearClip();
                 
                 if(frame_ >= 17)
@@ -686,7 +686,7 @@ namespace form
                     ings[k] = apdat_.IntegerFastVectorToIntAry(selectArray);
                 }
 
-                int draw_x = TYPE_BALANCESHEET;
+                int draw_x = 51;
                 int draw_y = 2;
 
                 //料理アイコン
@@ -696,11 +696,11 @@ namespace form
                 int mini_x = draw_x - 14 - 15;
                 int mini_y = draw_y + 28;
 
-                apdat_.resCom_.DrawSeb(g, mini_x, mini_y, TYPE_CONTEST_INFO, 0);
+                apdat_.resCom_.DrawSeb(g, mini_x, mini_y, 50, 0);
                 apdat_.resGame_.DrawSeb(g, mini_x + 8, mini_y + 10, 9, value1_);
                 apdat_.DrawMiniCooks(g, mini_x, mini_y, page_, ings, false);
                 //罫線*上:第一線
-                draw_y = draw_y + TYPE_FACILITY_TOP10 + 4;
+                draw_y = draw_y + 70 + 4;
                 g.SetColor(AppData.COLOR_RULED_LINE);
                 g.DrawLine(0, draw_y, 240, draw_y, 1f);
                 //罫線*上:第二線
@@ -770,7 +770,7 @@ namespace form
                     
                     if(testSelect != i)
                     {
-                        g.SetRenderMode(1, TYPE_ENDORSE, 200);
+                        g.SetRenderMode(1, 56, 200);
                         g.SetColor(0, 0, 0);
                         g.FillRect(w[0], draw_y + 1, w[1] - w[0] - 1, 240);
                         g.SetRenderMode(0, 255, 0);
@@ -848,7 +848,7 @@ namespace form
                     g.SetColor(30, 30, 30);
                     g.DrawString(LF(",-15"), chara_.name_, 96, preY, 2);
 
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,-12,+1"), data.Customer.AGE_GENDER_NAME[genderAge], winfo[WNDRET_BOX_RIGHT] - 5 - 24, preY, 2);
 
                     preY = winfo[WNDRET_BOX_TOP] + 15;
@@ -864,7 +864,7 @@ namespace form
                         }
                         contentY = preY;
                         apdat_.DrawFillArcRect(g, winfo[WNDRET_BOX_LEFT] + 15 - 2 + ((Jp()) ? 0 : -4), contentY - 2, contentX2 - winfo[WNDRET_BOX_LEFT] - 15 * 2 + 4, 16, 1, 255, 255, 255, 247, 221, 177);
-                        g.SetColor(200, 100, TYPE_JUDGMENT);
+                        g.SetColor(200, 100, 60);
                         if(human_.customerType_ == 1)
                         {
                             g.DrawString("食事客", contentX, contentY, 2);
@@ -874,7 +874,7 @@ namespace form
                             g.DrawString("利用客", contentX, contentY, 2);
                         }    
                     }
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("9,-10,+2"), "期待 ", contentX2, preY, 17);
                     
                     g.SetColor(30, 30, 30);
@@ -891,19 +891,19 @@ namespace form
                         {
                             seb = 1;
                         }
-                        apdat_.resCom_.DrawSeb(g, contentX, preY - 1, TYPE_NEW_CUSTOMER, seb);
+                        apdat_.resCom_.DrawSeb(g, contentX, preY - 1, 31, seb);
                     }
                     
                     //食欲バー
                     preY = preY + 18;
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,,+1"), "食欲", contentX2, preY, 17);
 
                     g.SetColor(30, 30, 30);
                     //数字
-                    g.DrawString(LF("10,,+1"), JString.ValueOf(chara_.appetite_), winfo[WNDRET_BOX_RIGHT] - TYPE_SHOP, preY, 4);
+                    g.DrawString(LF("10,,+1"), JString.ValueOf(chara_.appetite_), winfo[WNDRET_BOX_RIGHT] - 76, preY, 4);
 
-                    contentX = winfo[WNDRET_BOX_RIGHT] - TYPE_SHOP + 5;
+                    contentX = winfo[WNDRET_BOX_RIGHT] - 76 + 5;
                     //バー
                     if(chara_.appetite_ >= 100)
                     {
@@ -916,38 +916,38 @@ namespace form
                     
 
                     preY = preY + 18;
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,,+1"), "予算", contentX2, preY, 17);
                     g.SetColor(30, 30, 30);
                     g.DrawString(LF("10,,+1"), YEN(human_.money_), winfo[WNDRET_BOX_RIGHT] - 10, preY, 4);
 
                     preY = winfo[WNDRET_BOX_BOTTOM] - 20;
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString(LF("10,,+1"), "ファン", winfo[WNDRET_BOX_LEFT] + 10, preY, 17);
 
-                    contentX = winfo[WNDRET_BOX_LEFT] + 10 + TYPE_RANKING;
+                    contentX = winfo[WNDRET_BOX_LEFT] + 10 + 58;
 
                     contentY = preY + 1;
-                    apdat_.DrawFillArcRect(g, contentX - 18, contentY - 2, TYPE_SHOPINFO, 13, 1, 255, 255, 255, 0, 0, 0);
-                    apdat_.DrawNumImage(g, TYPE_COOKTEST, (long)(chara_.fan_), contentX, contentY, 0, 2);
+                    apdat_.DrawFillArcRect(g, contentX - 18, contentY - 2, 36, 13, 1, 255, 255, 255, 0, 0, 0);
+                    apdat_.DrawNumImage(g, 41, (long)(chara_.fan_), contentX, contentY, 0, 2);
 
                     apdat_.DrawRankingGauge(g, contentX2, contentY, winfo[WNDRET_BOX_RIGHT] - 10 - contentX2, chara_.estimation_, chara_.GetEstimationMax(), 1);
                     contentX2 = winfo[WNDRET_BOX_LEFT] + (contentX2 - winfo[WNDRET_BOX_LEFT]) / 2;
-                    contentY = winfo[WNDRET_BOX_BOTTOM] - TYPE_RECIPE_EDITOR_INGREDIENT;
+                    contentY = winfo[WNDRET_BOX_BOTTOM] - 40;
                     apdat_.DrawHuman(g, contentX2, contentY, 4, apdat_.GetBodyFrame(4, loopCounter_), chara_.id_);
                     
                     preY = GetBoxFooterY(winfo[WNDRET_BOX_BOTTOM]);
                     apdat_.DrawHuman(g, winfo[WNDRET_BOX_LEFT] + 10 - 2, preY + 7, 0, 1, chara_.id_);
-                    apdat_.resCom_.DrawSeb(g, winfo[WNDRET_BOX_LEFT] + 20 - 3, preY - 3, TYPE_COMMAND_MENU);
+                    apdat_.resCom_.DrawSeb(g, winfo[WNDRET_BOX_LEFT] + 20 - 3, preY - 3, 63);
                     g.SetColor(30, 30, 30);
                     TextLayout.Draw(g, text_, winfo[WNDRET_BOX_LEFT] + 25,  preY,  winfo[WNDRET_RIGHT] - (winfo[WNDRET_BOX_LEFT] + 25) - 6,  12, g.GetColor(), 0, 1);
                 }
                 else if(curTabNo == 1)
                 {
                     bririlin.unity.util.FastVector historyList = human_.history_;
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("食事履歴", winfo[WNDRET_BOX_LEFT] + 10, preY, 17);
-                    g.DrawString("評価", winfo[WNDRET_BOX_RIGHT] - TYPE_ENDORSE, preY, 4);
+                    g.DrawString("評価", winfo[WNDRET_BOX_RIGHT] - 56, preY, 4);
                     g.DrawString("値段", winfo[WNDRET_BOX_RIGHT] - 10, preY, 4);
                     DrawScroll(g, winfo, historyList.elementCount, 7, 0, -1);
                     //リスト
@@ -960,7 +960,7 @@ namespace form
                         }
                         
                         game.Human.EatRecord eatRecord = (game.Human.EatRecord)historyList.elementData[i];
-                        apdat_.resCom_.DrawSeb(g, contentX, preY, TYPE_CONTEST_INFO, 0);
+                        apdat_.resCom_.DrawSeb(g, contentX, preY, 50, 0);
                         g.SetClip(contentX, preY-2, 14, 15);
                         apdat_.DrawMiniRecipePlate(g, contentX, preY, eatRecord.recipe_, eatRecord.plate_);
                         g.ClearClip();
@@ -968,7 +968,7 @@ namespace form
                         g.DrawString(LF("10,,+1"), eatRecord.recipe_.name_, contentX + 20, preY, 17);
                         if(eatRecord.satisfaction_ != -1)
                         {
-                            g.DrawString(LF("10,,+1"), JString.ValueOf(eatRecord.satisfaction_), winfo[WNDRET_BOX_RIGHT] - TYPE_ENDORSE - 6, preY, 4);
+                            g.DrawString(LF("10,,+1"), JString.ValueOf(eatRecord.satisfaction_), winfo[WNDRET_BOX_RIGHT] - 56 - 6, preY, 4);
                         }
                         if(eatRecord.price_ != -1)
                         {
@@ -994,17 +994,17 @@ namespace form
                         }
                     }
                     
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("合計", winfo[WNDRET_BOX_LEFT] + 5, preY, 17);
                     g.SetColor(30, 30, 30);
-                    g.DrawString(LF(",+25"), LT("<0>品", historyList.elementCount), winfo[WNDRET_BOX_LEFT] + 5 + TYPE_ENDORSE, preY, 4);
-                    g.DrawString(JString.ValueOf(satisfactionAll), winfo[WNDRET_BOX_RIGHT] - TYPE_ENDORSE - 6, preY, 4);
+                    g.DrawString(LF(",+25"), LT("<0>品", historyList.elementCount), winfo[WNDRET_BOX_LEFT] + 5 + 56, preY, 4);
+                    g.DrawString(JString.ValueOf(satisfactionAll), winfo[WNDRET_BOX_RIGHT] - 56 - 6, preY, 4);
                     g.DrawString(YEN(priceAll), winfo[WNDRET_BOX_RIGHT] - 10, preY, 4);
                 }
                 else if(curTabNo == 2)
                 {
                     apdat_.DrawHuman(g, winfo[WNDRET_BOX_LEFT] + 10, winfo[WNDRET_BOX_TOP] - 1, 1, 2, chara_.id_);
-                    g.SetColor(TYPE_JUDGMENT, 100, 200);
+                    g.SetColor(60, 100, 200);
                     g.DrawString("好き", winfo[WNDRET_BOX_LEFT] + (120 - winfo[WNDRET_BOX_LEFT]) / 2, preY, 2);
                     g.DrawString("嫌い", 120 + (winfo[WNDRET_BOX_RIGHT] - 120) / 2, preY, 2);
                     
@@ -1040,7 +1040,7 @@ namespace form
                             int aff = ingredientData.affinities_[chara_.GetCustomerType()];
                             posY = posY + 12;
                             int num = 4;
-                            int sebNum = ((aff < 2) ? TYPE_POWERUP_FACIEXEC : TYPE_POWERUP_FACIITEM);
+                            int sebNum = ((aff < 2) ? 48 : 47);
                             
                             int x = preArrayInfo[1] - 10 - 20 - 2 - (num - 1) * 5;
                             for(int i = 0; i < num; i++)

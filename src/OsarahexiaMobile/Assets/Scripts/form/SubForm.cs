@@ -64,8 +64,8 @@ namespace form
 							{
 								se = 2;
 							}
-							apdat_.resCom_.DrawSeb(g, 115-(rank_num-i-1)*13-13,rank_y+11-13,TYPE_NEW_CUSTOMER,0);
-							apdat_.resCom_.DrawSeb(g, 115-(rank_num-i-1)*13-13,rank_y+11-13,TYPE_NEW_CUSTOMER,se);
+							apdat_.resCom_.DrawSeb(g, 115-(rank_num-i-1)*13-13,rank_y+11-13,31,0);
+							apdat_.resCom_.DrawSeb(g, 115-(rank_num-i-1)*13-13,rank_y+11-13,31,se);
 						}
 					}
 					else
@@ -82,35 +82,35 @@ namespace form
 							{
 								se = 2;
 							}
-							apdat_.resCom_.DrawSeb(g, TYPE_COOK_INFO+(i)*12-13,rank_y+11-13,TYPE_NEW_CUSTOMER,0);
-							apdat_.resCom_.DrawSeb(g, TYPE_COOK_INFO+(i)*12-13,rank_y+11-13,TYPE_NEW_CUSTOMER,se);
+							apdat_.resCom_.DrawSeb(g, 66+(i)*12-13,rank_y+11-13,31,0);
+							apdat_.resCom_.DrawSeb(g, 66+(i)*12-13,rank_y+11-13,31,se);
 						}
 					}
 
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF(",-3"), "賞金", 125, rank_y, Graphics.LEFT | Graphics.TOP);
 					g.SetColor(30, 30, 30);
 					g.DrawString(YEN(cd.prize_), rect[WNDRET_BOX_RIGHT]-10, rank_y, Graphics.RIGHT);
 
 					int ridge_y=rank_y+28;
 
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString("審査の基準", rect[WNDRET_BOX_LEFT]+15, ridge_y, Graphics.LEFT | Graphics.TOP);
 					ridge_y+=14;
 
 					g.SetColor(AppData.COLOR_RULED_LINE);
-					g.DrawRectPoint(rect[WNDRET_BOX_LEFT]+10,ridge_y,rect[WNDRET_BOX_RIGHT]-10-1,ridge_y+TYPE_ORG_BASELIST-1);
+					g.DrawRectPoint(rect[WNDRET_BOX_LEFT]+10,ridge_y,rect[WNDRET_BOX_RIGHT]-10-1,ridge_y+37-1);
 
 					// 審査員
 					for (int i = 0; i < cd.judge_.Length; i++)
 					{
-						apdat_.DrawHuman(g, rect[WNDRET_BOX_RIGHT] - 15 - TYPE_RECIPE_EDITOR_INGREDIENT - 5 + i*20, ridge_y+4, 12, 0, cd.judge_[i]);
+						apdat_.DrawHuman(g, rect[WNDRET_BOX_RIGHT] - 15 - 40 - 5 + i*20, ridge_y+4, 12, 0, cd.judge_[i]);
 					}
 
 					if (cd.state_ == 2) // 制覇済み
 					{
 						// 制覇しました
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString("このコンクールは制覇しました", 120, ridge_y+21, Graphics.HCENTER);
 						apdat_.resCom_.DrawSeb(g, 120, ridge_y+17, 85);
 					}
@@ -123,14 +123,14 @@ namespace form
 
 						g.DrawLine(rect[WNDRET_BOX_LEFT] + 10,ridge_y+18,
 							rect[WNDRET_BOX_RIGHT]-12,ridge_y+18,1);
-						g.DrawLine(120,ridge_y,120,ridge_y+TYPE_CUSTOMER,1);
+						g.DrawLine(120,ridge_y,120,ridge_y+35,1);
 
 						for (int i = 0; i < 4; i++)
 						{
 							int[] rect12 = apdat_.GetEvenlyDivisionArea(rect[WNDRET_BOX_LEFT]+15, rect[WNDRET_BOX_RIGHT]-15, 5, (i % 2), 2);
 
 							int ry = ridge_y+4 + (i/2)*18;
-							g.SetColor(TYPE_JUDGMENT, 100, 200);
+							g.SetColor(60, 100, 200);
 							g.DrawString(LF("10,,+1"), Recipe.ELEMENTNAME[i], rect12[0], ry, Graphics.LEFT | Graphics.TOP);
 							int rrx = rect12[0] + 24 + 5; rrx = rrx + (rect12[1] - rrx) / 2 - 22;
 							if (Jp() == false) {
@@ -140,7 +140,7 @@ namespace form
 								if (j < cd.judgeCriterion_[i]) {
 									se = 1;
 								}
-								apdat_.resCom_.DrawSeb(g, rrx + j * 15, ry+1, TYPE_POWERUP_INGRITEM, se);
+								apdat_.resCom_.DrawSeb(g, rrx + j * 15, ry+1, 45, se);
 							}
 						}
 
@@ -156,33 +156,33 @@ namespace form
 					y = GetBoxFooterY(rect[WNDRET_BOX_BOTTOM]);
 					if (cd.state_ != 2)
 					{
-						if (apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] != -1)
+						if (apdat_.save_.ints[40] != -1)
 						{
-							if (apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] == cd.id_)
+							if (apdat_.save_.ints[40] == cd.id_)
 							{
-								if (apdat_.save_.ints[TYPE_ORG_BASESEL] == 0)
+								if (apdat_.save_.ints[38] == 0)
 								{
-									g.SetColor(TYPE_JUDGMENT, 100, 200);
+									g.SetColor(60, 100, 200);
 									TextLayout.Draw(LF("10"), g, "本日開催されます", rect[WNDRET_LEFT] + 5, y,
-										rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+										rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 								}
 								else
 								{
-									g.SetColor(TYPE_JUDGMENT, 100, 200);
-									TextLayout.Draw(LF("10"), g, LT("<0>ヶ月後に開催されます", apdat_.save_.ints[TYPE_ORG_BASESEL]),
-										rect[WNDRET_LEFT] + 5, y, rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+									g.SetColor(60, 100, 200);
+									TextLayout.Draw(LF("10"), g, LT("<0>ヶ月後に開催されます", apdat_.save_.ints[38]),
+										rect[WNDRET_LEFT] + 5, y, rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 								}
 							}
 							else
 							{
 								// 別のコンクールへ出場予定
-								ContestData entryContest = apdat_.contestData_[apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT]];
-								g.SetColor(TYPE_JUDGMENT, 100, 200);
+								ContestData entryContest = apdat_.contestData_[apdat_.save_.ints[40]];
+								g.SetColor(60, 100, 200);
 								TextLayout.Draw(LF("10"), g, LT("<0>へ出場予定", entryContest.name_),
-									rect[WNDRET_LEFT] + 5, y, rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+									rect[WNDRET_LEFT] + 5, y, rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 							}
 						}
-						else if (apdat_.save_.ints[TYPE_RECIPE_EDITOR] == 0)
+						else if (apdat_.save_.ints[39] == 0)
 						{
 							// 出場可能なスタッフ数
 							int staffCount = 0;
@@ -207,9 +207,9 @@ namespace form
 						}
 						else
 						{
-							g.SetColor(TYPE_JUDGMENT, 100, 200);
-							TextLayout.Draw(LF("10"), g, LT("<0>ヶ月後に応募可能になります", apdat_.save_.ints[TYPE_RECIPE_EDITOR]),
-								rect[WNDRET_LEFT] + 5, y, rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+							g.SetColor(60, 100, 200);
+							TextLayout.Draw(LF("10"), g, LT("<0>ヶ月後に応募可能になります", apdat_.save_.ints[39]),
+								rect[WNDRET_LEFT] + 5, y, rect[WNDRET_WIDTH] - 10, 12, g.GetColor(), 0, 34);
 						}
 					}
 				}
@@ -227,7 +227,7 @@ namespace form
 						g.SetColor(30, 30, 30);
 						g.DrawString(LF("10,-10,+1"), chara.name_, lx, y + 8, Graphics.LEFT | Graphics.TOP);
 
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(LF("10,,+1"), Character.AGE[chara.age_], rect[WNDRET_BOX_RIGHT] - 10, y + 8, Graphics.RIGHT);
 
 						// 性別
@@ -238,7 +238,7 @@ namespace form
 							g.SetColor(255, 0, 0);
 						}
 						g.DrawString(LF("10,,+1"), Character.GENDER[chara.gender_], rect[WNDRET_BOX_RIGHT] - 10
-							- TYPE_SHOPINFO, y + 8, Graphics.RIGHT);
+							- 36, y + 8, Graphics.RIGHT);
 
 						if (i == cd.judge_.Length - 1) {
 							break;
@@ -253,7 +253,7 @@ namespace form
 					}
 
 					y = GetBoxFooterY(rect[WNDRET_BOX_BOTTOM]);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF("10,,+1"), "審査員と料理の相性により高評価", 120, y, Graphics.HCENTER);
 
 					}
@@ -273,14 +273,14 @@ namespace form
 
 				// 料理型
 				int cook_anchor_x = 120;
-				int cook_anchor_y = rect[WNDRET_BOX_LEFT]+(cook_anchor_x-rect[WNDRET_BOX_LEFT])/2 - TYPE_RECIPE_EDITOR;
+				int cook_anchor_y = rect[WNDRET_BOX_LEFT]+(cook_anchor_x-rect[WNDRET_BOX_LEFT])/2 - 39;
 				int cook_anchor_t = rect[WNDRET_BOX_TOP]+10;
 				apdat_.resCook_.DrawSeb(g, cook_anchor_y, cook_anchor_t, 0, 0);
 				int cook_x = cook_anchor_y+2;
 				int cook_y = cook_anchor_t+2;
 
-				int cook_border=TYPE_NOTES;
-				int cook_width=TYPE_RECIPE_UPDATE;
+				int cook_border=72;
+				int cook_width=64;
 
 				int cook_num=0;
 				for (int i=0; i < apdat_.cookTypeData_.Length; i++)
@@ -345,16 +345,16 @@ namespace form
 					int frame2=AppData.ClampMin(20-frame_*2,0);
 
 					g.SetClip(0,dy-1,240,14);
-					apdat_.resCom_.DrawSebAnchor(g,dx,dy+11+frame2,15,TYPE_RECIPELIST_CONTEST);
+					apdat_.resCom_.DrawSebAnchor(g,dx,dy+11+frame2,15,68);
 					if (rlv >= 30)
 					{
 						apdat_.resCom_.DrawSebAnchor(g,dx+15,dy+11+frame2,17,
-							TYPE_CUSTOMER_LIST);
+							69);
 					}
 					else
 					{
 						apdat_.DrawNumImage(g, 24, rlv, dx + 15, dy+11+frame2, 0,
-							TYPE_CUSTOMER_LIST);
+							69);
 					}
 					g.ClearClip();
 				}
@@ -381,12 +381,12 @@ namespace form
 					}
 					else if (mode_ == 1)
 					{
-						rheight1 = AppData.ClampMax(10-TYPE_NEW_BUILD*(i+1)+frame_*2,0);
+						rheight1 = AppData.ClampMax(10-32*(i+1)+frame_*2,0);
 					}
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF(",-5"), Recipe.ELEMENTNAME[i], xx4, yy4, Graphics.LEFT | Graphics.TOP);
 					g.SetColor(30, 30, 30);
-					g.DrawString(LF(",+2"), JString.ValueOf(ingredient_.elements_[i]), rect[WNDRET_BOX_RIGHT]-TYPE_CUSTOMER, yy4, Graphics.RIGHT);
+					g.DrawString(LF(",+2"), JString.ValueOf(ingredient_.elements_[i]), rect[WNDRET_BOX_RIGHT]-35, yy4, Graphics.RIGHT);
 					int list2_i=list1_[i];
 					string ls=JString.ValueOf(list2_i);
 					if(list2_i>=0){
@@ -406,7 +406,7 @@ namespace form
 					}
 					//増減値
 					g.SetClip(0,yy4-1,240,14);
-					g.DrawString(ls, rect[WNDRET_BOX_RIGHT]-TYPE_CUSTOMER+6, yy4+rheight1, Graphics.LEFT | Graphics.TOP);
+					g.DrawString(ls, rect[WNDRET_BOX_RIGHT]-35+6, yy4+rheight1, Graphics.LEFT | Graphics.TOP);
 					g.ClearClip();
 
 					yy4+=18;
@@ -435,7 +435,7 @@ namespace form
 				int cook_yy = rect[WNDRET_BOX_TOP]+10;
 
 				int x2 = cook_xxx+30;
-				int y2 = cook_yy+TYPE_LEVELUP_COOKEXEC;
+				int y2 = cook_yy+53;
 				apdat_.resGame_.DrawSeb(g,x2,y2,30,0);
 
 				int eye=1;
@@ -449,7 +449,7 @@ namespace form
 					if (frame_ > 5)
 					{
 						apdat_.DrawFukidashi(g,
-							x2, y2 - 29 - Graph.Easing(0, 3, 3, frame_ - 5, TYPE_CONTEST_INFO), 18, 0);
+							x2, y2 - 29 - Graph.Easing(0, 3, 3, frame_ - 5, 50), 18, 0);
 					}
 				}
 				else if (mode_ == 1) {
@@ -476,7 +476,7 @@ namespace form
 				else if(mode_==4){
 					apdat_.DrawHuman(g,x2,y2,83,apdat_.GetBodyFrame(83,frame_),chara_.id_);
 					apdat_.DrawFukidashi(g,
-						x2, y2 - 29 - Graph.Easing(0, 3, 3, frame_ - 5, TYPE_CONTEST_INFO), 19, 0);
+						x2, y2 - 29 - Graph.Easing(0, 3, 3, frame_ - 5, 50), 19, 0);
 				}
 
 				// 目(前)
@@ -494,8 +494,8 @@ namespace form
 					if(eye!=-1)
 						apdat_.resBody_.DrawSeb(g,x2,y2,81,eye,2);
 
-					if(frame_<apdat_.resCom_.seb[TYPE_RECIPELIST_CONTEST].GetMaxFrame())
-					apdat_.resCom_.DrawSeb(g,x2+5,y2-4,TYPE_RECIPELIST_CONTEST, frame_);
+					if(frame_<apdat_.resCom_.seb[68].GetMaxFrame())
+					apdat_.resCom_.DrawSeb(g,x2+5,y2-4,68, frame_);
 				}
 				else if(mode_==4){
 					apdat_.resGame_.DrawSeb(g,x2,y2,30,1);
@@ -508,7 +508,7 @@ namespace form
 					int x3=x2+6+(int)(FastMath.Sin(rect2[0])*(rect2[1]+1)*8);
 					int y3=y2-3+(int)(FastMath.Cos(rect2[0])*(rect2[1]+1)*-8);
 
-					apdat_.resCom_.DrawSeb(g,x3,y3,TYPE_BALANCESHEET,0);
+					apdat_.resCom_.DrawSeb(g,x3,y3,51,0);
 					rect2[1]++;
 					//5マス進むと消える
 					if(rect2[1]>4){
@@ -520,10 +520,10 @@ namespace form
 				cook_yy = cook_yy+3;
 				for (int i = 0; i < chara_.status_.Length; i++)
 				{
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LF(",-6"), Character.STATUSNAME[i], cook_xx, cook_yy, Graphics.LEFT | Graphics.TOP);
 					g.SetColor(30, 30, 30);
-					g.DrawString(JString.ValueOf(chara_.status_[i]), rect[WNDRET_BOX_RIGHT]-TYPE_CUSTOMER, cook_yy,
+					g.DrawString(JString.ValueOf(chara_.status_[i]), rect[WNDRET_BOX_RIGHT]-35, cook_yy,
 						Graphics.RIGHT);
 
 					int rinc=list2_[i];
@@ -544,9 +544,9 @@ namespace form
 						{
 							g.SetColor(30, 30, 30);
 						}
-						int rx1=rect[WNDRET_BOX_RIGHT]-TYPE_CUSTOMER+6;
+						int rx1=rect[WNDRET_BOX_RIGHT]-35+6;
 						if(list3_[i]!=0){
-							rx1+=Graph.Easing(-4,0,2,list3_[i]-1,TYPE_CONTEST_INFO);
+							rx1+=Graph.Easing(-4,0,2,list3_[i]-1,50);
 						}
 
 						g.DrawString(rs, rx1, cook_yy, Graphics.LEFT | Graphics.TOP);
@@ -569,7 +569,7 @@ namespace form
 				}
 				else
 				{
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(LT("修行を積んで Lv.<0> になります", (chara_.level_+1)), 120, cook_yy, Graphics.HCENTER);
 				}
 				if (mode_ == 4)
@@ -585,7 +585,7 @@ namespace form
 				int[] rect = DrawWindow(g, 218, 154, "おすすめ料理", 8, 24, 21, WNDFLAG_BOX);
 				int y = GetBoxHeaderY(rect[WNDRET_BOX_TOP]);
 
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("おすすめ料理を優先して流します", 120, y, Graphics.HCENTER);
 
 				y = rect[WNDRET_BOX_TOP] + 10;
@@ -598,9 +598,9 @@ namespace form
 
 				int wy=(rect[WNDRET_BOX_WIDTH]-12)/list1_.Length-marginx*(list1_.Length-1);
 
-				int wy2=TYPE_CONSULTING;
+				int wy2=62;
 				wy=AppData.ClampMax(wy,78);
-				wy2=AppData.ClampMax(wy,TYPE_FACILITY_TOP10);
+				wy2=AppData.ClampMax(wy,70);
 
 				int x=120 - (wy*list1_.Length+(marginx)*(list1_.Length-1))/2;
 
@@ -623,7 +623,7 @@ namespace form
 					Recipe recipe = apdat_.endorse_[list1_[i]];
 					g.SetClip(x+3, y+3, wy-6, wy2-6);
 					int ref_xx=(wy-78)/2;
-					int ref_yy=(wy2-TYPE_FACILITY_TOP10)/2;
+					int ref_yy=(wy2-70)/2;
 					if (recipe != null){
 						apdat_.DrawCooks(g, x+ref_xx, y+ref_yy, recipe.cookType_, recipe.contents_, false,
 							recipe.plate_, 0, false);
@@ -637,10 +637,10 @@ namespace form
 					if (recipe != null && recipe.CheckBestSeason())
 					{
 						if(Jp()){
-						apdat_.resCom_.DrawSeb(g,x+1, y+1, TYPE_CONSULTING);
+						apdat_.resCom_.DrawSeb(g,x+1, y+1, 62);
 						}
 						else{
-							apdat_.resCom_.DrawSeb(g,x+1, y+1, TYPE_CONSULTING,loopCounter_ / 10 % 2);
+							apdat_.resCom_.DrawSeb(g,x+1, y+1, 62,loopCounter_ / 10 % 2);
 						}
 					}
 					x+=wy+marginx;
@@ -663,14 +663,14 @@ namespace form
 					{
 						g.DrawString(LF("10,,+1"), recipe.name_, rect[WNDRET_BOX_LEFT]+(rect[WNDRET_BOX_RIGHT]-118-rect[WNDRET_BOX_LEFT])/2, y,
 							Graphics.HCENTER);
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
-						g.DrawString(LF("10,,+1"), "美味しさ", rect[WNDRET_BOX_RIGHT] - TYPE_RECIPELIST_CONTEST, y,
+						g.SetColor(60, 100, 200);
+						g.DrawString(LF("10,,+1"), "美味しさ", rect[WNDRET_BOX_RIGHT] - 68, y,
 							Graphics.RIGHT);
-						apdat_.DrawNumImage(g, 76, recipe.qualityRank_, rect[WNDRET_BOX_RIGHT] - TYPE_POWERUP_INGREXEC, y,
+						apdat_.DrawNumImage(g, 76, recipe.qualityRank_, rect[WNDRET_BOX_RIGHT] - 46, y,
 							0, Graphics.RIGHT);
 						int price = recipe.GetPrice();
 						apdat_.DrawMoney(g, rect[WNDRET_BOX_RIGHT], y+1, price, Graphics.RIGHT,
-							(recipe.CheckBestSeason() ? TYPE_RECIPE_EDITOR : 80), (price < 10000));
+							(recipe.CheckBestSeason() ? 39 : 80), (price < 10000));
 					}
 				}
 			}
@@ -685,7 +685,7 @@ namespace form
 				DrawScroll(g, rect, ary1_.elementCount, 7, 0, 131072);
 
 				// タイトル
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("品質の高い施設TOP10", 120, y, Graphics.HCENTER);
 
 				y = rect[WNDRET_BOX_TOP] + 7;
@@ -702,13 +702,13 @@ namespace form
 					}
 					surface.GameView.AddTouch(g, 11, x - 1, y - 1, rect[WNDRET_BOX_RIGHT] - 10 - x + 1, 14,
 						131072 | j);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(LF("10,,+1"), LT("<0>位", (j + 1)), x, y, Graphics.LEFT | Graphics.TOP);
 					g.SetColor(select_ == j ? AppData.COLOR_SELECT_TEXT : AppData.COLOR_FONT_BLACK);
 					g.DrawString(LF("10,,+1"), st, x + 30 - 6,
 						y, Graphics.LEFT | Graphics.TOP);
 					g.DrawString(LF("10,,+1"), LT("(<0>,<1>)", Format((int)facility.mapchip_.xi_, 2) + "\t" + Format((int)facility.mapchip_.yi_, 2)),
-						rect[WNDRET_BOX_RIGHT] - 10 - TYPE_RECIPE_EDITOR_INGREDIENT,
+						rect[WNDRET_BOX_RIGHT] - 10 - 40,
 						y, Graphics.RIGHT);
 					int val = facility.GetSpec(1);
 					if (val == 0)
@@ -728,7 +728,7 @@ namespace form
 
 				// 決定キーで移動します
 				y = GetBoxFooterY(rect[WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("決定キーでその施設へ移動します", 120, y, Graphics.HCENTER);
 			}
 			else if (type_ == TYPE_NOTES)
@@ -779,7 +779,7 @@ namespace form
 					apdat_.DrawIcon(g, rect[WNDRET_BOX_LEFT], y - 1, ingredient_, ingredient_.mainViewCook_, true, false);
 				}
 				if (recipe_ != null) {
-					apdat_.resCom_.DrawSeb(g,rect[WNDRET_BOX_LEFT], y - 1, TYPE_CONTEST_INFO,0);
+					apdat_.resCom_.DrawSeb(g,rect[WNDRET_BOX_LEFT], y - 1, 50,0);
 					apdat_.resGame_.DrawSeb(g, rect[WNDRET_BOX_LEFT]+8, y - 1+10, 9, Recipe.GetPlate(recipe_.valueRank_));
 					apdat_.DrawMiniCooks(g, rect[WNDRET_BOX_LEFT], y - 1, recipe_.cookType_, recipe_.contents_, false);
 				}

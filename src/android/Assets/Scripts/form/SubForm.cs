@@ -25,7 +25,7 @@ namespace form
 				if(apdat_.Check(1)) {
 					AddMenu(20, 1);
 				}
-				if(apdat_.Check(TYPE_RECIPE_UPDATE)) {
+				if(apdat_.Check(64)) {
 					AddMenu(18, 1);
 				}
 				AddMenu(26, 1);
@@ -173,7 +173,7 @@ namespace form
 				edPoints_ = new long[pts.Length];
 				edEffectPoints_ = new long[pts.Length];
 				pts[0] = apdat_.save_.lngs[0];
-				pts[1] = apdat_.save_.ints[TYPE_POWERUP_INGRITEM];
+				pts[1] = apdat_.save_.ints[45];
 				for(int i = 0 ; i < apdat_.contestData_.Length ; i ++) {
 					if(apdat_.contestData_[i].state_ == 2) {
 						pts[2] ++;
@@ -657,12 +657,12 @@ namespace form
 					text_ = LT("<0> を注文", human_.order_.name_);
 				} else if(human_.customerType_ == 1) {
 					int ratio = human_.GetEatFullRatio();
-					if(human_.Check(TYPE_NEW_BUILD) && human_.visit_ != null && human_.visit_.model_.Check(512)) {
+					if(human_.Check(Human.FLAG_TEMPLEFT) && human_.visit_ != null && human_.visit_.model_.Check(512)) {
 						text_ = LT("<0> に行こう。", human_.visit_.model_.name_);
 					} else if(human_.Check(82)) {
 						if(ratio <= 30) {
 							text_ = "まだ物足りないなー。";
-						} else if(ratio <= TYPE_JUDGMENT) {
+						} else if(ratio <= 60) {
 							text_ = "もう少し食べれば良かったかも。";
 						} else if(ratio <= 90) {
 							text_ = "腹八分目だし、そろそろ帰ろう。";
@@ -673,7 +673,7 @@ namespace form
 						}
 					} else if(ratio <= 30) {
 						text_ = "はらぺこです。";
-					} else if(ratio <= TYPE_JUDGMENT) {
+					} else if(ratio <= 60) {
 						text_ = "まだまだ食べられそう。";
 					} else if(ratio <= 90) {
 						text_ = "そろそろお腹いっぱい。";
@@ -931,7 +931,7 @@ namespace form
 						b.UpdateComfortable(false);
 					}
 				}
-				apdat_.save_.ints[TYPE_TRIAL_ADDITION] = 10;
+				apdat_.save_.ints[61] = 10;
 			} else if(type_ == TYPE_COOK_SETTING) {
 				list1_ = new int[apdat_.staves_.elementCount];
 				for(int i = 0 ; i < apdat_.staves_.elementCount ; i ++) {

@@ -47,7 +47,7 @@ namespace form
 						break;
 					}
 				}
-				int f = AppData.Search(list1_, apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT]);
+				int f = AppData.Search(list1_, apdat_.save_.ints[40]);
 				if(f != -1) {
 					page_ = f;
 				}
@@ -430,7 +430,7 @@ namespace form
 				// 最初の設定など
 				inputFig_ = 0;
 				inputMode_ = true;
-				value3_ = AppData.ClampMax(apdat_.save_.ints[TYPE_CUSTOMER_LIST], apdat_.save_.ints[TYPE_POWERUP_INGRITEM]);
+				value3_ = AppData.ClampMax(apdat_.save_.ints[69], apdat_.save_.ints[45]);
 
 				// 最初のイベント
 				if(!apdat_.CheckAlreadyEvent(227)) {
