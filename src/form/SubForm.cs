@@ -651,10 +651,9 @@ namespace form {
                             num22++;
                         }
                         apdat_.save_.ints[25]++;
-                        Recipe recipe4 =
+                        Recipe recipe5 =
                             new Recipe();
-                        apdat_.trialRecipe_ = recipe4;
-                        Recipe recipe5 = recipe4;
+                        apdat_.trialRecipe_ = recipe5;
                         recipe5.Copy(recipe_);
                         for (int num25 = 0;
                             num25 <
@@ -900,7 +899,7 @@ namespace form {
                             return Push(subForm2);
                         }
                     } finally {
-                        if ((object) dialog_ == (object) subForm) {
+                        if (dialog_ == subForm) {
                             dialog_ = null;
                         }
                     }

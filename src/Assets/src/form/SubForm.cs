@@ -252,7 +252,7 @@ namespace form
 				        for( int l = 0; l < apdat_.humans_[0].elementCount; l++ )
 				        {
 				            game.Human hu = (game.Human)apdat_.humans_[0].elementData[l];
-				            if( (object)hu.trialRoom_ == (object)building )
+				            if( hu.trialRoom_ == building )
 				            {
 				                him = hu;
 				            }

@@ -44,7 +44,7 @@ namespace form
 						if (i > frame_) break;
 						int x = 105 + i * 20 + 2;
 						int toppingY = y - SCORE_RANK_OFS_Y;
-						int frameMargin = (int)(frame_ - i);
+						int frameMargin = frame_ - i;
 						if (frameMargin == 0) toppingY = toppingY - 2;
 						else if (frameMargin == 1) toppingY = toppingY;
 						else if (frameMargin == 2) toppingY = toppingY + 1;
@@ -56,10 +56,10 @@ namespace form
 							if (frameMargin >= 3) {
 								int[] spr = apdat_.resCom_.seb[74].GetSprite(j, 0);
 								int WAI = 30;
-								int sx = (int)(-15 + (frame_ % WAI) * 2);
-								int sx2 = (int)AppData.Clamp((sx + 2), 0, spr[4] - 1);
+								int sx = -15 + (frame_ % WAI) * 2;
+								int sx2 = AppData.Clamp((sx + 2), 0, spr[4] - 1);
 								if (sx < 0) sx = 0;
-								int sw = (int)(sx2 - sx);
+								int sw = sx2 - sx;
 								if (sw > 0) {
 									g.SetRenderMode(Graphics.RenderMode.WHITE, 255, 255);
 									g.DrawImage(apdat_.resCom_.img[spr[1]], x + spr[6] + sx, toppingY + spr[7] + 0, spr[2] + sx, spr[3], sw, spr[5]);
@@ -73,9 +73,9 @@ namespace form
 					g.DrawString(LF("10,,+1"), "最高品質", win[WNDRET_BOX_LEFT] + 10, y, Graphics.BASELINE|Graphics.LEFT);
 					if (select_ == 0) {
 						g.SetColor(AppData.COLOR_SELECT_BG);
-						g.FillRect(90, (int)(y-1), 122, 14);
+						g.FillRect(90, y-1, 122, 14);
 					}
-					GameView.AddTouch(g, 3, 90, (int)(y - 1), 122, 14, 0x00020000, TouchOption.Create(256));
+					GameView.AddTouch(g, 3, 90, y - 1, 122, 14, 0x00020000, TouchOption.Create(256));
 					g.SetColor(select_ == 0 ? AppData.COLOR_SELECT_TEXT : AppData.COLOR_FONT_BLACK);
 					if (ary1_.elementCount == 0) {
 						if (select_ == 0) {
@@ -95,9 +95,9 @@ namespace form
 					g.DrawString(LF("10,,+1"), "最高美味", win[WNDRET_BOX_LEFT] + 10, y, Graphics.BASELINE|Graphics.LEFT);
 					if (select_ == 1) {
 						g.SetColor(AppData.COLOR_SELECT_BG);
-						g.FillRect(90, (int)(y-1), 122, 14);
+						g.FillRect(90, y-1, 122, 14);
 					}
-					GameView.AddTouch(g, 3, 90, (int)(y - 1), 122, 14, 0x00020001, TouchOption.Create(256));
+					GameView.AddTouch(g, 3, 90, y - 1, 122, 14, 0x00020001, TouchOption.Create(256));
 					g.SetColor(select_ == 1 ? AppData.COLOR_SELECT_TEXT : AppData.COLOR_FONT_BLACK);
 					g.DrawString(LF("10,,+1"), apdat_.bestRecipe_.name_, 138, y, Graphics.BASELINE|Graphics.HCENTER);
 					apdat_.DrawNumImage(g, 76, apdat_.bestRecipe_.qualityRank_, win[WNDRET_BOX_RIGHT] - 15, y, 0, Graphics.RIGHT|Graphics.BOTTOM);
@@ -109,9 +109,9 @@ namespace form
 					g.DrawString(LF("10,,+1"), "維持費", win[WNDRET_BOX_LEFT] + 10, y, Graphics.BASELINE|Graphics.LEFT);
 					if (select_ == 2) {
 						g.SetColor(AppData.COLOR_SELECT_BG);
-						g.FillRect(90, (int)(y-1), 122, 14);
+						g.FillRect(90, y-1, 122, 14);
 					}
-					GameView.AddTouch(g, 3, 90, (int)(y - 1), 122, 14, 0x00020002, TouchOption.Create(256));
+					GameView.AddTouch(g, 3, 90, y - 1, 122, 14, 0x00020002, TouchOption.Create(256));
 					g.SetColor(select_ == 2 ? AppData.COLOR_SELECT_TEXT : AppData.COLOR_FONT_BLACK);
 					g.DrawString(LF("10,,+1"), LT("<0>/月", YEN(apdat_.GetUpkeep())), 138, y, Graphics.BASELINE|Graphics.HCENTER);
 					if (select_ == 2) {
@@ -160,7 +160,7 @@ namespace form
 					long sumExpense = 0;
 					long[][] r = apdat_.recordReports_[scrollValue_];
 					for (int i = 0;i <= 6;i++) {
-						int ty = y + 9 + (int)(i * 16);
+						int ty = y + 9 + i * 16;
 						string repolist = AppData.REPORTTEXT[i];
 						long income = r[0][i];
 						long expenses = r[1][i];
@@ -233,7 +233,7 @@ namespace form
 				int rx = win[WNDRET_BOX_RIGHT] - 10;
 				y = win[WNDRET_BOX_TOP] + 9;
 				for (int i = 0;i < 7;i++) {
-					int j = (int)(page_ * 7 + i);
+					int j = page_ * 7 + i;
 					object[] kouho = null;
 					if (type_ == TYPE_ENDORSE_LIST || type_ == TYPE_RECIPE_LIST) {
 						if (j < ary1_.elementCount) kouho = (object[])ary1_.elementData[j];
@@ -335,7 +335,7 @@ namespace form
 									if (Jp()) {
 										apdat_.resCom_.DrawSeb(g, win[WNDRET_BOX_RIGHT] - 5, y - 2, 91);
 									} else {
-										apdat_.resCom_.DrawSeb(g, win[WNDRET_BOX_RIGHT] - 5, y - 2, 91, (int)((loopCounter_ / 10) % 2));
+										apdat_.resCom_.DrawSeb(g, win[WNDRET_BOX_RIGHT] - 5, y - 2, 91, (loopCounter_ / 10) % 2);
 									}
 								}
 							}
@@ -373,7 +373,7 @@ namespace form
 					if (Jp()) {
 						apdat_.resCom_.DrawSeb(g, l + 1, cv + 1, 91);
 					} else {
-						apdat_.resCom_.DrawSeb(g, l + 1, cv + 1, 91, (int)((loopCounter_ / 10) % 2));
+						apdat_.resCom_.DrawSeb(g, l + 1, cv + 1, 91, (loopCounter_ / 10) % 2);
 					}
 				}
 				int	x = l + 78 + 10;
@@ -427,7 +427,7 @@ namespace form
 				for (int i = 0; i < ary1_.elementCount;i ++) {
 					int[] area = apdat_.GetEvenlyDivisionArea(x, x + 74, 0, i, ary1_.elementCount);
 					int tori = ((JInteger)ary1_.elementData[i]).IntValue();
-					apdat_.DrawHuman(g, area[0] + (area[1] - area[0]) / 2, y + 30 - 7, 31, 2 + (((int)loopCounter_ / 8) % 2), tori);
+					apdat_.DrawHuman(g, area[0] + (area[1] - area[0]) / 2, y + 30 - 7, 31, 2 + ((loopCounter_ / 8) % 2), tori);
 				}
 				g.SetColor(74, 100, 200);
 				g.DrawString(LF("10,+8,+1"), "参加", x + 20, y, Graphics.BASELINE|Graphics.LEFT);
@@ -510,7 +510,7 @@ namespace form
 				}
 				y = win[WNDRET_BOX_TOP] + 9;
 				for (int i = 0;i < 6;i++) {
-					int j = (int)(page_ * 6 + i);
+					int j = page_ * 6 + i;
 					if (select_ == j) {
 						int sx = select_ < list1_.Length ? l + 20 : l;// 空白のため
 						if (! Jp()) sx = sx - 4;
@@ -576,7 +576,7 @@ namespace form
 								if (Jp()) {
 									apdat_.resCom_.DrawSeb(g, win[WNDRET_BOX_RIGHT] - 5, y - 2, 91);
 								} else {
-									apdat_.resCom_.DrawSeb(g, win[WNDRET_BOX_RIGHT] - 5, y - 2, 91, (int)((loopCounter_ / 10) % 2));
+									apdat_.resCom_.DrawSeb(g, win[WNDRET_BOX_RIGHT] - 5, y - 2, 91, (loopCounter_ / 10) % 2);
 								}
 							}
 						}
@@ -631,7 +631,7 @@ namespace form
 									g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 									g.DrawString(LF("10,,+1"), "初", area[1] - 0, y, Graphics.BASELINE|Graphics.RIGHT);
 								} else {
-									int topRank = IngredientData.GetToppingRank((int)taioIngrData.topping_[targetIngrData.id_]);
+									int topRank = IngredientData.GetToppingRank(taioIngrData.topping_[targetIngrData.id_]);
 									if (topRank == 0 || topRank == 1) {
 										g.SetColor(Graphics.GetColorOfRGB(255, 0, 0));
 									} else if (topRank == 3 || topRank == 4) {
@@ -672,7 +672,7 @@ namespace form
 				for (int i = scrollValue_;i < scrollValue_ + 5;i++) {
 					if (i >= ary1_.elementCount) break;
 					int ni = ((JInteger)ary1_.elementData[i]).IntValue();
-					ItemData item = apdat_.itemData_[(int)ni];
+					ItemData item = apdat_.itemData_[ni];
 					int searchColor = select_ == i ? AppData.COLOR_SELECT_TEXT : Graphics.GetColorOfRGB(30, 30, 30);
 					
 					if (select_ == i) {
@@ -729,7 +729,7 @@ namespace form
 						g.DrawString("所有数", 130, y + 16, Graphics.BASELINE|Graphics.LEFT);
 						int num = selectedItem.stock_;
 						if (selectedItem.category_ == 2)  {
-							num = (int)apdat_.chipModels_[selectedItem.purchaseScript_[0][1]].haveNum_;
+							num = apdat_.chipModels_[selectedItem.purchaseScript_[0][1]].haveNum_;
 						}
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString(LT("", (long)num), win[WNDRET_BOX_RIGHT] - 10, y + 16, Graphics.BASELINE|Graphics.RIGHT);
