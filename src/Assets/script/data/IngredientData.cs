@@ -269,24 +269,24 @@ namespace data
 
 		public void Deserialize(InputStream stream)
 		{
-			this.state_ = (int)StreamUtil.ReadByte(stream);
+			this.state_ = StreamUtil.ReadByte(stream);
 			this.new_ = StreamUtil.ReadBoolean(stream);
-			this.level_ = (int)StreamUtil.ReadByte(stream);
-			this.experience_ = (int)StreamUtil.ReadShort(stream);
-			this.itemUseNum_ = new int[(int)StreamUtil.ReadByte(stream)];
+			this.level_ = StreamUtil.ReadByte(stream);
+			this.experience_ = StreamUtil.ReadShort(stream);
+			this.itemUseNum_ = new int[StreamUtil.ReadByte(stream)];
 			for (int i = 0; i < this.itemUseNum_.Length; i++)
 			{
-				this.itemUseNum_[i] = (int)StreamUtil.ReadByte(stream);
+				this.itemUseNum_[i] = StreamUtil.ReadByte(stream);
 			}
 			this.elements_ = new int[4];
 			for (int j = 0; j < this.elements_.Length; j++)
 			{
-				this.elements_[j] = (int)StreamUtil.ReadShort(stream);
+				this.elements_[j] = StreamUtil.ReadShort(stream);
 			}
 			this.affinities_ = new int[8];
 			for (int k = 0; k < this.affinities_.Length; k++)
 			{
-				this.affinities_[k] = (int)StreamUtil.ReadByte(stream);
+				this.affinities_[k] = StreamUtil.ReadByte(stream);
 			}
 			if (this.type_ == 0)
 			{

@@ -178,7 +178,7 @@ namespace data
 
 		public void Deserialize(InputStream stream)
 		{
-			this.state_ = (int)StreamUtil.ReadByte(stream);
+			this.state_ = StreamUtil.ReadByte(stream);
 			this.new_ = StreamUtil.ReadBoolean(stream);
 			this.stock_ = StreamUtil.ReadInt(stream);
 			this.saleNum_ = StreamUtil.ReadInt(stream);
