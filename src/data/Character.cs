@@ -19,16 +19,16 @@ namespace data
 		public const int FLAG_INIT_FIND = 1;
 
 		/** フラグ：客. */
-		public const int INIT_0008 = 8;
+		public const int FLAG_CUSTOMER = 8;
 
 		/** フラグ：職人. */
-		public const int INIT_0020 = 0x20;
+		public const int FLAG_STAFF = 0x20;
 
 		/** フラグ：選べる (客). */
 		public const int SELECTABLE = 8;
 
 		/** フラグ：隠す. */
-		public const int COST_SAVE = 256;
+		public const int FLAG_HIDE = 256;
 
 		public const int AGE_CHILD = 0;
 		public const int AGE_YOUNG = 1;

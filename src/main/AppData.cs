@@ -307,7 +307,7 @@ public partial class AppData
 		{
 			FastVector list = new FastVector();
 			for (int i = 0; i < characters_.Length; i++) {
-				if (characters_[i].Check(Character.INIT_0008)) list.AddElement(characters_[i]);
+				if (characters_[i].Check(Character.FLAG_CUSTOMER)) list.AddElement(characters_[i]);
 			}
 			customers_ = new Character[list.elementCount];
 			for (int i = 0; i < customers_.Length; i++) customers_[i] = (Character)list.elementData[i];

@@ -166,7 +166,7 @@ public override bool Init()
 	FastVector vec = new FastVector();
 	for (int idx = 0 ; idx < apdat_.characters_.Length ; idx++) {
 		Character chara = apdat_.characters_[idx];
-		if (!chara.Check(Character.INIT_0008))
+		if (!chara.Check(Character.FLAG_CUSTOMER))
 			continue;
 		if (apdat_.sysSave_.bins[0][idx] == 0 && !chara.Check(1)) {
 //			キャラ解放済みか確認
@@ -187,7 +187,7 @@ public override bool Init()
 	for (int idx = 0 ; idx < apdat_.characters_.Length ; idx++) {
 		Character chara = apdat_.characters_[idx];
 		if (chara.id_ != 6) { //< ミニョン以外はアルバイトにできるか確認
-			if ((!chara.Check(Character.INIT_0020)) || apdat_.sysSave_.bins[1][idx] == 0) {
+			if ((!chara.Check(Character.FLAG_STAFF)) || apdat_.sysSave_.bins[1][idx] == 0) {
 				continue;
 			}
 		}
@@ -596,7 +596,7 @@ void NewGame() {
 			FastVector list = new FastVector();
 			for (int idx = 0; idx < apdat_.characters_.Length; idx++)
 			{
-				if (apdat_.characters_[idx].Check(Character.INIT_0008))
+				if (apdat_.characters_[idx].Check(Character.FLAG_CUSTOMER))
 				{
 					list.AddElement(apdat_.characters_[idx]);
 				}

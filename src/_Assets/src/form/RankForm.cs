@@ -96,7 +96,7 @@ public class RankForm : MyFormBase
  continue;
 }
             if (this.apdat_.characters_[i].Check((int)data.Character.SELECTABLE) &&
-                 !this.apdat_.characters_[i].Check((int)data.Character.COST_SAVE)) {
+                 !this.apdat_.characters_[i].Check((int)data.Character.FLAG_HIDE)) {
                 data.Character c = this.apdat_.characters_[i];
                 charas.AddElement(new JInteger(i));
 
