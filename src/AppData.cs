@@ -276,7 +276,7 @@ namespace main
 				return;
 
 			// つまみ
-			g.SetColor(Graphics.GetColorOfRGB(13, EVENT_CONTEST_NOCHAMP, 225));
+			g.SetColor(Graphics.GetColorOfRGB(13, 165, 225));
 			g.FillRect(barX, y, barWidth, h);
 			g.SetColor(Graphics.GetColorOfRGB(59, 194, 228));
 			g.FillRect(barX, y, 1f, 1f);
@@ -621,7 +621,7 @@ namespace main
 						num = num * 50 / 100;
 					}
 				}
-				if (chipModels_[i].Check(FLAG_EXPL_CUSTOMER_FOLLOW))
+				if (chipModels_[i].Check(ChipModel.FLAG_VISIT))
 				{
 					int max = 0;
 					for (int j = 0; j < map_.modelTable_[i].elementCount; j++)
@@ -704,7 +704,7 @@ namespace main
 			{
 				if (chipModels_[i] == null)
 					continue;
-				if (!chipModels_[i].Check(FLAG_EXPL_CUSTOMER_FOLLOW))
+				if (!chipModels_[i].Check(ChipModel.FLAG_VISIT))
 					continue;
 				if (map_.modelTable_[i].elementCount == 0)
 					continue;
@@ -833,7 +833,7 @@ namespace main
 					continue;
 				if (lm.Check(2))
 					continue;
-				if (lm.Check(EVENT_FIRST_RECIPE_GET))
+				if (lm.Check(128))
 					continue;
 				cnt++;
 			}
@@ -851,7 +851,7 @@ namespace main
 					continue;
 				if (lm.Check(2))
 					continue;
-				if (!lm.Check(EVENT_FIRST_RECIPE_GET))
+				if (!lm.Check(128))
 					continue;
 				cnt++;
 			}

@@ -19,36 +19,15 @@ public partial class AppData
 		// ---- 定数 (使われ方から値を決めたもの: デコンパイラが同じ値のリテラルを置き換えている) ----
 		public const int APPLI_VERSION = 100;
 		public const int ZSCALE = 1000;
-		public const int BUILDCHANGE_COST = 5000;
 		public const int TIME_HOUR = 3600;
 		public const int TIME_WEEK = 86400;	// 4週 = GetTime の一巡
 		public const int TIMEZONE_DAY = 0;
 		public const int TIMEZONE_NIGHT = 2;
 		public const int LANE_CLOSE_COST = 11;	// レーンの内側の床 (厨房の床)
-		public const int FLAG_EXPL_CUSTOMER_FOLLOW = 256;	// ChipModel.FLAG_VISIT / Human.FLAG_VISITOR_COUNT
 		public const int CHARA_COOK_BRIRILIN = 50;
-		public const int RESBODY_SARAMAWASHI = 44;	// ポップアップの表示時間
-		public const int RESBODY_FISHING = 85;
-		public const int EVENT_ED_START = 101;
-		public const int EVENT_GETSTART1_TALK = 107;
-		public const int EVENT_GETSTART2_GIFT = 108;
-		public const int EVENT_TRIAL_FINISH = 120;	// ウィンドウのタイトルの中心x
-		public const int EVENT_TRIAL_ADDITION = 125;
-		public const int EVENT_FIRST_RECIPE_GET = 128;	// Human.FLAG_FACILITY_TO_EAT, 半透明
 		public const int EVENT_ITEM = 130;
 		public const int EVENT_STAFF_LEVEL_MAX_UP = 131;
 		public const int EVENT_FIRST_FAN = 132;
-		public const int EVENT_RECIPE_MAX = 139;
-		public const int EVENT_SELECT_SUB_INGREDIENT = 150;	// 香りの重み
-		public const int EVENT_CONTEST_NOCHAMP = 165;
-		public const int EVENT_RANKING_GREETING = 172;	// ポップアップ枠の中央の幅
-		public const int EVENT_GW = 182;	// ポップアップ枠の右端 (10 + 中央の幅)
-		public const int EVENT_PLAN_EXECUTING = 185;
-		public const int EVENT_JUDGE_EXPL = 200;
-		public const int EVENT_ARBEIT_UP2 = 201;
-		public const int EVENT_RANKING_STAR3 = 217;
-		public const int EVENT_TRIAL_OFFER_TUTO = 226;
-		public const int EVENT_CONTEST_SECRET = 244;
 
 		public static readonly int COLOR_FONT_BLACK = Graphics.GetColorOfRGB(30, 30, 30);
 		public static readonly int COLOR_SELECT_TEXT = Graphics.GetColorOfRGB(255, 255, 255);

@@ -506,7 +506,7 @@ namespace main
 			int listSize = gameObjectSize_[zlist];
 			if (list.Length <= listSize)
 			{
-				int[][] temp = (new int[list.Length + EVENT_NEWGAME][]);
+				int[][] temp = (new int[list.Length + 100][]);
 				for (int i = 0; i < list.Length; ++i)
 				{
 					temp[i] = list[i];
@@ -664,8 +664,8 @@ namespace main
 						else
 						{
 							int modelId = o[1] / 10000;
-							int cy = (o[1] % 10000) % EVENT_NEWGAME;
-							int cx = (o[1] % 10000) / EVENT_NEWGAME;
+							int cy = (o[1] % 10000) % 100;
+							int cx = (o[1] % 10000) / 100;
 							MapChip mapchip = map_.mapchips_[cx][cy];
 							ChipModel model = chipModels_[modelId];
 							Seb seb_ = res.seb[o[3] % ZSCALE];
@@ -723,7 +723,7 @@ namespace main
 						resChip_[0].seb[o[3]].DrawFrame(g, o[5], o[6], resChip_[0].img, o[4], o[8]);
 						break;
 					case 6:
-						MapChip mc = map_.mapchips_[(o[1] / EVENT_NEWGAME) % EVENT_NEWGAME][o[1] % EVENT_NEWGAME];
+						MapChip mc = map_.mapchips_[(o[1] / 100) % 100][o[1] % 100];
 						int modelId_ = o[1] / 10000;
 						ChipModel model_ = null;
 						if (modelId_ == 0)
@@ -751,8 +751,8 @@ namespace main
 						break;
 					case 7:
 					// 皿の描画
-						MapChip mapchip7 = map_.mapchips_[o[1] / 10000][(o[1] % 10000) / EVENT_NEWGAME];
-						Sushi sushi = ((Sushi)mapchip7.building_.lane_.sushi_.elementData[(o[1] % 10000) % EVENT_NEWGAME]);
+						MapChip mapchip7 = map_.mapchips_[o[1] / 10000][(o[1] % 10000) / 100];
+						Sushi sushi = ((Sushi)mapchip7.building_.lane_.sushi_.elementData[(o[1] % 10000) % 100]);
 						Recipe recipe = sushi.recipe_;
 						if ((sushi.flag_ & 4) != 0)
 						{
@@ -770,7 +770,7 @@ namespace main
 						break;
 					case 8:
 					// コンベアの寿司
-						MapChip mapchip8 = map_.mapchips_[o[1] / EVENT_NEWGAME][o[1] % EVENT_NEWGAME];
+						MapChip mapchip8 = map_.mapchips_[o[1] / 100][o[1] % 100];
 						Building building = mapchip8.GetBuilding();
 						int rot = building.GetRotateDirect();
 						if (rot == 0)
@@ -927,7 +927,7 @@ namespace main
 							resGame_.DrawSeb(g, tewx_, tewy_, 32, 3);
 						}
 						int tewn = 0;
-						if (ch.fan_ == EVENT_NEWGAME)
+						if (ch.fan_ == 100)
 						{
 							tewn = ZSCALE;
 						} 
@@ -937,7 +937,7 @@ namespace main
 						}
 						DrawSeb(g, tewx_, tewy_, resGame_.seb[32], resGame_.img, 1, tewn, ZSCALE);
 					// ファン
-						if (ch.fan_ == EVENT_NEWGAME)
+						if (ch.fan_ == 100)
 						{
 							resCom_.DrawSeb(g, tewx_ + 13, tewy_ - 1 - 3, 17);
 						}
@@ -986,7 +986,7 @@ namespace main
 						int tewy17 = o[6] - 5 - 2;
 						resGame_.DrawSeb(g, tewx17, tewy17, 49, 0);
 						int ch2 = 0;
-						if (ch.appetite_ == EVENT_NEWGAME)
+						if (ch.appetite_ == 100)
 						{
 							ch2 = ZSCALE;
 						} 
@@ -995,7 +995,7 @@ namespace main
 							ch2 = ClampMax(human.appetitePoints_ * ZSCALE / (human.appetiteMax_ - 1), ZSCALE);
 						}
 						DrawSeb(g, tewx17, tewy17, resGame_.seb[49], resGame_.img, 1, ch2, ZSCALE);
-						if (ch.appetite_ == EVENT_NEWGAME)
+						if (ch.appetite_ == 100)
 						{
 							resCom_.DrawSeb(g, tewx17 + taach - 26, tewy17 - 1 - 3, 17);
 						}

@@ -849,11 +849,11 @@ namespace main
                     {
                         bodyIndex = character.body_[bodyPart];
                     }
-                    if (bodyIndex == EVENT_ED_START && BODY_PARAMS[sebId][2] == 0)
+                    if (bodyIndex == 101 && BODY_PARAMS[sebId][2] == 0)
                     {
                         bodyIndex = 27;
                     }
-                    if (bodyIndex < EVENT_NEWGAME)
+                    if (bodyIndex < 100)
                     {
                         bodyIndex += 10;
                     }

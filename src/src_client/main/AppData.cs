@@ -168,7 +168,7 @@ namespace main {
             return false;
         }
         public static int GetQuality(int taste, int flavor, int texture, int look) {
-            int rank = taste * 100 / 100 + flavor * EVENT_SELECT_SUB_INGREDIENT / 100 + texture * 100 / 100 + look * 10 / 100;
+            int rank = taste * 100 / 100 + flavor * 150 / 100 + texture * 100 / 100 + look * 10 / 100;
             return 1 + (rank / 30);
         }
         public static int GetValue(int taste, int flavor, int texture, int look) {
@@ -487,10 +487,10 @@ namespace main {
             return ret;
         }
         public int FrameToMilliSecond(int frame) {
-            return ZSCALE * frame / 20;
+            return 1000 * frame / 20;
         }
         public void DrawWindow(Graphics g, int width, int height, int top, string title) {
-            DrawWindow(g, width, height, top, title, EVENT_TRIAL_FINISH);
+            DrawWindow(g, width, height, top, title, 120);
         }
         public void DrawWindow(Graphics g, int width, int height, int top, string title, int center) {
             title = Language.TranslateSoftLabel(title);
@@ -523,13 +523,13 @@ namespace main {
             }
             g.SetColor(Graphics.GetColorOfRGB(0x33, 0x33, 0x33));
             g.DrawRect(x - 1, y, width + 1, height);
-            g.SetColor(Graphics.GetColorOfRGB(EVENT_RANKING_STAR3, EVENT_RANKING_STAR3, EVENT_RANKING_STAR3));
+            g.SetColor(Graphics.GetColorOfRGB(217, 217, 217));
             g.FillRect(x, y, width, height);
-            g.SetColor(Graphics.GetColorOfRGB(EVENT_RANKING_GREETING, 0xCA, 0xE1));
+            g.SetColor(Graphics.GetColorOfRGB(172, 0xCA, 0xE1));
             if (width - 1 > 0 && height - 1 > 0) {
                 g.DrawRect(x, y, width - 1, height - 1);
             }
-            g.SetColor(Graphics.GetColorOfRGB(EVENT_JUDGE_EXPL, EVENT_TRIAL_OFFER_TUTO, 0xFF));
+            g.SetColor(Graphics.GetColorOfRGB(200, 226, 0xFF));
             if (width - 2 - 1 > 0 && height - 2 - 1 > 0) {
                 g.DrawRect(x + 1, y + 1, width - 2 - 1, height - 2 - 1);
             }
@@ -544,12 +544,12 @@ namespace main {
             if (w - 6 <= 0 || h - 6 <= 0) {
                 return;
             }
-            g.SetColor(Graphics.GetColorOfRGB(EVENT_CONTEST_SECRET, EVENT_RANKING_STAR3, EVENT_TRIAL_OFFER_TUTO));
+            g.SetColor(Graphics.GetColorOfRGB(244, 217, 226));
             g.FillRect(BoxX1, BoxY1, w, h);
-            g.SetColor(Graphics.GetColorOfRGB(0xf7, EVENT_GETSTART2_GIFT, EVENT_TRIAL_ADDITION));
+            g.SetColor(Graphics.GetColorOfRGB(0xf7, 108, 125));
             g.DrawRect2(BoxX1, BoxY1, w, h);
             g.DrawRect2(BoxX1 + 1, BoxY1 + 1, w - 2, h - 2);
-            g.SetColor(Graphics.GetColorOfRGB(EVENT_RANKING_STAR3, EVENT_ARBEIT_UP2, EVENT_GETSTART1_TALK));
+            g.SetColor(Graphics.GetColorOfRGB(217, 201, 107));
             g.DrawRect2(BoxX1 + 2, BoxY1 + 2, w - 4, h - 4);
             g.DrawRect2(BoxX1 + 3, BoxY1 + 3, w - 6, h - 6);
 

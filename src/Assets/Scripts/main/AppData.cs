@@ -75,8 +75,8 @@ namespace main {
                 }
                 if (!fukidashi) {
                     DrawSebScale(g, popupX, y, 10, -1, resCom_.seb[22], messageType, 0, -1, 10, -1);
-                    DrawSebScale(g, popupRight - 40, y, 40, -1, resCom_.seb[22], messageType, EVENT_GW, -1, 40, -1);
-                    DrawSebScale(g, popupX + 10, y, popupRight - popupX - 50, -1, resCom_.seb[22], messageType, 10, -1, EVENT_RANKING_GREETING, -1);
+                    DrawSebScale(g, popupRight - 40, y, 40, -1, resCom_.seb[22], messageType, 182, -1, 40, -1);
+                    DrawSebScale(g, popupX + 10, y, popupRight - popupX - 50, -1, resCom_.seb[22], messageType, 10, -1, 172, -1);
                     if (messageType == 3) {
                         Font font = g.GetFont(null);
                         data.Character chara = characters_[args[6]];
@@ -91,25 +91,25 @@ namespace main {
                             g.DrawString(form.MyFormBase.LF("10,,+1"), name, popupX + (xoffset + 42) * XSCALE, y + 6, 2);
                             string yen = "+" + form.MyFormBase.YEN(ints[1]);
                             float jy = font.StringWidthF(yen);
-                            g.SetColor(Graphics.GetColorOfRGB(60, EVENT_NEWGAME, EVENT_GW));
+                            g.SetColor(Graphics.GetColorOfRGB(60, 100, 182));
                             g.DrawString(form.MyFormBase.LF("10,+8,+1"), "予算", popupX + (208 - jy - 3) * XSCALE, y + 6, 4);
                             g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                             g.DrawString(form.MyFormBase.LF("10,,+1"), yen, popupX + 208 * XSCALE, y + 6, 4);
-                            g.SetColor(Graphics.GetColorOfRGB(60, EVENT_NEWGAME, EVENT_GW));
-                            g.DrawString(form.MyFormBase.LF("10,-2,+1"), "ﾌｧﾝ", popupX + (xoffset + RESBODY_FISHING) * XSCALE, y + 6, 17);
-                            DrawNumImage(g, 47, ";", ints[0], string.Empty, (int)(popupX + (xoffset + RESBODY_FISHING + 18 + 3) * XSCALE), y + 7, 0);
+                            g.SetColor(Graphics.GetColorOfRGB(60, 100, 182));
+                            g.DrawString(form.MyFormBase.LF("10,-2,+1"), "ﾌｧﾝ", popupX + (xoffset + 85) * XSCALE, y + 6, 17);
+                            DrawNumImage(g, 47, ";", ints[0], string.Empty, (int)(popupX + (xoffset + 85 + 18 + 3) * XSCALE), y + 7, 0);
                         }
                         else {
                             g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                             g.DrawString(form.MyFormBase.LF("10,,+1"), name, popupX + (xoffset + 35) * XSCALE, y + 6, 2);
-                            g.SetColor(Graphics.GetColorOfRGB(60, EVENT_NEWGAME, EVENT_GW));
+                            g.SetColor(Graphics.GetColorOfRGB(60, 100, 182));
                             g.DrawString(form.MyFormBase.LF("9,-2,+2"), "ﾌｧﾝ", popupX + (xoffset + 80) * XSCALE, y + 6);
                             DrawNumImage(g, 47, ";", ints[0], string.Empty, (int)(popupX + (xoffset + 80 + 18 + 15) * XSCALE), y + 7, 0);
                             string yen = "+" + form.MyFormBase.YEN(ints[1]);
-                            g.SetColor(Graphics.GetColorOfRGB(60, EVENT_NEWGAME, EVENT_GW));
-                            g.DrawString(form.MyFormBase.LF("9,+8,+2"), "予算", popupX + (xoffset + EVENT_RECIPE_MAX) * XSCALE, y + 6);
+                            g.SetColor(Graphics.GetColorOfRGB(60, 100, 182));
+                            g.DrawString(form.MyFormBase.LF("9,+8,+2"), "予算", popupX + (xoffset + 139) * XSCALE, y + 6);
                             g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                            g.DrawString(form.MyFormBase.LF("9,,+2"), yen, (popupX + EVENT_RECIPE_MAX + 47) * XSCALE, y + 6);
+                            g.DrawString(form.MyFormBase.LF("9,,+2"), yen, (popupX + 139 + 47) * XSCALE, y + 6);
                         }
                     }
                     else if (messageType == 5) {
@@ -123,7 +123,7 @@ namespace main {
                         if (form.MyFormBase.Jp()) {
                             g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                             g.DrawString(form.MyFormBase.LF("10,,+1"), name, popupX + (xoffset + 42) * XSCALE, y + 6, 2);
-                            g.SetColor(Graphics.GetColorOfRGB(60, EVENT_NEWGAME, EVENT_GW));
+                            g.SetColor(Graphics.GetColorOfRGB(60, 100, 182));
                             g.DrawString(form.MyFormBase.LF("10,,+1"), "食欲", popupX + 120 * XSCALE, y + 6, 17);
                             apdat_.DrawNumImage(g, 47, ";", ints[0], string.Empty, (int)(popupX + 160 * XSCALE), y + 6 + 1);
                             apdat_.resCom_.DrawSeb(g, popupX + 190 * XSCALE, y + 6 - 2, 34, 0);
@@ -131,7 +131,7 @@ namespace main {
                         else {
                             g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                             g.DrawString(form.MyFormBase.LF("10,,+1"), name, popupX + (xoffset + 42) * XSCALE, y + 6, 2);
-                            g.SetColor(Graphics.GetColorOfRGB(60, EVENT_NEWGAME, EVENT_GW));
+                            g.SetColor(Graphics.GetColorOfRGB(60, 100, 182));
                             g.DrawString(form.MyFormBase.LF("10,,+1"), "食欲", popupX + 100 * XSCALE, y + 6, 17);
                             apdat_.DrawNumImage(g, 47, ";", ints[0], string.Empty, (int)(popupX + 142 * XSCALE), y + 6 + 1);
                             apdat_.resCom_.DrawSeb(g, popupX + 174 * XSCALE, y + 6 - 2, 34, 0);
@@ -147,7 +147,7 @@ namespace main {
                     else if (messageType == 6) {
                         string[] slist = StringUtil.Split(str.GetText(), "\t");
                         int cy = y + 6;
-                        g.SetColor(60, EVENT_NEWGAME, EVENT_GW);
+                        g.SetColor(60, 100, 182);
                         g.DrawString(form.MyFormBase.LF("10,,+1"), "今季の売上", popupX + 8 * XSCALE, cy, 17);
                         g.SetColor(30, 30, 30);
                         g.DrawString(form.MyFormBase.LF("10,+10,+1"), form.MyFormBase.LT("<0>皿", slist[1]), popupX + 108 * XSCALE, cy, 4);
@@ -291,7 +291,7 @@ namespace main {
                 int[] scr = script[i];
                 int type = scr[0];
                 if (type == 3 && !Check(4)) {
-                    ev = new game.DelayEvent(GetDelayId(script), i, EVENT_GW, -1, save_.ints[9], scriptArgStrings_, scriptArgInts_);
+                    ev = new game.DelayEvent(GetDelayId(script), i, 182, -1, save_.ints[9], scriptArgStrings_, scriptArgInts_);
                     delayEvents_.AddElement(ev);
                     return returnForm;
                 }
@@ -453,7 +453,7 @@ namespace main {
                             Push(ret);
                             int time = GetSeasonHour();
                             if (11 <= time && time < 66) {
-                                CustomerTask task = new CustomerTask(characters_[scr[1]].id_, GetTime() + EVENT_PLAN_EXECUTING);
+                                CustomerTask task = new CustomerTask(characters_[scr[1]].id_, GetTime() + 185);
                                 customerTask_.AddElement(task);
                             }
                             else {//待機中客は昼になったら来る
@@ -607,7 +607,7 @@ namespace main {
                             args = wmtalk5;
                         }
                         int k = GetDelayId(script);
-                        int kidx = k % ZSCALE;
+                        int kidx = k % 1000;
                         string key = null;
                         if (7000 <= k && k < 8000) {
                             key = contestData_[kidx].findTalkText_;
@@ -748,7 +748,7 @@ namespace main {
                         ret = contestData_[terms[arg++]].state_ == 2;
                     } break;
                 case 20: {
-                        pastSec = GetMostLaneLength() / EVENT_NEWGAME;
+                        pastSec = GetMostLaneLength() / 100;
                     } break;
                 case 21: {
                         pastSec = recipes_[0].elementCount + recipes_[1].elementCount;
@@ -781,7 +781,7 @@ namespace main {
             }
             for (int i = 0; i < characters_.Length; i++) {
                 if (characters_[i] != null && script == characters_[i].execsScript_) {
-                    return ZSCALE + i;
+                    return 1000 + i;
                 }
                 if (characters_[i] != null && script == characters_[i].employScript_) {
                     return 2000 + i;
@@ -795,7 +795,7 @@ namespace main {
                     return 4000 + i;
                 }
                 if (itemData_[i] != null && script == itemData_[i].findsScript_) {
-                    return BUILDCHANGE_COST + i;
+                    return 5000 + i;
                 }
                 if (itemData_[i] != null && script == itemData_[i].purchaseScript_) {
                     return 6000 + i;
@@ -826,12 +826,12 @@ namespace main {
             return -1;
         }
         public int[][] GetDelayScript(int delayId) {
-            int idx = delayId % ZSCALE;
-            int type = (delayId / ZSCALE) * ZSCALE;
+            int idx = delayId % 1000;
+            int type = (delayId / 1000) * 1000;
             if (type == 0) {
                 return eventData_[idx].execsScript_;
             }
-            if (type == ZSCALE) {
+            if (type == 1000) {
                 return characters_[idx].execsScript_;
             }
             if (type == 2000) {
@@ -843,7 +843,7 @@ namespace main {
             if (type == 4000) {
                 return itemData_[idx].execsScript_;
             }
-            if (type == BUILDCHANGE_COST) {
+            if (type == 5000) {
                 return itemData_[idx].findsScript_;
             }
             if (type == 6000) {

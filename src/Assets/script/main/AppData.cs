@@ -19,8 +19,8 @@ using Color = UnityEngine.Color;
 namespace main {
 	public partial class AppData {
 		public void DrawGadget(Graphics g, int x, int y, int id) {
-			int seb = id / EVENT_NEWGAME;
-			resGadget_.DrawSeb(g, x, y, seb, id % EVENT_NEWGAME);
+			int seb = id / 100;
+			resGadget_.DrawSeb(g, x, y, seb, id % 100);
 		}
 
 		public void DrawGadget(Graphics g, int x, int y, int seb, int frame) {
@@ -136,7 +136,7 @@ namespace main {
 				}
 			}
 			if(shadow != -1) {
-				g.SetRenderMode(1, EVENT_FIRST_RECIPE_GET, EVENT_FIRST_RECIPE_GET);
+				g.SetRenderMode(1, 128, 128);
 				DrawCook(g, x, y, shadow);
 				g.SetRenderMode(0, 255);
 			}
@@ -551,13 +551,13 @@ namespace main {
 			else if(ch.fanUpCount_ < 12) sighColorType = 2;
 			else sighColorType = 3;
 
-			int fan = ClampMax(4 + Random(3), EVENT_NEWGAME - ch.fan_);
+			int fan = ClampMax(4 + Random(3), 100 - ch.fan_);
 			int money = ClampMin(ch.firstMoney_ * (10 + Random(2)) / 100 / 100 * 100, 100);
 
 			ch.money_ += money;
 			ch.fan_ += fan;
 			ch.fanUpCount_ += 1;
-			AddPopupMessage(3, "", -1, -1, RESBODY_SARAMAWASHI, 0, true, ch.id_, new int[] { fan, money });
+			AddPopupMessage(3, "", -1, -1, 44, 0, true, ch.id_, new int[] { fan, money });
 			save_.ints[9] = ch.id_;
 
 			if(!CheckAlreadyEvent(EVENT_FIRST_FAN)) {
@@ -573,7 +573,7 @@ namespace main {
 
 				string xxxxx = Language.LT("お店");
 				if(human.state_ == 5 && human.eat_ != null) xxxxx = human.eat_.name_;
-				else if(human.state_ == 4 && human.visit_ != null && human.visit_.Check(FLAG_EXPL_CUSTOMER_FOLLOW)) xxxxx = human.visit_.model_.name_;
+				else if(human.state_ == 4 && human.visit_ != null && human.visit_.Check(ChipModel.FLAG_VISIT)) xxxxx = human.visit_.model_.name_;
 
 				ExecEvent(EVENT_FIRST_FAN, xxxxx + "\t" + firstPerson);
 			}
@@ -581,9 +581,9 @@ namespace main {
 
 		public void AttainAppetite(Human human) {
 			Character ch = human.GetCharacter();
-			int inc = ClampMax(4 + Random(3), EVENT_NEWGAME - ch.appetite_);
+			int inc = ClampMax(4 + Random(3), 100 - ch.appetite_);
 			ch.appetite_ += inc;
-			AddPopupMessage(5, "", -1, -1, RESBODY_SARAMAWASHI, 0, true, ch.id_, new int[] { inc });
+			AddPopupMessage(5, "", -1, -1, 44, 0, true, ch.id_, new int[] { inc });
 		}
 
 		public void DrawMiniRecipePlate(Graphics g, int x, int y, Recipe recipe) {

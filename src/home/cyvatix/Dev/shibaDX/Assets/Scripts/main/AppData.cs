@@ -678,7 +678,7 @@ public partial class AppData
 				recordStore.CloseRecordStore();
 				recordStore = null;
 				
-				this.sysSave_.ints[(auto ? 8 : 6) + AppData.currentSaveSlot_] = this.save_.ints[1] * AppData.EVENT_NEWGAME * 10000 + this.save_.ints[2] * 10000 + this.GetTime(this.save_.ints[3], this.save_.ints[4]) / 60;
+				this.sysSave_.ints[(auto ? 8 : 6) + AppData.currentSaveSlot_] = this.save_.ints[1] * 100 * 10000 + this.save_.ints[2] * 10000 + this.GetTime(this.save_.ints[3], this.save_.ints[4]) / 60;
 				this.sysSave_.strs[(auto ? 8 : 4) + AppData.currentSaveSlot_] = JString.ValueOf(this.save_.lngs[0]);
 				this.sysSave_.strs[(auto ? 6 : 2) + AppData.currentSaveSlot_] = this.save_.strs[0];
 				
