@@ -45,46 +45,6 @@ namespace main
       {
         if (i == j)
           return;
-        int num1 = i + 1;
-        for (; num1 <= j && a[i][2] == a[num1][2]; ++num1)
-          ;
-        if (num1 > j)
-          return;
-        int num2;
-        if (a[i][2] >= a[num1][2])
-          num2 = i;
-        else
-          num2 = num1;
-        int num3 = num2;
-        if (num3 == -1)
-          return;
-        int index1 = i;
-        int index2 = j;
-        int num4 = a[num3][2];
-        for (; index1 <= index2; ++index1, --index2)
-        {
-          for (; index1 <= j && a[index1][2] < num4; ++index1)
-            ;
-          for (; index2 >= i && a[index2][2] >= num4; --index2)
-            ;
-          if (index1 <= index2)
-          {
-            int[] numArray = a[index1];
-            a[index1] = a[index2];
-            a[index2] = numArray;
-          }
-          else
-            break;
-        }
-        int j1 = index1;
-        this.QuickSort(a, i, j1 - 1);
-        this.QuickSort(a, j1, j);
-      }
-
-      private void QuickSort2(int[][] a, int i, int j)
-      {
-        if (i == j)
-          return;
         int num1 = this.Pivot(a, i, j);
         if (num1 == -1)
           return;
