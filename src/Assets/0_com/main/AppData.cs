@@ -31,11 +31,11 @@ namespace main
           g.FillArc((float) (x - 14), (float) (y - 14), 28f, 28f, 0.0f, 360f);
           g.SetColor(bririlin.unity.ui.Graphics.GetColorOfRGB(12, 12, 8));
           g.FillArc((float) (x - 18), (float) (y - 18), 36f, 36f, 0.0f, 360f);
-          g.SetRenderMode(0, (int) byte.MaxValue, 0);
+          g.SetRenderMode(0, 255, 0);
         }
         else
         {
-          g.PushRenderMode(0, (int) byte.MaxValue, 0);
+          g.PushRenderMode(0, 255, 0);
           this.resGame_.DrawSeb(g, (float) x, (float) y, 73, 0);
           g.PopRenderMode();
         }
@@ -92,18 +92,18 @@ namespace main
           script = new int[0];
         if (popMsg == null)
           popMsg=String.Empty;
-        this.popupScriptBuffer_.AddElement((object) new object[3]
+        this.popupScriptBuffer_.AddElement(new object[3]
         {
-          (object) script,
-          (object) new java.lang.JInteger(popId),
-          (object) popMsg
+          script,
+          new java.lang.JInteger(popId),
+          popMsg
         });
       }
 
       public data.ChipModel ConvertRotateModel(data.ChipModel model)
       {
         if (model == null)
-          return (data.ChipModel) null;
+          return null;
         return model;
       }
 
@@ -179,10 +179,10 @@ namespace main
           num4 *= 10L;
           ++num3;
         }
-        long num6 = num3 + (long) java.lang.StringEx.Length(header) + (long) java.lang.StringEx.Length(footer);
+        long num6 = num3 + java.lang.StringEx.Length(header) + java.lang.StringEx.Length(footer);
         if (flag)
           ++num6;
-        long num7 = (num6 * (long) (num1 + padding) - (long) padding);
+        long num7 = (num6 * (num1 + padding) - padding);
         if ((anchor & 2) != 0)
           x -= (int) (num7 / 2L);
         else if ((anchor & 4) != 0)
@@ -194,8 +194,8 @@ namespace main
         for (int index = 0; index < java.lang.StringEx.Length(header); ++index)
         {
           char ch = java.lang.StringEx.CharAt(header, index);
-          if ((int) ch != 32)
-            this.resCom_.seb[seb].DrawFrame(g, x, y, this.resCom_.img, (int) ch - 48, -1);
+          if (ch != 32)
+            this.resCom_.seb[seb].DrawFrame(g, x, y, this.resCom_.img, ch - 48, -1);
           x = x + num1 + padding;
         }
         if (flag)
@@ -212,7 +212,7 @@ namespace main
           x = x + num1 + padding;
         }
         long num8 = value;
-        for (int index = 0; (long) index < num3; ++index)
+        for (int index = 0; index < num3; ++index)
         {
           this.resCom_.seb[seb].DrawFrame(g, x, y, this.resCom_.img, (int) (num8 / num4), -1);
           num8 = num8 % num4;
@@ -222,8 +222,8 @@ namespace main
         for (int index = 0; index < java.lang.StringEx.Length(footer); ++index)
         {
           char ch = java.lang.StringEx.CharAt(footer, index);
-          if ((int) ch != 32)
-            this.resCom_.seb[seb].DrawFrame(g, x, y, this.resCom_.img, (int) ch - 48, -1);
+          if (ch != 32)
+            this.resCom_.seb[seb].DrawFrame(g, x, y, this.resCom_.img, ch - 48, -1);
           x = x + num1 + padding;
         }
       }
@@ -255,8 +255,8 @@ namespace main
         for (int index = 0; index < java.lang.StringEx.Length(value); ++index)
         {
           char ch = java.lang.StringEx.CharAt(value, index);
-          if ((int) ch != 32)
-            this.resCom_.seb[seb].DrawFrame(g, x, y, this.resCom_.img, (int) ch - 48, -1);
+          if (ch != 32)
+            this.resCom_.seb[seb].DrawFrame(g, x, y, this.resCom_.img, ch - 48, -1);
           x = x + num1 + padding;
         }
         return num3;
@@ -265,8 +265,8 @@ namespace main
       public game.Human CreateHuman(int type, int charaIndex)
       {
         game.Human human = new game.Human(type, charaIndex);
-        this.allHumans_.AddElement((object) human);
-        this.humans_[type].AddElement((object) human);
+        this.allHumans_.AddElement(human);
+        this.humans_[type].AddElement(human);
         return human;
       }
 
@@ -280,13 +280,13 @@ namespace main
           if (human.sushi_ != null && human.type_ == 0)
           {
             human.sushi_.Lost();
-            human.sushi_ = (game.Sushi) null;
+            human.sushi_ = null;
           }
           if (this.frmGame_.focus_ == human)
-            this.frmGame_.focus_ = (game.Human) null;
-          this.allHumans_.RemoveElement((object) human);
-          this.waitHumans_.RemoveElement((object) human);
-          this.humans_[(int) human.type_].RemoveElement((object) human);
+            this.frmGame_.focus_ = null;
+          this.allHumans_.RemoveElement(human);
+          this.waitHumans_.RemoveElement(human);
+          this.humans_[human.type_].RemoveElement(human);
           human.Dispose();
         }
         catch (System.Exception ex)
@@ -351,18 +351,18 @@ namespace main
 
       public short[] CompositeRect(short x1, short y1, short w1, short h1, short x2, short y2, short w2, short h2)
       {
-        int a_1 = (int) x1;
-        int a_2 = (int) y1;
-        int num1 = (int) x1 + (int) w1;
-        int num2 = (int) y1 + (int) h1;
-        if ((int) x2 < a_1)
-          a_1 = (int) x2;
-        if ((int) y2 < a_2)
-          a_2 = (int) y2;
-        if (num1 < (int) x2 + (int) w2)
-          num1 = (int) x2 + (int) w2;
-        if (num2 < (int) y2 + (int) h2)
-          num2 = (int) y2 + (int) h2;
+        int a_1 = x1;
+        int a_2 = y1;
+        int num1 = x1 + w1;
+        int num2 = y1 + h1;
+        if (x2 < a_1)
+          a_1 = x2;
+        if (y2 < a_2)
+          a_2 = y2;
+        if (num1 < x2 + w2)
+          num1 = x2 + w2;
+        if (num2 < y2 + h2)
+          num2 = y2 + h2;
         this.compositeRectShort_[0] = (short) a_1;
         this.compositeRectShort_[1] = (short) a_2;
         this.compositeRectShort_[2] = (short) (num1 - a_1);
@@ -524,7 +524,7 @@ namespace main
         for (int index = 0; index < this.staves_.elementCount; ++index)
         {
           data.Character character = (data.Character) this.staves_.elementData[index];
-          num1 += (int) character.money_;
+          num1 += character.money_;
         }
         return num1;
       }
@@ -543,7 +543,7 @@ namespace main
 
       public void AddEffectDestructSmoke(int x, int y)
       {
-        this.objects_.AddElement((object) new int[5]
+        this.objects_.AddElement(new int[5]
         {
           0,
           x,
@@ -555,7 +555,7 @@ namespace main
 
       public void AddEffectBlackSmoke(int x, int y, int h, float vx, float vy, float vh)
       {
-        this.objects_.AddElement((object) new int[8]
+        this.objects_.AddElement(new int[8]
         {
           1,
           x * 100,
@@ -570,7 +570,7 @@ namespace main
 
       public void AddEffectSmoke(int x, int y, int h, float vx, float vy, float vh)
       {
-        this.objects_.AddElement((object) new int[8]
+        this.objects_.AddElement(new int[8]
         {
           3,
           x * 100,
@@ -585,7 +585,7 @@ namespace main
 
       public void AddEffectExplosion(int x, int y, int h, float vx, float vy, float vh)
       {
-        this.objects_.AddElement((object) new int[8]
+        this.objects_.AddElement(new int[8]
         {
           2,
           x * 100,
@@ -600,7 +600,7 @@ namespace main
 
       public void AddEffectSpark(int x, int y, int h, float vx, float vy, float vh)
       {
-        this.objects_.AddElement((object) new int[8]
+        this.objects_.AddElement(new int[8]
         {
           4,
           x * 100,
@@ -615,7 +615,7 @@ namespace main
 
       public void AddEffectDestructRun(int x, int y)
       {
-        this.objects_.AddElement((object) new int[8]
+        this.objects_.AddElement(new int[8]
         {
           5,
           x,
@@ -630,7 +630,7 @@ namespace main
 
       public void AddEffectDestructCarpenter(int x, int y)
       {
-        this.objects_.AddElement((object) new int[8]
+        this.objects_.AddElement(new int[8]
         {
           6,
           x,
@@ -649,86 +649,46 @@ namespace main
         {
           int[] numArray = (int[]) this.objects_.elementData[index];
           int num1 = numArray[0];
-          int num2;
           if (num1 == 0)
           {
-            num2 = numArray[4] + 1;
-            numArray[4] = num2;
+            ++numArray[4];
           }
           else if (num1 == 2)
           {
-            int[] local = numArray;
-            int index1 = 1;
-            int num3 = local[1] + numArray[5];
-            local[index1] = num3;
-            int[] local2 = numArray;
-            int index2 = 2;
-            int num4 = local2[2] + numArray[6];
-            local2[index2] = num4;
-            int[] local3 = numArray;
-            int index3 = 3;
-            int num5 = local3[3] + numArray[7];
-            local3[index3] = num5;
-            int[] local4 = numArray;
-            int index4 = 4;
-            int num6 = local4[4] + 1;
-            local4[index4] = num6;
+            numArray[1] += numArray[5];
+            numArray[2] += numArray[6];
+            numArray[3] += numArray[7];
+            ++numArray[4];
             if (numArray[4] >= this.resGame_.seb[14].GetMaxFrame())
               this.objects_.RemoveElementAt(index);
           }
           else if (num1 == 3)
           {
-            int[] local = numArray;
-            int index1 = 1;
-            int num3 = local[1] + numArray[5];
-            local[index1] = num3;
-            int[] local2 = numArray;
-            int index2 = 2;
-            int num4 = local2[2] + numArray[6];
-            local2[index2] = num4;
-            int[] local3 = numArray;
-            int index3 = 3;
-            int num5 = local3[3] + numArray[7];
-            local3[index3] = num5;
-            int[] local4 = numArray;
-            int index4 = 4;
-            int num6 = local4[4] + 1;
-            local4[index4] = num6;
+            numArray[1] += numArray[5];
+            numArray[2] += numArray[6];
+            numArray[3] += numArray[7];
+            ++numArray[4];
             if (numArray[4] >= this.resGame_.seb[41].GetMaxFrame() * 2)
               this.objects_.RemoveElementAt(index);
           }
           else if (num1 == 4)
           {
-            int[] local = numArray;
-            int index1 = 1;
-            int num3 = local[1] + numArray[5];
-            local[index1] = num3;
-            int[] local2 = numArray;
-            int index2 = 2;
-            int num4 = local2[2] + numArray[6];
-            local2[index2] = num4;
-            int[] local3 = numArray;
-            int index3 = 3;
-            int num5 = local3[3] + numArray[7];
-            local3[index3] = num5;
-            int[] local4 = numArray;
-            int index4 = 4;
-            int num6 = local4[4] + 1;
-            local4[index4] = num6;
+            numArray[1] += numArray[5];
+            numArray[2] += numArray[6];
+            numArray[3] += numArray[7];
+            ++numArray[4];
             if (numArray[4] >= this.resGame_.seb[16].GetMaxFrame())
               this.objects_.RemoveElementAt(index);
           }
           else if (num1 == 5)
           {
-            num2 = numArray[4] + 1;
-            numArray[4] = num2;
+            ++numArray[4];
             if (numArray[4] >= this.resGame_.seb[21].GetMaxFrame())
               this.objects_.RemoveElementAt(index);
           }
           else if (num1 == 6)
           {
-            num2 = numArray[4] + 1;
-            numArray[4] = num2;
+            ++numArray[4];
             if (numArray[4] >= this.resGame_.seb[22].GetMaxFrame())
               this.objects_.RemoveElementAt(index);
           }
@@ -809,7 +769,7 @@ namespace main
         }
         if (!bririlin.common.cfg.Config.PRINT)
           return;
-        bririlin.unity.util.Log.Info(log, (System.Exception) null);
+        bririlin.unity.util.Log.Info(log, null);
       }
 
       public void LoadTakeData()
@@ -829,21 +789,21 @@ namespace main
           byteArrayInputStream = new java.io.ByteArrayInputStream( this.sysSave_.bins[2] );
           
           for (int index = 0; index < this.takeChips_.Length; ++index){
-            this.takeChips_[index] = (int) bririlin.unity.util.StreamUtil.ReadByte((java.io.InputStream) byteArrayInputStream);}
+            this.takeChips_[index] = bririlin.unity.util.StreamUtil.ReadByte(byteArrayInputStream);}
           for (int index = 0; index < this.takeFans_.Length; ++index){
-            this.takeFans_[index] = (int) bririlin.unity.util.StreamUtil.ReadShort((java.io.InputStream) byteArrayInputStream);}
+            this.takeFans_[index] = bririlin.unity.util.StreamUtil.ReadShort(byteArrayInputStream);}
           for (int index = 0; index < this.takeIngredients_.Length; ++index){
-            this.takeIngredients_[index] = (int) bririlin.unity.util.StreamUtil.ReadByte((java.io.InputStream) byteArrayInputStream);}
+            this.takeIngredients_[index] = bririlin.unity.util.StreamUtil.ReadByte(byteArrayInputStream);}
           if (byteArrayInputStream.Available() > 0)
           {
               try
               {
-                byte[] numArray = bririlin.unity.util.StreamUtil.Read((java.io.InputStream) byteArrayInputStream, true);
+                byte[] numArray = bririlin.unity.util.StreamUtil.Read(byteArrayInputStream, true);
                 java.io.ByteArrayOutputStream byteArrayOutputStream = new java.io.ByteArrayOutputStream();
                 for (int index1 = 0; index1 < numArray.Length; ++index1)
                 {
                   for (int index2 = 0; index2 < 8; ++index2)
-                    bririlin.unity.util.StreamUtil.WriteByte((java.io.OutputStream) byteArrayOutputStream, ((int) numArray[index1] & 1 << index2) != 0 ? (sbyte) 1 : (sbyte) 0);
+                    bririlin.unity.util.StreamUtil.WriteByte(byteArrayOutputStream, (numArray[index1] & 1 << index2) != 0 ? (sbyte) 1 : (sbyte) 0);
                 }
                 byte[] buf = byteArrayOutputStream.ToByteArray();
                 byteArrayOutputStream.Close();
@@ -852,13 +812,13 @@ namespace main
                 for (int i8 = 0; i8 < apdat_.ingredientData_.Length; ++i8)
                 {
                   data.IngredientData ingredientData1 = apdat_.ingredientData_[i8];
-                  if ((int) ingredientData1.type_ == 0 && !ingredientData1.Check(2) && !ingredientData1.Check(4))
+                  if (ingredientData1.type_ == 0 && !ingredientData1.Check(2) && !ingredientData1.Check(4))
                   {
                     for (int i9 = 0; i9 < apdat_.ingredientData_.Length; ++i9)
                     {
                       data.IngredientData ingredientData2 = apdat_.ingredientData_[i9];
-                      if ((int) ingredientData2.type_ == 1) {
-                        takeToppingAffinity_[i8][i9] = (int) buf[index++] != 0;
+                      if (ingredientData2.type_ == 1) {
+                        takeToppingAffinity_[i8][i9] = buf[index++] != 0;
                         }
                     }
                   }
@@ -871,8 +831,8 @@ namespace main
                     for (int i11 = 0; i11 < apdat_.itemData_.Length; ++i11)
                     {
                       data.ItemData itemData = apdat_.itemData_[i11];
-                      if ((int) itemData.category_ == 0) {
-                        takeFacilityItem_[i10][i11] = (int) buf[index++] != 0;
+                      if (itemData.category_ == 0) {
+                        takeFacilityItem_[i10][i11] = buf[index++] != 0;
                       }
                     }
                   }
@@ -880,13 +840,13 @@ namespace main
                 for (int i12 = 0; i12 < apdat_.ingredientData_.Length; ++i12)
                 {
                   data.IngredientData ingredientData = apdat_.ingredientData_[i12];
-                  if ((int) ingredientData.type_ == 0 && !ingredientData.Check(2))
+                  if (ingredientData.type_ == 0 && !ingredientData.Check(2))
                   {
                     for (int i13 = 0; i13 < apdat_.itemData_.Length; ++i13)
                     {
                       data.ItemData itemData = apdat_.itemData_[i13];
-                      if ((int) itemData.category_ == 0) {
-                        takeIngredientItem_[i12][i13] = (int) buf[index++] != 0;
+                      if (itemData.category_ == 0) {
+                        takeIngredientItem_[i12][i13] = buf[index++] != 0;
                         }
                     }
                   }
@@ -901,7 +861,7 @@ namespace main
         {
           if (byteArrayInputStream != null)
             byteArrayInputStream.Close();
-          byteArrayInputStream = (java.io.ByteArrayInputStream) null;
+          byteArrayInputStream = null;
         }
       }
     }
