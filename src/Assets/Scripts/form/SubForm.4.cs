@@ -66,7 +66,7 @@ namespace form
                 g.SetColor(color);
                 if (pageId == 0)
                 {
-                    g.DrawString(MyFormBase.LF("10,,+1"), (string)character.name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, y, 17);
+                    g.DrawString(MyFormBase.LF("10,,+1"), character.name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, y, 17);
                     g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
                     g.DrawString(MyFormBase.LF("10,,+1"), "月給", wnd[MyFormBase.WNDRET_BOX_RIGHT] - 58, y, 4);
                     g.SetColor(color);
@@ -74,23 +74,23 @@ namespace form
                 }
                 else if (pageId == 1)
                 {
-                    g.DrawString(MyFormBase.LF("10,,+1"), (string)character.omit_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, y, 17);
+                    g.DrawString(MyFormBase.LF("10,,+1"), character.omit_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, y, 17);
                     for (int l = 0; l < data.Character.MAIN_STATUS.Length; l++)
                     {
                         int statusId = data.Character.MAIN_STATUS[l];
                         int x = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.MAIN_STATUS.Length - l - 1) * 30;
-                        int value = (int)character.status_[statusId];
+                        int value = character.status_[statusId];
                         g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(value), x, y, 4);
                     }
                 }
                 else if (pageId == 2)
                 {
-                    g.DrawString(MyFormBase.LF("10,,+1"), (string)character.name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, y, 17);
+                    g.DrawString(MyFormBase.LF("10,,+1"), character.name_, wnd[MyFormBase.WNDRET_BOX_LEFT] + 30, y, 17);
                     for (int m = 0; m < data.Character.TRIAL_STATUS.Length; m++)
                     {
                         int statusId = data.Character.TRIAL_STATUS[m];
                         int x = wnd[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (data.Character.TRIAL_STATUS.Length - m - 1) * 40;
-                        int value = (int)character.status_[statusId];
+                        int value = character.status_[statusId];
                         g.DrawString(MyFormBase.LF("10,,+1"), JString.ValueOf(value), x, y, 4);
                     }
                 }

@@ -269,13 +269,11 @@ namespace form {
 							}
 							var lines = StringUtil.Split(talk, "\t");
 							int characterIndex = JInteger.ParseInt(lines[0]);
-							int flag = 0;
 							if (characterIndex == -1) {
 								characterIndex = apdat_.save_.ints[9];
 							}
 							if (characterIndex == -1) {
 								characterIndex = 0;
-								flag = 0;
 							}
 							chara = apdat_.characters_[characterIndex];
 							humanCharaIndex_ = characterIndex;
@@ -714,7 +712,6 @@ namespace form {
 					}
 				}
 				if (newCharaIndex != -1) {
-					Character human = apdat_.characters_[list1_[page_]];
 					FastVector v = new FastVector();
 					for (int i = 0; i < list1_.Length; ++i) {
 						if (list1_[i] != newCharaIndex) {

@@ -61,8 +61,6 @@ namespace form
                 }
             }
 
-            FormBase formBase = this.formMan_.GetTopForm();
-
             g.BeginGLRender(true);
             g.SetSharpnessEnable(true, 1, TYPE_POWERUP_FACIEXEC, TYPE_POWERUP_FACIEXEC);
             g.SetOrigin(x, y);
