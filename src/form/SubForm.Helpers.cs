@@ -203,8 +203,8 @@ namespace form
 			if (result < 10)				return "もう何がなんだか…";
 			if (result < 20)				return "期待しないでください…";
 			if (result < 30)				return "この目利きは難しいですね";
-			if (result < SubForm.TYPE_RECIPE_EDITOR_INGREDIENT) return "少し質は落ちるかも";
-			if (result < SubForm.TYPE_JUDGMENT)		return "それなりを見つけてきます";
+			if (result < 40) return "少し質は落ちるかも";
+			if (result < 60)		return "それなりを見つけてきます";
 			if (result < 75)				return "並以上を当てにいきます";
 			if (result < 90)				return "高級品を探してみます";
 			if (result <= 100)				return "一番上等なのを狙います";
@@ -564,7 +564,7 @@ namespace form
 		/// </summary>
 		private void DrawConfig_jp(Graphics g)
 		{
-			int[] poss = DrawWindow(g, 210, 186, "設定", 4, 4, TYPE_RECIPE_EDITOR, 80, WNDFLAG_BOX);
+			int[] poss = DrawWindow(g, 210, 186, "設定", 4, 4, 39, 80, WNDFLAG_BOX);
 			int x = poss[WNDRET_BOX_LEFT] + 10;
 			int y = poss[WNDRET_BOX_TOP] + 10;
 			int gapY = 24;
@@ -595,7 +595,7 @@ namespace form
 					g.DrawString(n, (x2 - 12), y, 4);
 					surface.GameView.AddTouch(g, 21, x4, y - 6, x2 + 20 - x4, gapY, 131072 | i, TouchOption.Create().ExtendValues(65552));
 					surface.GameView.AddTouch(g, 20, x3 - 20, y - 6, 240, gapY, 131072 | i, TouchOption.Create().ExtendValues(65554));
-					surface.GameView.AddTouch(g, 19, x2 + 20 + 5, y - 6, x3 - x2 - SubForm.TYPE_CONTEST_INFO, gapY, CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + x2 + 20 + 5, g.GetOriginY(), x3 - x2 - SubForm.TYPE_CONTEST_INFO, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
+					surface.GameView.AddTouch(g, 19, x2 + 20 + 5, y - 6, x3 - x2 - 50, gapY, CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + x2 + 20 + 5, g.GetOriginY(), x3 - x2 - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));
 				} else {
 					for (int j = 0; j < CONFIG_VALUE_NAMES[i].Length; j++) {
 						int[] poss2 = apdat_.GetEvenlyDivisionArea(x2, x3, 2, j, 2);

@@ -40,7 +40,7 @@ namespace form {
 							}
 						}
 						// 実行中のものと実行可能数を超えるものは何もしない
-						if (plan.state_ == 1 && count < apdat_.save_.ints[TYPE_NOTES]) {
+						if (plan.state_ == 1 && count < apdat_.save_.ints[72]) {
 							if (plan.type_ == 1) {
 								if (apdat_.staves_.elementCount == 0) {
 									return Push("職人を雇っていません");
@@ -224,8 +224,8 @@ namespace form {
 					}
 				} else if (canvas_.CheckKeyPulse(KEY_OK)) {
 					// 描画で比べる最高記録 (美味しさ, 価格)
-					apdat_.save_.ints[TYPE_UPKEEP] = AppData.Max(apdat_.save_.ints[TYPE_UPKEEP], value1_);
-					apdat_.save_.ints[TYPE_RECIPELIST_CONTEST] = AppData.Max(apdat_.save_.ints[TYPE_RECIPELIST_CONTEST], value2_);
+					apdat_.save_.ints[67] = AppData.Max(apdat_.save_.ints[67], value1_);
+					apdat_.save_.ints[68] = AppData.Max(apdat_.save_.ints[68], value2_);
 					apdat_.TrialCookFinish();
 					SubForm subForm = new SubForm(29);
 					subForm.recipe_ = recipe;

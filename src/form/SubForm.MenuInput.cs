@@ -57,7 +57,7 @@ namespace form {
 					select_ = (select_ + 1) % selectButtons_.Length;
 				} else if (canvas_.CheckKeyRepeat(KEY_LEFT)) {
 					select_ = (select_ - 1 + selectButtons_.Length) % selectButtons_.Length;
-				} else if (canvas_.CheckKeyPulse(KEY_OK) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_RECIPE_UPDATE))) {
+				} else if (canvas_.CheckKeyPulse(KEY_OK) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64))) {
 					result_ = select_;
 					formMan.Pop();
 					if (type_ == 15 && result_ == 0) {
@@ -254,7 +254,7 @@ namespace form {
 				Character chara = apdat_.characters_[humanCharaIndex_];
 				textLay_.Frame();
 				apdat_.resCom_.seb[27].Frame();
-				if (canvas_.CheckKeyPulse(KEY_OK) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_RECIPE_UPDATE))) {
+				if (canvas_.CheckKeyPulse(KEY_OK) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64))) {
 					if (textLay_.IsEnd()) {
 						++textIdx_;
 						if (textIdx_ < textAry_.Length) {
@@ -288,12 +288,12 @@ namespace form {
 					}
 				}
 			} else if (type_ == 7) {
-				if (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_RECIPE_UPDATE)) {
+				if (Config.DEBUG_CMD && canvas_.CheckKeyState(64)) {
 					frame_ = 17;
 				}
 				if (frame_ >= 17) {
 					apdat_.resCom_.seb[27].Frame();
-					if (canvas_.CheckKeyPulse(KEY_OK) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_RECIPE_UPDATE))) {
+					if (canvas_.CheckKeyPulse(KEY_OK) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64))) {
 						++page_;
 						if (page_ < eventIds_.Length) {
 							try {
@@ -417,7 +417,7 @@ namespace form {
 				if (canvas_.CheckKeyRepeat(KEY_RIGHT)) {
 					page_ = (page_ + 1 + pagesNum_) % pagesNum_;
 				}
-				if (canvas_.CheckKeyPulse(KEY_OK) || (Config.DEBUG_CMD && canvas_.CheckKeyState(TYPE_RECIPE_UPDATE))) {
+				if (canvas_.CheckKeyPulse(KEY_OK) || (Config.DEBUG_CMD && canvas_.CheckKeyState(64))) {
 					++page_;
 					if (page_ >= pagesNum_) {
 						return Pop();
@@ -600,7 +600,7 @@ namespace form {
 							} else {
 								ChipModel cm = apdat_.chipModels_[data[1]];
 								var price = cm.price_;
-								if (cm.Check(TYPE_NEW_BUILD) && cm.haveNum_ <= 0) {
+								if (cm.Check(ChipModel.FLAG_UNIQUE) && cm.haveNum_ <= 0) {
 									var name = "";
 									if (cm.category_ == 2) {
 										name = LT("ｲﾝﾃﾘｱ ").Trim();

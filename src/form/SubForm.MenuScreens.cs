@@ -92,7 +92,7 @@ namespace form
 			if ((type_ == 1) || (type_ == 10) || (type_ == 15))
 			{
 				DrawWindow(g, 210, 110, "メッセージ", 12, 9, 28, WNDFLAG_BOX);
-				TextLayout.Draw(g, text_, 30, 105, 180, 32, Graphics.GetColorOfRGB(6, 6, 6), 6, TYPE_NEW_COOKTYPE);
+				TextLayout.Draw(g, text_, 30, 105, 180, 32, Graphics.GetColorOfRGB(6, 6, 6), 6, 34);
 
 				if ((type_ != 10) || (saveState_ == 2))
 				{
@@ -111,13 +111,13 @@ namespace form
 					int _idx = 0;
 					while (_idx < selectButtons_.Length)
 					{
-						int _x = 120 - ((selectButtons_.Length - 1) * TYPE_INGREDIENT_LIST) / 2 + _idx * TYPE_INGREDIENT_LIST;
+						int _x = 120 - ((selectButtons_.Length - 1) * 65) / 2 + _idx * 65;
 						if (_idx == select_)
 						{
 							g.SetColor(Graphics.GetColorOfRGB(255, 157, 187));
 							g.FillRect(_x - _longest / 2 - 5 - 4, 153, _longest + 10 + 8, 16);
 						}
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_ORG_BASELIST, TYPE_CUSTOMER, TYPE_LEVELUP_INGREXEC));
+						g.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 						g.DrawString(selectButtons_[_idx], (float) _x, 155, 2);
 						if (selectButtons_.Length == 1)
 						{
@@ -139,7 +139,7 @@ namespace form
 				{
 					_h -= (int) (46 * pad_.GetScaleRatio() / view_.GetScaleRatio());
 				}
-				apdat_.DrawSebScale(g, 0 - x_ - Graph.Easing(_ic[4], 0, 4, frame_ + 1, TYPE_CONTEST_INFO), 24 - g.GetOriginY(), apdat_.resGame_.seb[20], 0, -1, _h);
+				apdat_.DrawSebScale(g, 0 - x_ - Graph.Easing(_ic[4], 0, 4, frame_ + 1, 50), 24 - g.GetOriginY(), apdat_.resGame_.seb[20], 0, -1, _h);
 				if (apdat_.IsTopForm(this))
 				{
 					int _rank = -1;
@@ -175,14 +175,14 @@ namespace form
 						int _h1 = 10 + _num * 16 + 4 + 2;
 						g.SetColor(Graphics.GetColorOfRGB(149, 76, 11));
 						g.FillRect(_x, _y, _w, _h1);
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_NEW_BUILD, TYPE_NEW_BUILD, TYPE_NEW_BUILD));
+						g.SetColor(Graphics.GetColorOfRGB(32, 32, 32));
 						g.DrawRect(_x, _y, _w, _h1);
-						g.SetColor(Graphics.GetColorOfRGB(87, TYPE_POWERUP_INGRSELECT, 23));
+						g.SetColor(Graphics.GetColorOfRGB(87, 44, 23));
 						g.DrawRect(_x, _y, _w - 1, 0f);
 						apdat_.DrawBox(g, _x + 2, _y + 2, _x + _w - 1, _y + _h1 - 1);
 						int _wi = _x + 3;
 						int _wa = _x + _w - 3 - 1;
-						int _ni = _wa - TYPE_CUSTOMER;
+						int _ni = _wa - 35;
 						int _ki = _wa - 2;
 						_x += 8;
 						int _ty = _y + 6;
@@ -191,7 +191,7 @@ namespace form
 						{
 							if (_idx == 0)
 							{
-								g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+								g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 								g.DrawString(LF("10,,+1"), "売上枚数TOP4", (float) (_wi + 6), (float) _ty, 17);
 								g.SetColor(AppData.COLOR_RULED_LINE);
 								g.DrawLine(_wi, _ty + 13, _wi + 80, _ty + 13, 1f);
@@ -200,7 +200,7 @@ namespace form
 							else if (_idx == 5)
 							{
 								_ty += 4;
-								g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+								g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 								g.DrawString(LF("10,,+1"), "流れている皿", (float) (_wi + 6), (float) _ty, 17);
 								g.SetColor(AppData.COLOR_RULED_LINE);
 								g.DrawLine(_wi, _ty + 13, _wi + 80, _ty + 13, 1f);
@@ -234,21 +234,21 @@ namespace form
 										g.DrawString(LF("10,,+1"), _re.name_, (float) (_x + 20), (float) _ty, 17);
 										if (_border == 0)
 										{
-											apdat_.DrawNumImage(g, TYPE_COOKTEST, (long) _re.info_[0], _ni + (_ki - _ni) / 2 + 12 - 5, _ty + 1, 0, 4);
+											apdat_.DrawNumImage(g, 41, (long) _re.info_[0], _ni + (_ki - _ni) / 2 + 12 - 5, _ty + 1, 0, 4);
 										}
 										else if (_border == 1)
 										{
-											apdat_.DrawNumImage(g, TYPE_COOKTEST, (long) _sr[2], _ni + (_ki - _ni) / 2 + 12 - 5, _ty + 1, 0, 4);
+											apdat_.DrawNumImage(g, 41, (long) _sr[2], _ni + (_ki - _ni) / 2 + 12 - 5, _ty + 1, 0, 4);
 										}
 										if (_re.CheckBestSeason())
 										{
 											if (Jp())
 											{
-												apdat_.resCom_.DrawSeb(g, (float) (_wa - 11), (float) (_ty - 2), TYPE_CONSULTING);
+												apdat_.resCom_.DrawSeb(g, (float) (_wa - 11), (float) (_ty - 2), 62);
 											}
 											else
 											{
-												apdat_.resCom_.DrawSeb(g, (float) (_wa - 10), (float) (_ty - 2), TYPE_CONSULTING, loopCounter_ / 10 % 2);
+												apdat_.resCom_.DrawSeb(g, (float) (_wa - 10), (float) (_ty - 2), 62, loopCounter_ / 10 % 2);
 											}
 										}
 									}
@@ -273,13 +273,13 @@ namespace form
 						if (_rank != -1)
 						{
 							int _ty = 8 + _itemHeight * _rank;
-							if (apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT] != -1)
+							if (apdat_.save_.ints[40] != -1)
 							{
-								ContestData _co = apdat_.contestData_[apdat_.save_.ints[TYPE_RECIPE_EDITOR_INGREDIENT]];
+								ContestData _co = apdat_.contestData_[apdat_.save_.ints[40]];
 								apdat_.DrawSebScale(g, _lx, _ty - 4, apdat_.resGame_.seb[2], 0, _lw, -1);
 								g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-								string _s = apdat_.save_.ints[TYPE_ORG_BASESEL] == 0 ? LT("<0> 本日", _co.name_) : LT("<0> 来月", _co.name_);
-								TextLayout.Draw(LF("10"), g, _s, (float) (_lx + 4), (float) _ty, (float) (_lw - 8), 12f, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+								string _s = apdat_.save_.ints[38] == 0 ? LT("<0> 本日", _co.name_) : LT("<0> 来月", _co.name_);
+								TextLayout.Draw(LF("10"), g, _s, (float) (_lx + 4), (float) _ty, (float) (_lw - 8), 12f, g.GetColor(), 0, 34);
 							}
 						}
 						if (_small != -1)
@@ -288,7 +288,7 @@ namespace form
 							if (apdat_.trialRecipe_ != null)
 							{
 								apdat_.DrawSebScale(g, _lx, _ty - 4, apdat_.resGame_.seb[2], 0, _lw, -1);
-								apdat_.resCom_.DrawSeb(g, (float) (_lx + 3), (float) (_ty - 1), TYPE_CONTEST_INFO, 0);
+								apdat_.resCom_.DrawSeb(g, (float) (_lx + 3), (float) (_ty - 1), 50, 0);
 								apdat_.resGame_.DrawSeb(g, (float) (_lx + 3 + 8), (float) (_ty - 1 + 10), 9, Recipe.GetPlate(apdat_.trialRecipe_.valueRank_));
 								apdat_.DrawMiniCooks(g, _lx + 3, _ty - 1, apdat_.trialRecipe_.cookType_, apdat_.trialRecipe_.contents_, false);
 								int _nx = _lx + 3 + 15;
@@ -345,10 +345,10 @@ namespace form
 					int _old_x = g.GetOriginX();
 					int _old_y = g.GetOriginY();
 					g.SetOrigin(0, 0);
-					apdat_.DrawSebScale(g, drawoffsetx, drawoffsety - 22, apdat_.resGame_.seb[TYPE_CONTEST_INFO], 0, drawoffsetw, -1);
+					apdat_.DrawSebScale(g, drawoffsetx, drawoffsety - 22, apdat_.resGame_.seb[50], 0, drawoffsetw, -1);
 					int dy = drawoffsety - 22;
 					apdat_.DrawNumImage(g, 83, (long) apdat_.GetShopPopularity(), drawoffsetx + (int) (215 * scalex), dy + 5, 0, 2);
-					apdat_.DrawNumImage(g, 82, apdat_.GetEatInsideCustomers(), drawoffsetx + (int) ((TYPE_POWERUP_FACIITEM + (Jp() ? 0 : 10)) * scalex), dy + 7, 0, 4);
+					apdat_.DrawNumImage(g, 82, apdat_.GetEatInsideCustomers(), drawoffsetx + (int) ((47 + (Jp() ? 0 : 10)) * scalex), dy + 7, 0, 4);
 					apdat_.DrawNumImage(g, 82, apdat_.GetSeatTotal(), drawoffsetx + (int) ((111 + (Jp() ? 0 : 10)) * scalex), dy + 7, 0, 4);
 					g.SetOrigin(_old_x, _old_y);
 					if (changed)
@@ -423,19 +423,19 @@ namespace form
 					return ;
 				}
 				apdat_.DrawWindow(g, 200, 170, 0, "イベント");
-				apdat_.DrawBox(g, 26, TYPE_LEVELUP_INGREXEC, 212, 199);
+				apdat_.DrawBox(g, 26, 54, 212, 199);
 				int _ev = eventIds_[page_];
-				int _y = TYPE_ENDORSE_LIST;
+				int _y = 55;
 				resEvents_[_ev].seb[0].DrawFrame(g, 29, _y + 2, resEvents_[_ev].img, frame2_, -1);
 				frame2_ = (frame2_ + 1) % resEvents_[_ev].seb[0].GetMaxFrame();
 				frame_++;
 				int _fr = frame_ * 3;
-				if (_fr >= TYPE_COOK_SETTING)
+				if (_fr >= 49)
 				{
-					_fr = TYPE_COOK_SETTING;
+					_fr = 49;
 				}
 				g.SetClip(28, _y + 90, 182, _fr);
-				TextLayout.Draw(g, eventTexts_[page_], 28, (_y + 90), 182, 44, Graphics.GetColorOfRGB(TYPE_ORG_BASELIST, TYPE_CUSTOMER, TYPE_LEVELUP_INGREXEC), 4, TYPE_NEW_COOKTYPE);
+				TextLayout.Draw(g, eventTexts_[page_], 28, (_y + 90), 182, 44, Graphics.GetColorOfRGB(37, 35, 54), 4, 34);
 
 				g.SetClip(30, _y + 2 + 1, 178, 78);
 				if ((_ev == 0) || (_ev == 1))
@@ -455,7 +455,7 @@ namespace form
 								_yi = _ys[_ys.Length - 1];
 							}
 						}
-						resEvents_[_ev].seb[1].DrawFrame(g, 74 + _fr * TYPE_POWERUP_INGREXEC, _y + 82 + _yi, resEvents_[_ev].img, _fr, -1);
+						resEvents_[_ev].seb[1].DrawFrame(g, 74 + _fr * 46, _y + 82 + _yi, resEvents_[_ev].img, _fr, -1);
 
 						eventAnim_[_fr]++;
 					}
@@ -475,10 +475,10 @@ namespace form
 				{
 					extramargin = 24;
 				}
-				int[] _r = DrawWindow(g, 210, 210 - extramargin, "設定", 4, 4, TYPE_RECIPE_EDITOR, 80, WNDFLAG_BOX);
+				int[] _r = DrawWindow(g, 210, 210 - extramargin, "設定", 4, 4, 39, 80, WNDFLAG_BOX);
 				int _x = _r[WNDRET_BOX_LEFT] + 10;
 				int _y = _r[WNDRET_BOX_TOP] + 10;
-				int _fontbase = _x + TYPE_INGREDIENT_LIST;
+				int _fontbase = _x + 65;
 				int _rightbase = _r[WNDRET_BOX_RIGHT] - 15;
 				for (int _idx = 0; _idx < CONFIG_NAMES.Length; _idx++)
 				{
@@ -486,14 +486,14 @@ namespace form
 					{
 						continue;
 					}
-					int _base_y = TYPE_SHOPINFO;
+					int _base_y = 36;
 					if ((_idx == CONFIG_BGM) || (_idx == CONFIG_SE))
 					{
-						_base_y = TYPE_LEVELUP_INGREXEC;
+						_base_y = 54;
 					}
 					else if ((_idx == CONFIG_CURRENCY) || (_idx == CONFIG_ORIENTATION))
 					{
-						_base_y = TYPE_POWERUP_FACIEXEC;
+						_base_y = 48;
 					}
 
 					if (select_ == _idx)
@@ -523,7 +523,7 @@ namespace form
 						g.DrawString((long) _value, (float) (_fontbase - 12), (float) _y, 4);
 						surface.GameView.AddTouch(g, 21, _val, _y - 6, _fontbase + 20 - _val, 24, 131072 | _idx, TouchOption.Create().ExtendValues(65552));
 						surface.GameView.AddTouch(g, 20, _rightbase - 20, _y - 6, 240, 24, 131072 | _idx, TouchOption.Create().ExtendValues(65554));
-						surface.GameView.AddTouch(g, 19, _fontbase + 25, _y - 6, _rightbase - _fontbase - TYPE_CONTEST_INFO, 24, CONFIG_VALUES[_idx], TouchOption.Drag(g.GetOriginX() + _fontbase + 25, g.GetOriginY(), _rightbase - _fontbase - TYPE_CONTEST_INFO, 0, 6, 0).Flag(4).ExtendValues(131072 | _idx));
+						surface.GameView.AddTouch(g, 19, _fontbase + 25, _y - 6, _rightbase - _fontbase - 50, 24, CONFIG_VALUES[_idx], TouchOption.Drag(g.GetOriginX() + _fontbase + 25, g.GetOriginY(), _rightbase - _fontbase - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | _idx));
 					}
 					else
 					{
@@ -648,12 +648,12 @@ namespace form
 				int baseofs = 0;
 				if (!Jp())
 				{
-					baseofs = TYPE_RECIPE_EDITOR_INGREDIENT;
+					baseofs = 40;
 				}
 				apdat_.DrawWindow(g, 180 + baseofs, 180, 0, "遊び方 "+(page_ + 1)+"/"+apdat_.manualTexts_.Length);
-				surface.GameView.AddTouch(g, 1, TYPE_POWERUP_INGRSELECT - frame_ % 20 / 5 - baseofs / 2, TYPE_ORG_BASELIST, apdat_.resCom_.seb[1], 3, 16);
-				surface.GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + baseofs / 2, TYPE_ORG_BASELIST, apdat_.resCom_.seb[1], 1, 18);
-				apdat_.DrawBox(g, TYPE_ORG_BASELIST - baseofs / 2, TYPE_ENDORSE, 203 + baseofs / 2, 202);
+				surface.GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5 - baseofs / 2, 37, apdat_.resCom_.seb[1], 3, 16);
+				surface.GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5 + baseofs / 2, 37, apdat_.resCom_.seb[1], 1, 18);
+				apdat_.DrawBox(g, 37 - baseofs / 2, 56, 203 + baseofs / 2, 202);
 				if (page_ == apdat_.manualTexts_.Length - 1)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
@@ -665,19 +665,19 @@ namespace form
 					apdat_.DrawHuman(g, 75, _cat + 5, _humanExcuseImage, loopCounter_ / 3 % apdat_.resBody_.seb[_humanExcuseImage].GetMaxFrame(), 7, 0, -1);
 					apdat_.resGame_.DrawSeb(g, 120f, (float) _cat, 9, 0);
 					apdat_.DrawHuman(g, 120, _cat, 10 + loopCounter_ / 2 % 4, 3, 117, 0, -1, 4);
-					apdat_.resGame_.DrawSeb(g, 155f, (float) (_cat - 2), TYPE_NEW_COOKTYPE, loopCounter_ / 3 % 2);
+					apdat_.resGame_.DrawSeb(g, 155f, (float) (_cat - 2), 34, loopCounter_ / 3 % 2);
 					g.DrawString(LT("海鮮!!すし街道")+(bririlin.common.cfg.Config.TRIAL_VERSION ? " "+LT("Lite") : ""), 120f, 162f, 2);
 					g.DrawString("(C)エグザンプル工房", 120f, 178f, 2);
 				}
 				else
 				{
-					textLay_.Draw(g, (float) (TYPE_POWERUP_FACIEXEC - baseofs / 2), 70f);
+					textLay_.Draw(g, (float) (48 - baseofs / 2), 70f);
 				}
 				surface.GameView.AddTouch(2, TouchOption.Create(2));
 			}
 			else if (type_ == 11)
 			{
-				int[] _r = DrawWindow(g, 180, 180, "魚河岸ﾍｯﾄﾞﾗｲﾝ", 8, TYPE_ORG_BASELIST, 8, WNDFLAG_BOX, page_, pagesNum_);
+				int[] _r = DrawWindow(g, 180, 180, "魚河岸ﾍｯﾄﾞﾗｲﾝ", 8, 37, 8, WNDFLAG_BOX, page_, pagesNum_);
 				int _y = GetBoxHeaderY(_r[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 				string _s = LT("<0>月 <1>週", (""+(apdat_.save_.ints[2]+1)+"\t"+(apdat_.save_.ints[3]+1)));
@@ -700,7 +700,7 @@ namespace form
 				int _rx = _r[WNDRET_BOX_RIGHT] - 10;
 				_y = GetBoxHeaderY(_r[WNDRET_BOX_TOP]);
 				g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算")+" "+(char) (TYPE_INGREDIENT_LIST + page_), 120f, (float) _y, 2);
+				g.DrawString(LT("ｸﾘｱﾎﾟｲﾝﾄの計算")+" "+(char) (65 + page_), 120f, (float) _y, 2);
 				_y = _r[WNDRET_BOX_TOP] + 10;
 				_x = 0;
 				int _first = 0;
@@ -716,7 +716,7 @@ namespace form
 						g.DrawString(edItems_[_first], 120f, (float) GetBoxFooterY(_r[WNDRET_BOX_BOTTOM]), 2);
 						break;
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString(edItems_[_first], (float) _lx, (float) (_y + _x * 16), 17);
 					if (POINT_LINES[_first] == 2)
 					{
@@ -724,17 +724,17 @@ namespace form
 					}
 					if (_first == 6)
 					{
-						g.SetColor(Graphics.GetColorOfRGB(0, 0, TYPE_JUDGMENT));
+						g.SetColor(Graphics.GetColorOfRGB(0, 0, 60));
 						g.DrawString(((mapchip_ == null) ? "該当無し" : mapchip_.GetModel().name_), 38f, (float) (_y + _x * 16), 17);
 					}
 					if (_first == 7)
 					{
-						apdat_.resCom_.DrawSeb(g, 38f, (float) (_y + _x * 16 - 1), TYPE_CONTEST_INFO);
-						apdat_.DrawMiniCooks(g, TYPE_ORG_BASESEL, _y + _x * 16 - 1, apdat_.bestRecipe_.cookType_, apdat_.bestRecipe_.contents_);
-						g.SetColor(Graphics.GetColorOfRGB(0, 0, TYPE_JUDGMENT));
+						apdat_.resCom_.DrawSeb(g, 38f, (float) (_y + _x * 16 - 1), 50);
+						apdat_.DrawMiniCooks(g, 38, _y + _x * 16 - 1, apdat_.bestRecipe_.cookType_, apdat_.bestRecipe_.contents_);
+						g.SetColor(Graphics.GetColorOfRGB(0, 0, 60));
 						g.DrawString(apdat_.bestRecipe_.name_, 58f, (float) (_y + _x * 16), 17);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(0, 0, TYPE_JUDGMENT));
+					g.SetColor(Graphics.GetColorOfRGB(0, 0, 60));
 					g.DrawString(LT("= + <0>P", AppData.CommaSeparate(edEffectPoints_[_first])), (float) _rx, (float) (_y + _x * 16), 4);
 					_x++;
 				}
@@ -758,35 +758,35 @@ namespace form
 				{
 					frame_ = 3;
 				}
-				int _rx = _speedX + TYPE_RECIPE_UPDATE;
+				int _rx = _speedX + 64;
 				int _ry = _speedY + 24;
 				int _h = frame_;
-				g.SetColor(87, TYPE_POWERUP_INGRSELECT, 23);
+				g.SetColor(87, 44, 23);
 				g.DrawRect(_rx, _ry, 166 * _h / 3, 186 * _h / 3);
 				string[] cn = {"環境", "施設", "ｲﾝﾃﾘｱ"};
 				int[] cs = {0, 1, 2};
 				for (int _idx = 0; _idx < cn.Length; _idx++)
 				{
 					int _fr = 1000 * frame_ / 3;
-					int _x = _speedX + TYPE_CUSTOMER_LIST + TYPE_LEVELUP_COOKEXEC * _idx;
+					int _x = _speedX + 69 + 53 * _idx;
 					int[] _r;
-					_r = apdat_.DrawSeb((Graphics) null, _x, _speedY + 20 + 6, apdat_.resCom_.seb[TYPE_COOKTYPE_SELECT], apdat_.resCom_.img, (_idx == buildCategory_ ? 1 : 0), _fr, _fr);
+					_r = apdat_.DrawSeb((Graphics) null, _x, _speedY + 20 + 6, apdat_.resCom_.seb[59], apdat_.resCom_.img, (_idx == buildCategory_ ? 1 : 0), _fr, _fr);
 					if (_idx == 2)
 					{
 						_r[2] += 5;
 					}
-					g.SetColor(250, 195, TYPE_COOK_SETTING);
+					g.SetColor(250, 195, 49);
 					g.FillRect(_r[0] - 1, _r[1] - 1, _r[2] + 2, _r[3] + 2);
-					apdat_.DrawSeb(g, _x, _speedY + 20 + 6, apdat_.resCom_.seb[TYPE_COOKTYPE_SELECT], apdat_.resCom_.img, (_idx == buildCategory_ ? 1 : 0), _fr, _fr);
+					apdat_.DrawSeb(g, _x, _speedY + 20 + 6, apdat_.resCom_.seb[59], apdat_.resCom_.img, (_idx == buildCategory_ ? 1 : 0), _fr, _fr);
 					if (_idx == buildCategory_)
 					{
 						g.SetColor(0, 0, 0);
-						g.DrawStringBold(LF("10,,+1"), cn[_idx], (float) (_x + 26 + 1), (float) (_speedY + TYPE_NEW_CUSTOMER - 1), Graphics.GetColorOfRGB(255, 255, 255), 2);
+						g.DrawStringBold(LF("10,,+1"), cn[_idx], (float) (_x + 26 + 1), (float) (_speedY + 31 - 1), Graphics.GetColorOfRGB(255, 255, 255), 2);
 					}
 					else
 					{
 						g.SetColor(153, 153, 153);
-						g.DrawString(LF("10,,+1"), cn[_idx], (float) (_x + 26 + 1), (float) (_speedY + TYPE_NEW_CUSTOMER - 1), 2);
+						g.DrawString(LF("10,,+1"), cn[_idx], (float) (_x + 26 + 1), (float) (_speedY + 31 - 1), 2);
 					}
 					bool _isnew = false;
 					for (int _idx2 = 0; _idx2 < apdat_.chipModels_.Length; _idx2++)
@@ -814,7 +814,7 @@ namespace form
 					int _fr = 1000 * frame_ / 3;
 					int _base = _sy == 2 ? 4 : 2;
 					int[] _r;
-					_r = apdat_.DrawSeb((Graphics) null, _speedX + TYPE_COMMAND_MENU + 78 * _no - 2, _speedY + TYPE_COOK_SETTING + TYPE_LEVELUP_INGREXEC * _sy - 3, apdat_.resCom_.seb[TYPE_COOKTYPE_SELECT], apdat_.resCom_.img, _base + (select_ == scrollValue_ * 2 + _cell ? 1 : 0), _fr, _fr);
+					_r = apdat_.DrawSeb((Graphics) null, _speedX + 63 + 78 * _no - 2, _speedY + 49 + 54 * _sy - 3, apdat_.resCom_.seb[59], apdat_.resCom_.img, _base + (select_ == scrollValue_ * 2 + _cell ? 1 : 0), _fr, _fr);
 					if (_no == 0)
 					{
 						--_r[0];
@@ -828,16 +828,16 @@ namespace form
 					{
 						++_r[3];
 					}
-					g.SetColor(250, 195, TYPE_COOK_SETTING);
+					g.SetColor(250, 195, 49);
 					g.FillRect(_r[0] - 1, _r[1] - 1, _r[2] + 2, _r[3] + 2);
-					apdat_.DrawSeb(g, _speedX + TYPE_COMMAND_MENU + 78 * _no - 2, _speedY + TYPE_COOK_SETTING + TYPE_LEVELUP_INGREXEC * _sy - 3, apdat_.resCom_.seb[TYPE_COOKTYPE_SELECT], apdat_.resCom_.img, _base + (select_ == scrollValue_ * 2 + _cell ? 1 : 0), _fr, _fr);
-					surface.GameView.AddTouch(g, 11, _speedX + TYPE_CUSTOMER_LIST + 78 * _no, _speedY + TYPE_POWERUP_INGREXEC + TYPE_LEVELUP_INGREXEC * _sy, 79 * frame_ / 3, TYPE_ENDORSE_LIST * frame_ / 3, 131072 | scrollValue_ * 2 + _cell, TouchOption.Create(16).Margin(_no == 0 ? 10 : 0, 0, 0, 0));
+					apdat_.DrawSeb(g, _speedX + 63 + 78 * _no - 2, _speedY + 49 + 54 * _sy - 3, apdat_.resCom_.seb[59], apdat_.resCom_.img, _base + (select_ == scrollValue_ * 2 + _cell ? 1 : 0), _fr, _fr);
+					surface.GameView.AddTouch(g, 11, _speedX + 69 + 78 * _no, _speedY + 46 + 54 * _sy, 79 * frame_ / 3, 55 * frame_ / 3, 131072 | scrollValue_ * 2 + _cell, TouchOption.Create(16).Margin(_no == 0 ? 10 : 0, 0, 0, 0));
 					int _li = scrollValue_ * 2 + _cell;
 					if (_li < buildList_[buildCategory_].Length)
 					{
-						g.SetClip(_speedX + TYPE_COMMAND_MENU + 78 * _no, _speedY + TYPE_COOK_SETTING + TYPE_LEVELUP_INGREXEC * (_cell / 2) - 1, 73 * frame_ / 3, TYPE_BALANCESHEET * frame_ / 3);
-						_rx = _speedX + TYPE_COMMAND_MENU + 78 * _no + 9 - 2;
-						_ry = _speedY + TYPE_COOK_SETTING + TYPE_LEVELUP_INGREXEC * _sy + TYPE_POWERUP_INGRSELECT - 2 - 25;
+						g.SetClip(_speedX + 63 + 78 * _no, _speedY + 49 + 54 * (_cell / 2) - 1, 73 * frame_ / 3, 51 * frame_ / 3);
+						_rx = _speedX + 63 + 78 * _no + 9 - 2;
+						_ry = _speedY + 49 + 54 * _sy + 44 - 2 - 25;
 						int[] item = buildList_[buildCategory_][_li];
 						if (item[0] == -1)
 						{
@@ -845,7 +845,7 @@ namespace form
 						}
 						else if (item[0] == -2)
 						{
-							apdat_.resGame_.seb[TYPE_RECIPE_UPDATE].Draw(g, (float) (_rx - 6), (float) (_ry + 10), apdat_.resGame_.img, -1);
+							apdat_.resGame_.seb[64].Draw(g, (float) (_rx - 6), (float) (_ry + 10), apdat_.resGame_.img, -1);
 						}
 						else
 						{
@@ -875,12 +875,12 @@ namespace form
 							}
 							if (apdat_.chipModels_[_ch.id_].new_)
 							{
-								apdat_.resCom_.DrawSeb(g, (float) (_speedX + TYPE_COMMAND_MENU + 78 * _no + 2), (float) (_speedY + TYPE_COOK_SETTING + TYPE_LEVELUP_INGREXEC * (_cell / 2) + 3), 20);
+								apdat_.resCom_.DrawSeb(g, (float) (_speedX + 63 + 78 * _no + 2), (float) (_speedY + 49 + 54 * (_cell / 2) + 3), 20);
 							}
-							if (_ch.Check(TYPE_NEW_BUILD))
+							if (_ch.Check(ChipModel.FLAG_UNIQUE))
 							{
-								_rx = _speedX + TYPE_COMMAND_MENU + 78 * _no + 73;
-								_ry = _speedY + (TYPE_COOK_SETTING + TYPE_LEVELUP_INGREXEC * (_cell / 2));
+								_rx = _speedX + 63 + 78 * _no + 73;
+								_ry = _speedY + (49 + 54 * (_cell / 2));
 								apdat_.DrawNumImage(g, 26, ":"+item[0], _rx - 2, _ry + 3, 2, 4);
 							}
 						}
@@ -890,12 +890,12 @@ namespace form
 				}
 				for (int _idx = 0; _idx < 3; _idx++)
 				{
-					int _x = _speedX + TYPE_CUSTOMER_LIST + TYPE_LEVELUP_COOKEXEC * _idx;
-					surface.GameView.AddTouch(g, 3, _x, _speedY + 20 + 6, TYPE_LEVELUP_INGREXEC, 20, 327680 | _idx, TouchOption.Create().Margin(0, 0, 30, 0));
+					int _x = _speedX + 69 + 53 * _idx;
+					surface.GameView.AddTouch(g, 3, _x, _speedY + 20 + 6, 54, 20, 327680 | _idx, TouchOption.Create().Margin(0, 0, 30, 0));
 				}
-				surface.GameView.AddTouch(g, 14, _speedX + TYPE_RECIPE_UPDATE + 164 - 6 + 1, _speedY + TYPE_POWERUP_INGREXEC + 1, 3, 163, 262144, TouchOption.Create(new int[]{(buildList_[buildCategory_].Length + 1) / 2, 3, 131072}));
-				surface.GameView.AddTouch(g, 18, _speedX + TYPE_RECIPE_UPDATE + 10 - loopCounter_ % 20 / 5 - 5, _speedY + TYPE_NEW_CUSTOMER + 4, apdat_.resCom_.seb[1], 3, 16, TouchOption.Create().Margin(20, 5, 20, 5));
-				surface.GameView.AddTouch(g, 18, _speedX + TYPE_RECIPE_UPDATE + 164 - 10 + loopCounter_ % 20 / 5, _speedY + TYPE_NEW_CUSTOMER + 4, apdat_.resCom_.seb[1], 1, 18, TouchOption.Create().Margin(5, 20, 20, 5));
+				surface.GameView.AddTouch(g, 14, _speedX + 64 + 164 - 6 + 1, _speedY + 46 + 1, 3, 163, 262144, TouchOption.Create(new int[]{(buildList_[buildCategory_].Length + 1) / 2, 3, 131072}));
+				surface.GameView.AddTouch(g, 18, _speedX + 64 + 10 - loopCounter_ % 20 / 5 - 5, _speedY + 31 + 4, apdat_.resCom_.seb[1], 3, 16, TouchOption.Create().Margin(20, 5, 20, 5));
+				surface.GameView.AddTouch(g, 18, _speedX + 64 + 164 - 10 + loopCounter_ % 20 / 5, _speedY + 31 + 4, apdat_.resCom_.seb[1], 1, 18, TouchOption.Create().Margin(5, 20, 20, 5));
 				int _sidesoft = view_.GetSideSoftWidth();
 				int _rw = _sidesoft + view_.GetGameWidth() - view_.GetSideSoftWidth() * 2;
 				int _barw = _rw - _sidesoft;
@@ -937,18 +937,18 @@ namespace form
 						}
 						g.DrawString(YEN(_price), _rw - 8 * _rate, (float) (_by + 6), 4);
 					}
-					if ((item[0] == -1) && (apdat_.save_.ints[TYPE_NEW_COOKTYPE] > 0))
+					if ((item[0] == -1) && (apdat_.save_.ints[34] > 0))
 					{
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString("KUMAXﾊﾝﾏｰ", _rw - 35 * _rate, (float) (_by + 6), 4);
 						g.SetColor(0, 0, 0);
-						g.DrawString(LT("<0>本", (long) apdat_.save_.ints[TYPE_NEW_COOKTYPE]), _rw - 8 * _rate, (float) (_by + 6), 4);
+						g.DrawString(LT("<0>本", (long) apdat_.save_.ints[34]), _rw - 8 * _rate, (float) (_by + 6), 4);
 					}
 				}
 				g.SetOrigin(_oldorgx, _oldorgy);
 				int _category = (select_ - scrollValue_ * 2) % 2;
 				int _row = (select_ - scrollValue_ * 2) / 2;
-				apdat_.resCom_.seb[6].Draw(g, (float) (_speedX + 135 + 78 * _category), (float) (80 + TYPE_LEVELUP_INGREXEC * _row - 2), apdat_.resCom_.img, -1);
+				apdat_.resCom_.seb[6].Draw(g, (float) (_speedX + 135 + 78 * _category), (float) (80 + 54 * _row - 2), apdat_.resCom_.img, -1);
 			}
 			else if (type_ == 19)
 			{
@@ -963,7 +963,7 @@ namespace form
 				int _len = list1_.Length;
 				DrawScroll(g, _r, _len, _barnum, 0, 131072);
 				_y = GetBoxHeaderY(_r[WNDRET_BOX_TOP]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString(LF("10,-2,+1"), "名前", (float) (_r[WNDRET_BOX_LEFT] + 30), (float) _y, 17);
 				if (_tric2 == 0)
 				{
@@ -976,7 +976,7 @@ namespace form
 					for (int _idx = 0; _idx < _stas.Length; _idx++)
 					{
 						int _sta = _stas[_idx];
-						int _statusX = _r[WNDRET_BOX_RIGHT] - 6 - (_stas.Length - _idx - 1) * TYPE_SHOPINFO;
+						int _statusX = _r[WNDRET_BOX_RIGHT] - 6 - (_stas.Length - _idx - 1) * 36;
 						if (!Jp() && (_sta == 2))
 						{
 							_statusX -= 2;
@@ -1022,7 +1022,7 @@ namespace form
 						for (int _idx2 = 0; _idx2 < _stas.Length; _idx2++)
 						{
 							int _sta = _stas[_idx2];
-							int _statusX = _r[WNDRET_BOX_RIGHT] - 10 - (_stas.Length - _idx2 - 1) * TYPE_SHOPINFO;
+							int _statusX = _r[WNDRET_BOX_RIGHT] - 10 - (_stas.Length - _idx2 - 1) * 36;
 							g.SetColor(_col);
 							int _value = _ch.status_[_sta];
 							g.DrawString(LF("10,,+1"), java.lang.JString.ValueOf(_value), (float) _statusX, (float) _y, 4);
@@ -1036,7 +1036,7 @@ namespace form
 					_y += 19;
 				}
 				_y = GetBoxFooterY(_r[WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("決定キーで詳細を見ます", 120f, (float) _y, 2);
 			}
 			else if ((type_ == 20) || (type_ == 21) || (type_ == TYPE_COOK_INFO) || (type_ == TYPE_COOK_SETTING) || (type_ == TYPE_LEVELUP_COOKSELECT))
@@ -1064,7 +1064,7 @@ namespace form
 				int _y = GetBoxHeaderY(_r[WNDRET_BOX_TOP]);
 				Character _ch = apdat_.characters_[list1_[page_]];
 				_y = GetBoxHeaderY(_r[WNDRET_BOX_TOP]);
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				g.DrawString("月給", 130f, (float) _y, 17);
 				g.SetColor(30, 30, 30);
 				g.DrawString(YEN(_ch.money_), (float) (_r[WNDRET_BOX_RIGHT] - 5), (float) _y, 4);
@@ -1079,7 +1079,7 @@ namespace form
 				int _mugs = 8;
 				int _mean = 120;
 				int _mcenter = _r[WNDRET_BOX_LEFT] + (_mean - _r[WNDRET_BOX_LEFT]) / 2;
-				apdat_.DrawHuman(g, _mcenter, _y + TYPE_LEVELUP_INGREXEC + 12 - 2, _mugs, apdat_.GetBodyFrame(_mugs, loopCounter_), _ch.id_);
+				apdat_.DrawHuman(g, _mcenter, _y + 54 + 12 - 2, _mugs, apdat_.GetBodyFrame(_mugs, loopCounter_), _ch.id_);
 				apdat_.resCom_.DrawSebAnchor(g, (float) _mcenter, (float) (_y + 4), 15, 4);
 				apdat_.DrawNumImage(g, 24, (long) _ch.level_, _mcenter + 5, _y + 4);
 				int[] _stas = Character.MAIN_STATUS;
@@ -1088,7 +1088,7 @@ namespace form
 				{
 					int _statusY = _y + _index * 18;
 					int _idx = _stas[_index];
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					g.DrawString(Character.STATUSNAME[_idx], (float) _mean, (float) _statusY, 17);
 					g.SetColor(30, 30, 30);
 					g.DrawString(java.lang.JString.ValueOf(_ch.status_[_idx]), (float) (_r[WNDRET_BOX_RIGHT] - 10), (float) _statusY, 4);
@@ -1097,13 +1097,13 @@ namespace form
 				_y = _r[WNDRET_BOX_BOTTOM] - 18;
 				if (type_ == 21)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
-					TextLayout.Draw(LF("10"), g, _ch.layoffComment_, (float) (_r[WNDRET_LEFT] + 5), (float) _y, (float) (_r[WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+					TextLayout.Draw(LF("10"), g, _ch.layoffComment_, (float) (_r[WNDRET_LEFT] + 5), (float) _y, (float) (_r[WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 34);
 				}
 				else if (type_ == 20)
 				{
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
-					TextLayout.Draw(LF("10"), g, _ch.employComment_, (float) (_r[WNDRET_LEFT] + 5), (float) _y, (float) (_r[WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, TYPE_NEW_COOKTYPE);
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+					TextLayout.Draw(LF("10"), g, _ch.employComment_, (float) (_r[WNDRET_LEFT] + 5), (float) _y, (float) (_r[WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 34);
 				}
 				else if (type_ == TYPE_COOK_SETTING)
 				{
@@ -1114,7 +1114,7 @@ namespace form
 						_ha = _bu.human_;
 					}
 					Character _ch3 = apdat_.characters_[list1_[page_]];
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					if ((_ha != null) && (_ha.characterIndex_ == _ch.id_))
 					{
 						g.DrawString("現在設定されています", 120f, (float) _y, 2);
@@ -1148,28 +1148,28 @@ namespace form
 					{
 						_i = _r[WNDRET_BOX_RIGHT] - 18;
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("すしｺｲﾝを", (float) (_i - 26), (float) _y, 4);
 					if (_ch.CheckLevelMax())
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						g.DrawString("--", (float) _i, (float) _y, 4);
 					}
-					else if (_ch.GetLevelupData() > apdat_.save_.ints[TYPE_POWERUP_INGRITEM])
+					else if (_ch.GetLevelupData() > apdat_.save_.ints[45])
 					{
-						apdat_.DrawNumImage(g, TYPE_NOTES, (long) _ch.GetLevelupData(), _i, _y, 0, 4);
+						apdat_.DrawNumImage(g, 72, (long) _ch.GetLevelupData(), _i, _y, 0, 4);
 					}
 					else
 					{
 						apdat_.DrawNumImage(g, 25, (long) _ch.GetLevelupData(), _i, _y, 0, 4);
 					}
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 					g.DrawString("消費して", 148f, (float) _y, 17);
 				}
 				else if (type_ == TYPE_COOK_INFO)
 				{
 					Human _ha = apdat_.SearchHuman(_ch.id_);
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
+					g.SetColor(60, 100, 200);
 					if (_ch.state_ == 2)
 					{
 						g.DrawString("修業中の旅に出ています", 120f, (float) _y, 2);
@@ -1212,7 +1212,7 @@ namespace form
 					}
 					else
 					{
-						if ((apdat_.save_.ints[TYPE_POWERUP_INGRITEM] < _ch.GetLevelupData()) || apdat_.CheckLastTrialMember(_ch))
+						if ((apdat_.save_.ints[45] < _ch.GetLevelupData()) || apdat_.CheckLastTrialMember(_ch))
 						{
 							g.SetColor(128, 128, 128);
 						}
@@ -1225,8 +1225,8 @@ namespace form
 				}
 				else if (type_ == TYPE_COOK_INFO)
 				{
-					g.SetColor(TYPE_JUDGMENT, 100, 200);
-					string _s = LT("職人は最大 <0>人まで雇えます", (long) apdat_.save_.ints[TYPE_LEVELUP_COOKSELECT]);
+					g.SetColor(60, 100, 200);
+					string _s = LT("職人は最大 <0>人まで雇えます", (long) apdat_.save_.ints[52]);
 					g.DrawString(_s, 120f, (float) _y, 2);
 				}
 				if (_area != null)

@@ -36,12 +36,12 @@ namespace form
                             x += (view_.GetGameWidth() - 240) / 2;
                             if (view_.GetGameHeight() > 240)
                             {
-                                y += TYPE_RECIPE_EDITOR_INGREDIENT - main.AppData.Clamp(310 - view_.GetGameHeight(), 0, TYPE_RECIPE_EDITOR_INGREDIENT);
+                                y += 40 - main.AppData.Clamp(310 - view_.GetGameHeight(), 0, 40);
                             }
                         }
                         else if (formId == 1 && view_.GetGameHeight() > 240)
                         {
-                            y += TYPE_RECIPE_EDITOR_INGREDIENT;
+                            y += 40;
                         }
                         else if (type_ == 8)
                         {
@@ -62,7 +62,7 @@ namespace form
             }
 
             g.BeginGLRender(true);
-            g.SetSharpnessEnable(true, 1, TYPE_POWERUP_FACIEXEC, TYPE_POWERUP_FACIEXEC);
+            g.SetSharpnessEnable(true, 1, 48, 48);
             g.SetOrigin(x, y);
 
             try

@@ -19,7 +19,7 @@ namespace form
 				int left = rect[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, rect, this.qlist1_[this.page_].Length, 4, 0, 131072);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString(MyFormBase.LT("<0>に関する御提案", MyFormBase.LT(PlanData.CATEGORYNAMES[this.tabs_[this.page_]])), 120f, (float)y, 2);
 				y = rect[MyFormBase.WNDRET_BOX_TOP] + 7 + 2;
 				int[] plans = this.qlist1_[this.page_];
@@ -71,7 +71,7 @@ namespace form
 							int barY = y + 2;
 							int barWidth = rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - barX;
 							int barHeight = 8;
-							g.SetColor(Graphics.GetColorOfRGB(16, TYPE_POWERUP_FACIEXEC, 16));
+							g.SetColor(Graphics.GetColorOfRGB(16, 48, 16));
 							g.FillRect((float)barX, (float)barY, (float)barWidth, (float)barHeight);
 							barX++;
 							barY++;
@@ -91,7 +91,7 @@ namespace form
 							for (int j = 0; j < this.apdat_.staves_.elementCount; j++)
 							{
 								data.Character staff = (data.Character)this.apdat_.staves_.elementData[j];
-								if (staff.level_ < this.apdat_.save_.ints[TYPE_LEVELUP_COOKEXEC])
+								if (staff.level_ < this.apdat_.save_.ints[53])
 								{
 									int levelupData = staff.GetLevelupData();
 									if (minLevel == -1 || levelupData < minLevel)
@@ -108,15 +108,15 @@ namespace form
 							{
 								if (minLevel == maxLevel)
 								{
-									this.apdat_.resCom_.DrawSebAnchor(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 30), (float)(y + 12), 79, TYPE_RECIPELIST_CONTEST);
-									this.apdat_.DrawNumImage(g, (maxLevel <= this.apdat_.save_.ints[TYPE_POWERUP_INGRITEM]) ? 25 : TYPE_NOTES, (long)maxLevel, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 0, 4);
+									this.apdat_.resCom_.DrawSebAnchor(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 30), (float)(y + 12), 79, 68);
+									this.apdat_.DrawNumImage(g, (maxLevel <= this.apdat_.save_.ints[45]) ? 25 : 72, (long)maxLevel, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 0, 4);
 								}
 								else
 								{
-									this.apdat_.resCom_.DrawSebAnchor(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (StringEx.Length(JString.ValueOf(maxLevel)) * 8 + 2) - 16 - 30), (float)(y + 12), 79, TYPE_RECIPELIST_CONTEST);
-									this.apdat_.DrawNumImage(g, (minLevel <= this.apdat_.save_.ints[TYPE_POWERUP_INGRITEM]) ? 25 : TYPE_NOTES, (long)minLevel, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (StringEx.Length(JString.ValueOf(maxLevel)) * 8 + 2) - 16, y, 0, 4);
+									this.apdat_.resCom_.DrawSebAnchor(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (StringEx.Length(JString.ValueOf(maxLevel)) * 8 + 2) - 16 - 30), (float)(y + 12), 79, 68);
+									this.apdat_.DrawNumImage(g, (minLevel <= this.apdat_.save_.ints[45]) ? 25 : 72, (long)minLevel, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (StringEx.Length(JString.ValueOf(maxLevel)) * 8 + 2) - 16, y, 0, 4);
 									g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.Jp() ? "〜" : "-", (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - (StringEx.Length(JString.ValueOf(maxLevel)) * 8 + 2)), (float)y, 4);
-									this.apdat_.DrawNumImage(g, (maxLevel <= this.apdat_.save_.ints[TYPE_POWERUP_INGRITEM]) ? 25 : TYPE_NOTES, (long)maxLevel, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 0, 4);
+									this.apdat_.DrawNumImage(g, (maxLevel <= this.apdat_.save_.ints[45]) ? 25 : 72, (long)maxLevel, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 0, 4);
 								}
 							}
 						}
@@ -133,8 +133,8 @@ namespace form
 							}
 							else
 							{
-								this.apdat_.resCom_.DrawSebAnchor(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 30), (float)(y + 12), 79, TYPE_RECIPELIST_CONTEST);
-								this.apdat_.DrawNumImage(g, (cost <= this.apdat_.save_.ints[TYPE_POWERUP_INGRITEM]) ? 25 : TYPE_NOTES, (long)cost, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 0, 4);
+								this.apdat_.resCom_.DrawSebAnchor(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 30), (float)(y + 12), 79, 68);
+								this.apdat_.DrawNumImage(g, (cost <= this.apdat_.save_.ints[45]) ? 25 : 72, (long)cost, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, y, 0, 4);
 							}
 						}
 						if (plan.new_)
@@ -177,8 +177,8 @@ namespace form
 							text += MyFormBase.LT("この提案は実行中です。\n");
 						}
 						int remaining = (selectedPlan.developTimeMax_ - selectedPlan.developTime_) / 240;
-						int hours = remaining / TYPE_JUDGMENT % 24;
-						int months = remaining / TYPE_JUDGMENT / 24;
+						int hours = remaining / 60 % 24;
+						int months = remaining / 60 / 24;
 						if (months > 0)
 						{
 							if (hours == 0)
@@ -199,7 +199,7 @@ namespace form
 							text += MyFormBase.LT("<0>時間後に完了します。", (long)hours);
 						}
 					}
-					TextLayout.Draw(g, text, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)y, (float)(rect[MyFormBase.WNDRET_BOX_WIDTH] - 5 - 30), 28f, Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200), 4, TYPE_NEW_BUILD);
+					TextLayout.Draw(g, text, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 30), (float)y, (float)(rect[MyFormBase.WNDRET_BOX_WIDTH] - 5 - 30), 28f, Graphics.GetColorOfRGB(60, 100, 200), 4, 32);
 					this.apdat_.DrawResident(g, rect[MyFormBase.WNDRET_BOX_LEFT] + 15, rect[MyFormBase.WNDRET_BOX_BOTTOM] - 3, 2, this.loopCounter_, this.apdat_.characters_[3].talk_);
 				}
 				y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
@@ -211,8 +211,8 @@ namespace form
 						count++;
 					}
 				}
-				count = this.apdat_.save_.ints[TYPE_NOTES] - count;
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				count = this.apdat_.save_.ints[72] - count;
+				g.SetColor(60, 100, 200);
 				if (count <= 0)
 				{
 					g.DrawString("これ以上は実行出来ません", 120f, (float)y, 2);
@@ -220,7 +220,7 @@ namespace form
 				else
 				{
 					g.SetColor(30, 30, 30);
-					if (this.apdat_.save_.ints[TYPE_NOTES] == 1)
+					if (this.apdat_.save_.ints[72] == 1)
 					{
 						if (this.select_ < plans.Length && plans[this.select_] != -1)
 						{
@@ -246,7 +246,7 @@ namespace form
 				int[] rect = this.DrawWindow(g, 218, 186, "料理の更新", 8, 24, 21, MyFormBase.WNDFLAG_BOX);
 				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, rect, this.value1_, 114, 0, 131072);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString2(MyFormBase.LT("料理が <co=30,30,30><0>個</co>更新されました", (long)this.ary1_.elementCount), 120f, (float)y, 2);
 				y = rect[MyFormBase.WNDRET_BOX_TOP] + 5 - this.scrollValue_;
 				int clipTop = rect[MyFormBase.WNDRET_BOX_TOP] + 5;
@@ -279,14 +279,14 @@ namespace form
 						g.FillRect((float)(headLeft - 1), (float)(rowY - 1), (float)(headRight - headLeft + 2), 14f);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 						g.DrawString(MyFormBase.LF("10,,+1"), "No." + (i + 1), (float)(headLeft + 1), (float)rowY, 17);
-						this.apdat_.resCom_.DrawSeb(g, (float)(headLeft + TYPE_ORG_BASELIST + 1), (float)(rowY - 1), TYPE_CONTEST_INFO, 0);
-						this.apdat_.resGame_.DrawSeb(g, (float)(headLeft + TYPE_ORG_BASELIST + 1 + 8), (float)(rowY - 1 + 10), 9, recipe.plate_);
-						this.apdat_.DrawMiniCooks(g, headLeft + TYPE_ORG_BASELIST + 1, rowY - 1, recipe.cookType_, recipe.contents_, false);
+						this.apdat_.resCom_.DrawSeb(g, (float)(headLeft + 37 + 1), (float)(rowY - 1), 50, 0);
+						this.apdat_.resGame_.DrawSeb(g, (float)(headLeft + 37 + 1 + 8), (float)(rowY - 1 + 10), 9, recipe.plate_);
+						this.apdat_.DrawMiniCooks(g, headLeft + 37 + 1, rowY - 1, recipe.cookType_, recipe.contents_, false);
 						g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
-						g.DrawString(MyFormBase.LF("10,,+1"), recipe.name_, (float)(headLeft + TYPE_ORG_BASELIST + 20), (float)rowY, 17);
+						g.DrawString(MyFormBase.LF("10,,+1"), recipe.name_, (float)(headLeft + 37 + 20), (float)rowY, 17);
 						rowY += 16;
 						int priceLabelX = 102;
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(MyFormBase.LF("10,,+1"), "美味", (float)boxLeft, (float)rowY, 17);
 						int valueX = priceLabelX - 5 - 12 - 4;
 						int scrollY;
@@ -300,11 +300,11 @@ namespace form
 							{
 								if (diff[0] > 0)
 								{
-									this.apdat_.DrawNumImage(g, TYPE_POWERUP_FACIITEM, ";", (long)diff[0], string.Empty, valueX + 2, rowY + 1, 1);
+									this.apdat_.DrawNumImage(g, 47, ";", (long)diff[0], string.Empty, valueX + 2, rowY + 1, 1);
 								}
 								else if (diff[0] < 0)
 								{
-									this.apdat_.DrawNumImage(g, TYPE_POWERUP_FACIEXEC, ";", (long)(-diff[0]), string.Empty, valueX + 2, rowY + 1, 1);
+									this.apdat_.DrawNumImage(g, 48, ";", (long)(-diff[0]), string.Empty, valueX + 2, rowY + 1, 1);
 								}
 							}
 						}
@@ -312,7 +312,7 @@ namespace form
 						{
 							this.apdat_.DrawNumImage(g, 76, (long)recipe.qualityRank_, valueX, rowY, 0, 4);
 						}
-						g.SetColor(TYPE_JUDGMENT, 100, 200);
+						g.SetColor(60, 100, 200);
 						g.DrawString(MyFormBase.LF("10,,+1"), "価格", (float)(priceLabelX + 5), (float)rowY, 17);
 						valueX = boxRight - 28 - 4;
 						g.SetColor(30, 30, 30);
@@ -386,7 +386,7 @@ namespace form
 				for (int i = 0; i < 4; i++)
 				{
 					int index = this.page_ * 4 + i;
-					surface.GameView.AddTouch(g, 3, rowLeft, y - 6, rowRight - rowLeft, TYPE_ORG_BASESEL, 131072 | index);
+					surface.GameView.AddTouch(g, 3, rowLeft, y - 6, rowRight - rowLeft, 38, 131072 | index);
 					if (index < this.list1_.Length)
 					{
 						data.Character customer = this.apdat_.characters_[this.list1_[index]];
@@ -395,10 +395,10 @@ namespace form
 						g.DrawString(MyFormBase.LF("10,,+1"), customer.name_, (float)(x + 30), (float)y, 17);
 						g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.YEN((long)customer.money_), (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
 						y += 16;
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString(MyFormBase.LF("10,,+1"), "ファン数", (float)(x + 30), (float)y, 17);
 						int gaugeRight = rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 24;
-						this.apdat_.DrawRankingGauge(g, gaugeRight - TYPE_JUDGMENT, y, TYPE_JUDGMENT, customer.fan_, 100, 1);
+						this.apdat_.DrawRankingGauge(g, gaugeRight - 60, y, 60, customer.fan_, 100, 1);
 						this.apdat_.DrawNumImage(g, 26, (long)customer.fan_, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, y + 1, 0, 4);
 					}
 					else
@@ -423,7 +423,7 @@ namespace form
 				{
 					selected = this.apdat_.characters_[this.list1_[this.select_]];
 				}
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				if (MyFormBase.Jp())
 				{
 					g.DrawString(MyFormBase.LF("10,-6,+1"), "世代", (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)y, 17);
@@ -431,9 +431,9 @@ namespace form
 				g.SetColor(30, 30, 30);
 				if (selected != null)
 				{
-					g.DrawString(MyFormBase.LF("10,-37,+1"), Customer.AGE_GENDER_NAME[selected.GetCustomerType()], (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 5 + TYPE_CUSTOMER), (float)y, 17);
+					g.DrawString(MyFormBase.LF("10,-37,+1"), Customer.AGE_GENDER_NAME[selected.GetCustomerType()], (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 5 + 35), (float)y, 17);
 				}
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				g.DrawString(MyFormBase.LF("9,-24,+2"), "期待 ", 120f, (float)y, 17);
 				if (selected != null)
 				{
@@ -450,7 +450,7 @@ namespace form
 						{
 							starFrame = 1;
 						}
-						this.apdat_.resCom_.DrawSeb(g, (float)starX, (float)(y - 1), TYPE_NEW_CUSTOMER, starFrame);
+						this.apdat_.resCom_.DrawSeb(g, (float)starX, (float)(y - 1), 31, starFrame);
 					}
 				}
 			}
@@ -461,7 +461,7 @@ namespace form
 				int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 10;
 				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, rect, this.ary1_.elementCount, 7, 0, -1);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("名前", (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 17);
 				g.DrawString("建築", (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 80), (float)y, 4);
 				g.DrawString("維持費", (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
@@ -494,7 +494,7 @@ namespace form
 					}
 				}
 				y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
-				g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+				g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 				g.DrawString("合計", (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, 17);
 				g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 				g.DrawString(JString.ValueOf(this.value1_), (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 86), (float)y, 4);
@@ -507,7 +507,7 @@ namespace form
 				int y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
 				this.DrawScroll(g, rect, this.list1_.Length, 5, 0, 131072);
 				y = GetBoxHeaderY(rect[MyFormBase.WNDRET_BOX_TOP]);
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				if (this.type_ == TYPE_POWERUP_INGRITEM)
 				{
 					g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("<0> と", this.ingredient_.name_), (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)y, 17);
@@ -517,7 +517,7 @@ namespace form
 					g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("<0> と", this.chipModel_.name_), (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 5), (float)y, 17);
 				}
 				g.DrawString(MyFormBase.LF("10,,+1"), "所有", (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)y, 4);
-				g.DrawString(MyFormBase.LF("10,,+1"), "効果", (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_ENDORSE), (float)y, 4);
+				g.DrawString(MyFormBase.LF("10,,+1"), "効果", (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 56), (float)y, 4);
 				int right = rect[MyFormBase.WNDRET_BOX_RIGHT] - 10;
 				y = rect[MyFormBase.WNDRET_BOX_TOP] + 9;
 				for (int i = 0; i < 5; i++)
@@ -581,7 +581,7 @@ namespace form
 							}
 							rankText = IngredientData.POWERUP_RANK_NAME[rank];
 						}
-						g.DrawString(MyFormBase.LF("10,,+1"), rankText, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_ENDORSE - 12), (float)y, 2);
+						g.DrawString(MyFormBase.LF("10,,+1"), rankText, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 56 - 12), (float)y, 2);
 					}
 					if (this.select_ == index)
 					{
@@ -600,9 +600,9 @@ namespace form
 				}
 				if (selectedItem != null)
 				{
-					TextLayout.Draw(MyFormBase.LF("10,,+1"), g, selectedItem.explain_, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - rect[MyFormBase.WNDRET_BOX_LEFT] - 20), 12f, Graphics.GetColorOfRGB(30, 30, 30), 4, TYPE_NEW_COOKTYPE);
-					g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
-					g.DrawString(MyFormBase.LF("10,,+1"), "使用回数", (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - TYPE_SHOP), (float)(y + 16), 4);
+					TextLayout.Draw(MyFormBase.LF("10,,+1"), g, selectedItem.explain_, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 10), (float)y, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - rect[MyFormBase.WNDRET_BOX_LEFT] - 20), 12f, Graphics.GetColorOfRGB(30, 30, 30), 4, 34);
+					g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
+					g.DrawString(MyFormBase.LF("10,,+1"), "使用回数", (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10 - 76), (float)(y + 16), 4);
 					int useCount = 0;
 					if (this.type_ == TYPE_POWERUP_INGRITEM)
 					{
@@ -616,7 +616,7 @@ namespace form
 					g.DrawString(MyFormBase.LF("10,,+1"), MyFormBase.LT("", (long)useCount), (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)(y + 16), 4);
 				}
 				y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
-				g.SetColor(TYPE_JUDGMENT, 100, 200);
+				g.SetColor(60, 100, 200);
 				g.DrawString("決定キーで使用します", 120f, (float)y, 2);
 			}
 			else if (this.type_ == TYPE_POWERUP_INGREXEC || this.type_ == TYPE_POWERUP_FACIEXEC)
@@ -697,7 +697,7 @@ namespace form
 						int bonusSpec = this.chipModel_.GetBonusSpec(2);
 						int bonusSpec2 = this.chipModel_.GetBonusSpec(1);
 						int bonusSpec3 = this.chipModel_.GetBonusSpec(0);
-						if (this.frame_ < TYPE_COOK_SETTING)
+						if (this.frame_ < 49)
 						{
 							this.chipModel_.SetBonusSpec(2, this.list5_[0]);
 							this.chipModel_.SetBonusSpec(1, this.list5_[1]);
@@ -707,7 +707,7 @@ namespace form
 						this.chipModel_.SetBonusSpec(2, bonusSpec);
 						this.chipModel_.SetBonusSpec(1, bonusSpec2);
 						this.chipModel_.SetBonusSpec(0, bonusSpec3);
-						if (this.chipModel_.type_ == 3 && this.frame_ >= TYPE_COOK_SETTING)
+						if (this.chipModel_.type_ == 3 && this.frame_ >= 49)
 						{
 							int chairLevel = 0;
 							if (this.mapchip_ != null)
@@ -718,8 +718,8 @@ namespace form
 							{
 								chairLevel = this.apdat_.GetChairLevel(this.chipModel_);
 							}
-							int chairFrame = this.frame_ - TYPE_COOK_SETTING;
-							if (this.value3_ < chairLevel && chairFrame / 2 < this.apdat_.resGame_.seb[TYPE_COOKTEST].GetMaxFrame())
+							int chairFrame = this.frame_ - 49;
+							if (this.value3_ < chairLevel && chairFrame / 2 < this.apdat_.resGame_.seb[41].GetMaxFrame())
 							{
 								ResourceManager resource = this.chipModel_.GetResource();
 								int rotate2 = (building != null) ? building.frame_ : this.chipModel_.frame_;
@@ -727,31 +727,31 @@ namespace form
 								int boundBottom = boundingRect[1] + boundingRect[3];
 								int chairY = drawY + (29 - boundBottom);
 								int[] chairOffset = this.chipModel_.GetChairOffset(rotate2);
-								this.apdat_.resGame_.DrawSeb(g, (float)(120 + modelOffsetX + chairOffset[0]), (float)(chairY - 4 + chairOffset[1]), TYPE_COOKTEST, chairFrame / 2);
+								this.apdat_.resGame_.DrawSeb(g, (float)(120 + modelOffsetX + chairOffset[0]), (float)(chairY - 4 + chairOffset[1]), 41, chairFrame / 2);
 							}
 						}
 					}
-					if (0 <= this.frame_ && this.frame_ <= TYPE_RECIPE_EDITOR)
+					if (0 <= this.frame_ && this.frame_ <= 39)
 					{
-						if (this.frame_ < 29 || (this.frame_ - 29 + 2) % 4 != 0 || this.frame_ >= TYPE_ORG_BASESEL)
+						if (this.frame_ < 29 || (this.frame_ - 29 + 2) % 4 != 0 || this.frame_ >= 38)
 						{
-							this.apdat_.DrawIcon(g, 112 + offsetX, y + Graph.Easing(-10, TYPE_RECIPE_EDITOR_INGREDIENT, 30, this.frame_, TYPE_CONTEST_INFO) - 8 + offsetY, this.itemData_.icon_);
+							this.apdat_.DrawIcon(g, 112 + offsetX, y + Graph.Easing(-10, 40, 30, this.frame_, 50) - 8 + offsetY, this.itemData_.icon_);
 						}
 					}
-					if (TYPE_SHOP <= this.frame_)
+					if (76 <= this.frame_)
 					{
-						int effectFrame = this.frame_ - TYPE_SHOP;
+						int effectFrame = this.frame_ - 76;
 						if (noEffect && !hasMore)
 						{
-							this.apdat_.resCom_.DrawSeb(g, (float)(120 + offsetX), (float)(y + TYPE_RECIPE_EDITOR_INGREDIENT - 4 + 12 + offsetY), TYPE_UPKEEP, AppData.ClampMax(effectFrame, this.apdat_.resCom_.seb[TYPE_UPKEEP].GetMaxFrame() - 1));
+							this.apdat_.resCom_.DrawSeb(g, (float)(120 + offsetX), (float)(y + 40 - 4 + 12 + offsetY), 67, AppData.ClampMax(effectFrame, this.apdat_.resCom_.seb[67].GetMaxFrame() - 1));
 						}
 						else
 						{
-							this.apdat_.resCom_.DrawSeb(g, (float)(120 + offsetX), (float)(y + TYPE_RECIPE_EDITOR_INGREDIENT + offsetY), TYPE_RECIPELIST_CONTEST, AppData.ClampMax(effectFrame, this.apdat_.resCom_.seb[TYPE_RECIPELIST_CONTEST].GetMaxFrame() - 1));
+							this.apdat_.resCom_.DrawSeb(g, (float)(120 + offsetX), (float)(y + 40 + offsetY), 68, AppData.ClampMax(effectFrame, this.apdat_.resCom_.seb[68].GetMaxFrame() - 1));
 						}
 					}
 					g.ClearClip();
-					int elapsed = this.frame_ - TYPE_POWERUP_INGRLIST;
+					int elapsed = this.frame_ - 43;
 					int valueX;
 					int[] area;
 					if (this.type_ == TYPE_POWERUP_INGREXEC && this.recipe_ != null)
@@ -763,11 +763,11 @@ namespace form
 						drawY = y - 6 + offsetY;
 						for (int e = 0; e < points.Length; e++)
 						{
-							this.apdat_.resCom_.DrawSeb(g, (float)(drawX - 2), (float)(drawY - 2), TYPE_LEVELUP_INGREXEC, e);
+							this.apdat_.resCom_.DrawSeb(g, (float)(drawX - 2), (float)(drawY - 2), 54, e);
 							int gaugeLeft = drawX + 16;
-							int gaugeRight = rect[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_CONTEST_INFO;
+							int gaugeRight = rect[MyFormBase.WNDRET_BOX_RIGHT] - 50;
 							this.apdat_.DrawRankingGauge(g, gaugeLeft, drawY + 1, gaugeRight - gaugeLeft, points[e], this.recipe_.GetRankUpPoint(e, levels[e]), 0);
-							if (elapsed >= TYPE_RECIPE_EDITOR_INGREDIENT || elapsed % 14 >= 6)
+							if (elapsed >= 40 || elapsed % 14 >= 6)
 							{
 								if (values[e][0] != 0)
 								{
@@ -775,7 +775,7 @@ namespace form
 									g.DrawString(((values[e][0] > 0) ? "+" : string.Empty) + values[e][0], (float)(gaugeRight + 2 + Graph.Easing(-2, 0, 2, elapsed - 6, 0)), (float)(drawY + 1), 17);
 								}
 							}
-							if (elapsed >= TYPE_CONTEST_INFO && values[e][0] != 0 && (values[e][1] / 10 != 0 || elapsed % 2 == 0))
+							if (elapsed >= 50 && values[e][0] != 0 && (values[e][1] / 10 != 0 || elapsed % 2 == 0))
 							{
 								if (values[e][0] > 0)
 								{
@@ -840,19 +840,19 @@ namespace form
 									this.qlist2_[1][e] = -1;
 								}
 							}
-							this.apdat_.resCom_.DrawSebAnchor(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)badgeY, 78, levels[e], TYPE_SHOPINFO);
+							this.apdat_.resCom_.DrawSebAnchor(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 10), (float)badgeY, 78, levels[e], 36);
 							drawY += 20;
 						}
 						for (int k = 0; k < this.qary1_.Length; k++)
 						{
 							FastVector history = this.qary1_[k];
-							drawY = rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - TYPE_NEW_CUSTOMER + k * 18;
+							drawY = rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - 31 + k * 18;
 							g.SetClip(0f, (float)drawY, 240f, 12f);
 							int numX = 0;
 							int scrollY = drawY - this.qlist2_[0][k];
 							if (k == 0)
 							{
-								g.SetColor(TYPE_JUDGMENT, 100, 200);
+								g.SetColor(60, 100, 200);
 								g.DrawString("美味しさ", 105f, (float)drawY, 4);
 								numX = 150;
 								for (int l = 0; l < history.elementCount; l++)
@@ -862,13 +862,13 @@ namespace form
 							}
 							else
 							{
-								g.SetColor(TYPE_JUDGMENT, 100, 200);
+								g.SetColor(60, 100, 200);
 								g.DrawString("価格", (float)(93 + (MyFormBase.Jp() ? 0 : 12)), (float)drawY, 4);
 								numX = 150;
 								bool bestSeason = this.recipe_.CheckBestSeason();
 								for (int l = 0; l < history.elementCount; l++)
 								{
-									this.apdat_.DrawMoney(g, numX, scrollY + l * 14, Recipe.GetPrice(((JInteger)history.elementData[l]).IntValue(), bestSeason), 2, bestSeason ? TYPE_RECIPE_EDITOR : 80);
+									this.apdat_.DrawMoney(g, numX, scrollY + l * 14, Recipe.GetPrice(((JInteger)history.elementData[l]).IntValue(), bestSeason), 2, bestSeason ? 39 : 80);
 								}
 							}
 							g.ClearClip();
@@ -888,7 +888,7 @@ namespace form
 								{
 									scrollY -= 3;
 								}
-								this.apdat_.resCom_.DrawSeb(g, 180f, (float)scrollY, TYPE_NEW_COOKTYPE, (this.qlist2_[0][2 + k] > 0) ? 0 : 1);
+								this.apdat_.resCom_.DrawSeb(g, 180f, (float)scrollY, 34, (this.qlist2_[0][2 + k] > 0) ? 0 : 1);
 							}
 						}
 						if (this.value1_ == 0)
@@ -923,22 +923,22 @@ namespace form
 					}
 					else
 					{
-						y = rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - TYPE_NEW_BUILD;
+						y = rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - 32;
 						for (int n = 0; n < values.Length; n++)
 						{
 							if (this.type_ == TYPE_POWERUP_INGREXEC)
 							{
 								area = this.apdat_.GetEvenlyDivisionArea(rect[MyFormBase.WNDRET_BOX_LEFT] + 30, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, 5, n % 2, 2);
-								valueX = area[0] + TYPE_LEVELUP_COOKSELECT;
+								valueX = area[0] + 52;
 								drawY = y + n / 2 * 18;
-								g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+								g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 								g.DrawString(IngredientData.ELEMENTNAME[n], (float)area[0], (float)drawY, 17);
 							}
 							else
 							{
 								area = this.apdat_.GetEvenlyDivisionArea(rect[MyFormBase.WNDRET_BOX_LEFT] + 10, rect[MyFormBase.WNDRET_BOX_RIGHT] - 10, 0, 0, 1);
-								area[0] = rect[MyFormBase.WNDRET_BOX_LEFT] + TYPE_CONTEST_INFO;
-								valueX = rect[MyFormBase.WNDRET_BOX_RIGHT] - TYPE_CONTEST_INFO;
+								area[0] = rect[MyFormBase.WNDRET_BOX_LEFT] + 50;
+								valueX = rect[MyFormBase.WNDRET_BOX_RIGHT] - 50;
 								area[1] = rect[MyFormBase.WNDRET_BOX_RIGHT] - 20;
 								drawY = y + n * 18;
 								if (n == 0 && !this.chipModel_.specEnables_[2])
@@ -949,7 +949,7 @@ namespace form
 								{
 									drawY -= 12;
 								}
-								g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+								g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 								g.DrawString((n == 0) ? "料金" : "品質", (float)area[0], (float)drawY, 17);
 							}
 							string before = JString.ValueOf(values[n][0]);
@@ -979,19 +979,19 @@ namespace form
 								{
 									changeText = "+" + changeText;
 								}
-								if (elapsed < TYPE_RECIPE_EDITOR_INGREDIENT && elapsed % 14 >= 6)
+								if (elapsed < 40 && elapsed % 14 >= 6)
 								{
 									g.SetColor((values[n][1] < values[n][0]) ? Graphics.GetColorOfRGB(255, 0, 0) : Graphics.GetColorOfRGB(0, 0, 255));
 									g.DrawString(changeText, (float)(area[1] - 18), (float)drawY, 17);
 								}
-								if (elapsed < TYPE_RECIPE_EDITOR_INGREDIENT)
+								if (elapsed < 40)
 								{
 									g.SetColor(30, 30, 30);
 									g.DrawString(before, (float)valueX, (float)drawY, 4);
 								}
 								else
 								{
-									int scroll = elapsed - TYPE_RECIPE_EDITOR_INGREDIENT;
+									int scroll = elapsed - 40;
 									g.SetClip(0f, (float)drawY, 240f, 12f);
 									g.SetColor(30, 30, 30);
 									g.DrawString(before, (float)valueX, (float)(drawY - scroll), 4);
@@ -1023,7 +1023,7 @@ namespace form
 							}
 						}
 					}
-					else if ((this.recipe_ == null && elapsed >= TYPE_LEVELUP_INGREXEC) || (this.recipe_ != null && this.value1_ == 1))
+					else if ((this.recipe_ == null && elapsed >= 54) || (this.recipe_ != null && this.value1_ == 1))
 					{
 						string message = string.Empty;
 						if (this.type_ == TYPE_POWERUP_INGREXEC && this.recipe_ != null)
@@ -1079,7 +1079,7 @@ namespace form
 						}
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						TextLayout.Draw(g, message, (float)(rect[MyFormBase.WNDRET_LEFT] + 5), (float)y, (float)(rect[MyFormBase.WNDRET_WIDTH] - 10), 12f, g.GetColor(), 0, 2);
-						this.apdat_.resCom_.DrawSeb(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 5), (float)(rect[MyFormBase.WNDRET_BOTTOM] - 5), 27, elapsed - TYPE_LEVELUP_INGREXEC);
+						this.apdat_.resCom_.DrawSeb(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 5), (float)(rect[MyFormBase.WNDRET_BOTTOM] - 5), 27, elapsed - 54);
 					}
 					surface.GameView.AddTouch(2);
 				}
@@ -1093,10 +1093,10 @@ namespace form
 						int labelX = 84;
 						int valueRight = 156;
 						y = rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5 - 20;
-						g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+						g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 						g.DrawString("魅力", (float)labelX, (float)y, 17);
 						int charmDiff = charm[1] - charm[0];
-						if (this.frame_ < TYPE_RECIPE_EDITOR_INGREDIENT && this.frame_ % 14 >= 6)
+						if (this.frame_ < 40 && this.frame_ % 14 >= 6)
 						{
 							string diffText = JString.ValueOf(charmDiff);
 							if (charmDiff >= 0)
@@ -1106,10 +1106,10 @@ namespace form
 							g.SetColor((charmDiff < 0) ? Graphics.GetColorOfRGB(255, 0, 0) : Graphics.GetColorOfRGB(0, 0, 255));
 							g.DrawString(diffText, (float)(valueRight + 10), (float)y, 17);
 						}
-						int scroll = AppData.ClampMin(this.frame_ - TYPE_RECIPE_EDITOR_INGREDIENT, 0);
+						int scroll = AppData.ClampMin(this.frame_ - 40, 0);
 						g.SetClip(0f, (float)y, 240f, 12f);
-						this.apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, (long)charm[0], valueRight, y - AppData.ClampMax(scroll, 14), 0, 4);
-						this.apdat_.DrawNumImage(g, TYPE_BEST_RECIPE, (long)charm[1], valueRight, y + 14 - AppData.ClampMax(scroll, 14), 0, 4);
+						this.apdat_.DrawNumImage(g, 42, (long)charm[0], valueRight, y - AppData.ClampMax(scroll, 14), 0, 4);
+						this.apdat_.DrawNumImage(g, 42, (long)charm[1], valueRight, y + 14 - AppData.ClampMax(scroll, 14), 0, 4);
 						g.ClearClip();
 					}
 					else if (header[0] == 1)
@@ -1117,7 +1117,7 @@ namespace form
 						int[][] affinity = (int[][])this.ary1_.elementData[1];
 						int areaRight = rect[MyFormBase.WNDRET_BOX_LEFT] + 90;
 						int cookX = rect[MyFormBase.WNDRET_BOX_LEFT] + (areaRight - rect[MyFormBase.WNDRET_BOX_LEFT]) / 2;
-						int cookY = y + TYPE_ENDORSE;
+						int cookY = y + 56;
 						this.apdat_.resCook_.DrawSeb(g, (float)cookX, (float)cookY, 0, 1);
 						if (this.recipe_ != null)
 						{
@@ -1145,7 +1145,7 @@ namespace form
 						{
 							int[] ages = Customer.VERTICAL_TABLE[row];
 							int customerType = ages[0];
-							g.SetColor(Graphics.GetColorOfRGB(TYPE_JUDGMENT, 100, 200));
+							g.SetColor(Graphics.GetColorOfRGB(60, 100, 200));
 							g.DrawString(MyFormBase.LF("9,-4,+2"), Customer.AGE_NAME[customerType], (float)cookX, (float)cookY, 17);
 							for (int col = 0; col < ages.Length; col++)
 							{
@@ -1166,9 +1166,9 @@ namespace form
 									}
 								}
 								int affinityDiff = affinity[customerType][1] - affinity[customerType][0];
-								if (this.frame_ < TYPE_RECIPE_EDITOR_INGREDIENT && this.frame_ % 14 >= 6 && affinityDiff != 0)
+								if (this.frame_ < 40 && this.frame_ % 14 >= 6 && affinityDiff != 0)
 								{
-									int markSeb = (affinityDiff < 0) ? TYPE_POWERUP_FACIEXEC : TYPE_POWERUP_FACIITEM;
+									int markSeb = (affinityDiff < 0) ? 48 : 47;
 									int markCount = JMath.Abs(affinityDiff);
 									int markX = cell[0] + (cell[1] - cell[0]) / 2 - (markCount - 1) * 6;
 									for (int mark = 0; mark < markCount; mark++)
@@ -1176,7 +1176,7 @@ namespace form
 										this.apdat_.resCom_.DrawSebAnchor(g, (float)(markX + mark * 12), (float)cookY, markSeb, 11, 2);
 									}
 								}
-								int scroll = AppData.ClampMin(this.frame_ - TYPE_RECIPE_EDITOR_INGREDIENT, 0);
+								int scroll = AppData.ClampMin(this.frame_ - 40, 0);
 								g.SetClip(0f, (float)cookY, 240f, 12f);
 								if (scroll >= 0)
 								{
@@ -1198,7 +1198,7 @@ namespace form
 						}
 					}
 					y = GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
-					if (this.frame_ >= TYPE_LEVELUP_INGREXEC && header[0] != 0)
+					if (this.frame_ >= 54 && header[0] != 0)
 					{
 						g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
 						int[] button = null;
