@@ -99,6 +99,13 @@ namespace tests {
 			Assert.DoesNotContain("Exception", output);
 		}
 
+		// job 9: レジで払うお客は満足度で言うことが変わる: 開店したての店のお客は満足度が 30% に届かず「イマイチ…」
+		[Fact]
+		public void UnsatisfiedCustomersSayItAtTheRegister() {
+			string output = Run(Play.NewSaveDir(), Start("寿司太郎"), Ok(600, true));
+			Assert.Matches(@"(?m)^ +\d+ +\d+  イマイチ…$", output);
+		}
+
 		// job 28: 8月のグルメ通信の採点: 採点、総合評価、内訳、賞金 10,000円 (星なし)。店の情報にその点数
 		[Fact]
 		public void TheMagazineRatesTheShopInAugust() {

@@ -1646,8 +1646,7 @@ namespace game
                                         {
                                             num51 = 5;
                                         }
-
-                                        if (num50 < 70)
+                                        else if (num50 < 70)
                                         {
                                             num51 = 16;
                                         }
