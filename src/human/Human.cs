@@ -333,7 +333,7 @@ namespace game
 									if (((apr1 >= 80) && (r1.cookType_ == 4))) {
 										rks1 [x] *= 2;
 									}
-									rks1 [x] = r1.GetAffinityBonus (c1) / 100;
+									rks1 [x] = rks1 [x] * r1.GetAffinityBonus (c1) / 100;
 								}
 								for (int y = 0; y < (rks1.Length - 1); y++) {
 									for (int yy = (rks1.Length - 1); yy > y; yy--) {
