@@ -79,7 +79,7 @@ public partial class Human{
 			if(visit_ != null){
 				model = visit_.model_;
 			}
-			if(model.id_ == SCR_RETURN){ //外に並ぶ時、レーンあき状況をみる(外だけ特殊)
+			if(model.id_ == 13){ //外に並ぶ時、レーンあき状況をみる(外だけ特殊)
 				int emptyLaneCount = apdat_.GetQueueNum((int)queueXi_,(int)queueYi_,1,0);
 				if(emptyLaneCount < 2){
 					AddCommandRegi(0);
@@ -91,7 +91,7 @@ public partial class Human{
 			}else if(model.type_ == 3){
 				AddCommandRotate(visit_.GetCounterDirect());
 				AddCommandState(5);
-				AddCommandWait(SCR_PICK + AppData.Random(SCR_IDLE));
+				AddCommandWait(10 + AppData.Random(20));
 			}else{
 				AddCommandWait(2);
 				AddCommandSetVisitNode(queueBaseNode_);
@@ -153,7 +153,7 @@ public partial class Human{
 		apdat_.AddMoney(money, type);
 		int ey = headTopY_ - 6;
 		if((fukidashiNo_ != -1 && fukidashiDelay_ <= 0) || drawFukidashiNo_ != -1){
-			ey -= SCR_PICK;
+			ey -= 10;
 		}else if(addSatisfactionFrame_ > 0 || addAppetiteFrame_ > 0){
 			ey -= 3;
 		}
@@ -164,17 +164,17 @@ public partial class Human{
 	public void AddMoneyReserve(int money){
 		int ey = headTopY_ - 6;
 		if((fukidashiNo_ != -1 && fukidashiDelay_ <= 0) || drawFukidashiNo_ != -1){
-			ey -= SCR_PICK;
+			ey -= 10;
 		}else if(addSatisfactionFrame_ > 0 || addAppetiteFrame_ > 0){
 			ey -= 3;
 		}
 
 		price_ += money;
-		(apdat_.save_.ints[SCR_SET_VISIT]) += money;
-		(apdat_.save_.ints[SCR_TRIAL_COOK]) += money;
+		(apdat_.save_.ints[50]) += money;
+		(apdat_.save_.ints[48]) += money;
 		(apdat_.save_.ints[73]) += money;
-		(apdat_.save_.ints[SCR_STANDUP_SEAT])++;
-		(apdat_.save_.ints[SCR_WAKEUP])++;
+		(apdat_.save_.ints[51])++;
+		(apdat_.save_.ints[49])++;
 		(apdat_.save_.ints[74])++;
 
 		slipPrice_ = money;
@@ -217,9 +217,9 @@ public partial class Human{
 	}
 	private void AddEffect(int type, int[] args){
 		int x = headCenterX_;
-		int y = headTopY_ - SCR_PICK;
+		int y = headTopY_ - 10;
 		if((fukidashiNo_ != -1 && fukidashiDelay_ <= 0) || drawFukidashiNo_ != -1){
-			y -= SCR_PICK;
+			y -= 10;
 		}
 		int[] idx = apdat_.map_.GetCellLocation((int)x_, (int)y_);
 		apdat_.effect_.AddElement(new int[]{type,idx[0],idx[1],x,y,0,args[0]});
@@ -277,8 +277,8 @@ public partial class Human{
 			}
 		}
 		if(setMake_RecipeBuf_ == null){
-			setMake_RecipeBuf_ = new Recipe[POWER_WAIT_MAX];
-			setMake_RecipeData_ = JTool.MakeArray<int[][]>(new int[]{POWER_WAIT_MAX,3});
+			setMake_RecipeBuf_ = new Recipe[100];
+			setMake_RecipeData_ = JTool.MakeArray<int[][]>(new int[]{100,3});
 		}
 
 		Recipe[] recipes = setMake_RecipeBuf_;
@@ -325,11 +325,11 @@ public partial class Human{
 			}
 			laneFillRatio = apdat_.map_.GetLaneFillRatio(lane.chain_);
 		}
-		int balanceWait = SCR_IDLE;
+		int balanceWait = 20;
 		if(lane != null){
 			balanceWait = lane.GetChainLength() / 5;
 		}
-		int balanceFrame = balanceWait * SCR_EVENT / POWER_WAIT_MAX;
+		int balanceFrame = balanceWait * 15 / 100;
 
 		//寿司屋ブームセットハードチェック
 		int SUSHIBOOM_LV = 0;
@@ -342,60 +342,60 @@ public partial class Human{
 		for(int i=0;i < entryCount;i++){
 			Recipe r = recipes[i];
 			int ln = laneCountList[i][2];
-			int wf = POWER_WAIT_MAX;
+			int wf = 100;
 			for(int j=0;j < apdat_.endorse_.Length;j++){ //特製スシ箱の寿司なら周期が速くなる
 				if(apdat_.endorse_[j] == null || apdat_.endorse_[j].id_ != r.id_){
 					continue;
 				}
 				if(SUSHIBOOM_LV == 1){
-					balanceFrame = balanceWait * SCR_SET_QUEUE / POWER_WAIT_MAX;
+					balanceFrame = balanceWait * 30 / 100;
 					wf = 500;
 				}else if(SUSHIBOOM_LV == 2){
-					balanceFrame = balanceWait * 25 / POWER_WAIT_MAX;
+					balanceFrame = balanceWait * 25 / 100;
 					wf = 400;
 				}else if(SUSHIBOOM_LV >= 3){
-					balanceFrame = balanceWait * SCR_IDLE / POWER_WAIT_MAX;
+					balanceFrame = balanceWait * 20 / 100;
 					wf = 300;
 				}
 				if(ln == 0){ //そのレシピがない時は高確率で出す
-					wf *= SCR_PICK;
+					wf *= 10;
 				}
 				if(ln == 1){ //そのレシピが1皿の時はまだ寿司を作る確率高め
-					wf += POWER_WAIT_MAX;
+					wf += 100;
 				}
 				balanceFrame = AppData.ClampMin(balanceFrame, 3);
 				break;
 			}
 			balanceFrame = AppData.ClampMin(balanceFrame, 2);
-			int wi = POWER_WAIT_MAX - AppData.ClampMax(ln * POWER_WAIT_MAX / balanceFrame, POWER_WAIT_MAX); //状態の増減
+			int wi = 100 - AppData.ClampMax(ln * 100 / balanceFrame, 100); //状態の増減
 			int speedDiff = r.GetCookSpeedDifference(owner.status_[1]);
-			if(laneFillRatio < SCR_PICK){ //レーンが空いてたら寿司作る確率高め
+			if(laneFillRatio < 10){ //レーンが空いてたら寿司作る確率高め
 				if(speedDiff < -100){
-					wi = wi * SCR_PICK / POWER_WAIT_MAX;
+					wi = wi * 10 / 100;
 				}else if(speedDiff < 0){
-					wi = wi * SCR_SET_QUEUE / POWER_WAIT_MAX;
+					wi = wi * 30 / 100;
 				}
-			}else if(laneFillRatio < SCR_SET_QUEUE){ //レーンが空いてたら寿司作る確率高め
+			}else if(laneFillRatio < 30){ //レーンが空いてたら寿司作る確率高め
 				if(speedDiff < -100){
-					wi = wi * SCR_EVENT / POWER_WAIT_MAX;
+					wi = wi * 15 / 100;
 				}else if(speedDiff < 0){
-					wi = wi * SCR_REGI / POWER_WAIT_MAX;
+					wi = wi * 40 / 100;
 				}
 			}else{ //混み合ってる時は差が出やすく
 				if(speedDiff < -100){
-					wi = wi * SCR_IDLE / POWER_WAIT_MAX;
+					wi = wi * 20 / 100;
 				}else if(speedDiff < 0){
-					wi = wi * SCR_SET_VISIT / POWER_WAIT_MAX;
+					wi = wi * 50 / 100;
 				}
 			}
 
-			wf = AppData.ClampMin(wf * wi / POWER_WAIT_MAX, 1);
+			wf = AppData.ClampMin(wf * wi / 100, 1);
 			laneCountList[i][1] = wf;
 		}
 		FastVector cookRecipeList = new FastVector();
 		FastVector cookSushiList = new FastVector();
 		for(int i=0;i < entryCount;i++){
-			if(laneCountList[i][1] > POWER_WAIT_MAX){ //スシブーム加速レシビは必ず作る
+			if(laneCountList[i][1] > 100){ //スシブーム加速レシビは必ず作る
 				cookRecipeList.AddElement(new JInteger(i));
 			}else{
 				cookSushiList.AddElement(new JInteger(i));
@@ -435,11 +435,11 @@ public partial class Human{
 	internal void SetCookSpeed(Recipe recipe){
 		Character owner = GetCharacter();
 		int d = recipe.GetCookSpeedDifference(owner.status_[1]);
-		d = d / SCR_SET_VISIT * SCR_SET_VISIT; //誤差吸収
+		d = d / 50 * 50; //誤差吸収
 		if(d >= 0){
-			cookTime_ = Graph.Easing(SCR_EVENT, 5, 200, d, 0);
+			cookTime_ = Graph.Easing(15, 5, 200, d, 0);
 		}else{
-			cookTime_ = Graph.Easing(SCR_EVENT, SCR_REGI, 200, JMath.Abs(d), 0);
+			cookTime_ = Graph.Easing(15, 40, 200, JMath.Abs(d), 0);
 		}
 		cookMode_ = 0;
 	}
@@ -472,14 +472,14 @@ public partial class Human{
 		}
 		if(r > 0 ){
 			int cs = apdat_.GetSeatCustoemrs(); //常連客がいない方が感動度が上がる
-			r = AppData.ClampMin(r - r * (cs * SCR_PICK) / POWER_WAIT_MAX, 0);
+			r = AppData.ClampMin(r - r * (cs * 10) / 100, 0);
 		}
 		if(sushi_ != null && sushi_.order_ != null){ //注文寿司はそれが合うとすごく感動
 			int[] arr2 = specialSatisfaction_ORDER_RATIO;
 			r = arr2[n];
 		}
-		if(AppData.Random(POWER_WAIT_MAX) < r){
-			SetFukidashi(6, SCR_IDLE); //ヤバイ寿司を食べました
+		if(AppData.Random(100) < r){
+			SetFukidashi(6, 20); //ヤバイ寿司を食べました
 			special_ = true;
 		}
 	}
@@ -501,19 +501,19 @@ public partial class Human{
 			satisfaction = 0;
 		}else{
 			satisfaction -= a;
-			satisfaction /= AppData.ClampMin(a * SCR_PICK / POWER_WAIT_MAX, 1);
+			satisfaction /= AppData.ClampMin(a * 10 / 100, 1);
 		}
-		if(satisfaction > SCR_EVENT){
-			satisfaction = SCR_EVENT + (satisfaction - SCR_EVENT) / 2; //オーバー分は半分
+		if(satisfaction > 15){
+			satisfaction = 15 + (satisfaction - 15) / 2; //オーバー分は半分
 		}
-		for(int i=SCR_IDLE;satisfaction > i;i+=5){
+		for(int i=20;satisfaction > i;i+=5){
 			satisfaction = i + (satisfaction - i) / 2; //オーバー分は半分
 		}
 		if(satisfaction < 0){
 			satisfaction = 0;
 		}
 		if(bonus){
-			satisfaction = satisfaction * 150 / POWER_WAIT_MAX;
+			satisfaction = satisfaction * 150 / 100;
 			satisfaction += 1 + AppData.Random(3);
 		}
 		if(satisfaction > 0){
@@ -530,19 +530,19 @@ public partial class Human{
 			appetite = 0;
 		}else{
 			appetite -= a;
-			appetite /= AppData.ClampMin(a * SCR_PICK / POWER_WAIT_MAX, 1);
+			appetite /= AppData.ClampMin(a * 10 / 100, 1);
 		}
-		if(appetite > SCR_EVENT){
-			appetite = SCR_EVENT + (appetite - SCR_EVENT) / 2; //オーバー分は半分
+		if(appetite > 15){
+			appetite = 15 + (appetite - 15) / 2; //オーバー分は半分
 		}
-		for(int i=SCR_IDLE;appetite > i;i+=5){
+		for(int i=20;appetite > i;i+=5){
 			appetite = i + (appetite - i) / 2; //オーバー分は半分
 		}
 		if(appetite < 0){
 			appetite = 0;
 		}
 		if(bonus){
-			appetite = appetite * 150 / POWER_WAIT_MAX;
+			appetite = appetite * 150 / 100;
 			appetite += 1 + AppData.Random(3);
 		}
 		if(appetite > 0){
@@ -583,11 +583,11 @@ public partial class Human{
 		Recipe r = sushi_.recipe_;
 		int price = sushi_.recipe_.GetPrice();
 		int aff = r.GetAffinityBonus(GetCharacter());
-		price = price * aff / POWER_WAIT_MAX; //お客の個性対応
+		price = price * aff / 100; //お客の個性対応
 		if(bonus){
-			price = price * 150 / POWER_WAIT_MAX;
+			price = price * 150 / 100;
 		}
-		price = (price / SCR_PICK) * SCR_PICK;
+		price = (price / 10) * 10;
 		int sale = price;
 		r.info_[1] += sale;
 		r.info_[3] += sale;
@@ -606,10 +606,10 @@ public partial class Human{
 		Character c = GetCharacter();
 		int sat = 5 + cook.qualityRank_ * 5;
 		int aff = cook.GetAffinityBonus(GetCharacter());
-		sat = sat * aff / POWER_WAIT_MAX; //お客の個性対応
+		sat = sat * aff / 100; //お客の個性対応
 		int rank = cook.GetAffinityRank(c);
 		int min = AFFINITY_RANGE_MIN[AppData.ClampMax(rank, AFFINITY_RANGE_MIN.Length - 1)];
-		sat = sat * (min + AppData.Random(SCR_IDLE)) / POWER_WAIT_MAX;
+		sat = sat * (min + AppData.Random(20)) / 100;
 		return sat;
 	}
 	/** 客が座るイスを選ぶ */
@@ -656,10 +656,10 @@ public partial class Human{
 				costList[i] = int.MaxValue;
 			}else{
 				RouteNode n = apdat_.GetNearNeighborNode(map, mc.xi_, mc.yi_, 0);
-				int cc = n.cost_ / SCR_PICK; //到着までの時間
+				int cc = n.cost_ / 10; //到着までの時間
 				int dd = b.cookDist_; //寿司までの時間
 				int aff = b.GetAffinityBonus(GetCharacter());
-				int cf = b.comfortable_ * 3 * aff / POWER_WAIT_MAX; //快適度
+				int cf = b.comfortable_ * 3 * aff / 100; //快適度
 				costList[i] = cc / 4 + dd - cf;
 			}
 		}
@@ -710,8 +710,8 @@ public partial class Human{
 		}
 		AddCommandState(0);
 		AddCommandShopIn();
-		if(room.model_.type_ == 4 && workType_ == 0 && apdat_.save_.ints[SCR_SET_NODE_ARG] == 0){
-			AddCommandFukidashi(SCR_PICK, SCR_IDLE);
+		if(room.model_.type_ == 4 && workType_ == 0 && apdat_.save_.ints[26] == 0){
+			AddCommandFukidashi(10, 20);
 		}
 
 		if(room == trialRoom_){
@@ -747,14 +747,14 @@ public partial class Human{
 			}
 		}
 		Character ccc = GetCharacter();
-		int sc = apdat_.save_.ints[SCR_SET_NODE_ARG];
+		int sc = apdat_.save_.ints[26];
 		if(workType_ == 0){
 			if(sc == 2 || sc == 3){
 				int c = AppData.Random(3);
 				if(c == 0){
-					SetFukidashi(SCR_REGI, SCR_IDLE);
+					SetFukidashi(40, 20);
 				}else if(c == 1){
-					SetFukidashi(9, SCR_IDLE);
+					SetFukidashi(9, 20);
 				}
 				AddCommandWait(5);
 			}else{
@@ -858,16 +858,16 @@ public partial class Human{
 		visit_ = null;
 		seat_ = null; //退店処理を通らずに外へ抜けて行くので、seat_を[null]にしておく
 		ChangeState(0);
-		flag_ = BitUtil.Off(flag_, SCR_TRIAL_COOK);
+		flag_ = BitUtil.Off(flag_, 48);
 		flag_ |= FLAG_SEAT_OFF;
 		int[] idx = apdat_.map_.GetCellLocation((int)x_, (int)y_);
 		RouteNode[][] map = apdat_.map_.GetRouteMapDFS(idx[0], idx[1]); //再帰解析
-		MapChip[] mcs = apdat_.AdjustLinkedBuildings(apdat_.BuildingFastVectorToArray(apdat_.map_.modelTable_[SCR_RETURN]), map, false);
+		MapChip[] mcs = apdat_.AdjustLinkedBuildings(apdat_.BuildingFastVectorToArray(apdat_.map_.modelTable_[13]), map, false);
 		int[] cost = new int[mcs.Length];
 		for(int i=0;i < mcs.Length;i++){
 			MapChip n = mcs[i];
 			RouteNode r = apdat_.GetNearNeighborNode(map, n.xi_, n.yi_, 0);
-			int rc = r.cost_ / SCR_PICK;
+			int rc = r.cost_ / 10;
 			int qn = apdat_.GetQueueNum((int)n.xi_, (int)n.yi_, 1);
 			cost[i] = rc + qn * 2;
 		}
@@ -886,7 +886,7 @@ public partial class Human{
 		if(building == null){
 			return 0;
 		}
-		return GetVisitCharge(building.model_, building.GetSpec(2), POWER_WAIT_MAX);
+		return GetVisitCharge(building.model_, building.GetSpec(2), 100);
 	}
 }
 }

@@ -16,10 +16,10 @@ namespace game
 			if( customerType_ == 2 && script[ 1 ] == scrEnd ){
 				int onSet = apdat_.GetEatFacilityCustomers();
 				int cap = visit_.GetSpec( 1 );
-				int need = SCR_PICK + onSet * SCR_PICK;
+				int need = 10 + onSet * 10;
 				if( apdat_.save_.ints[ 59 ] >= 6 && need <= cap && apdat_.GetSeasonHour() < 66 ){
 					int per = 25;
-					if( need + SCR_PICK <= cap ){
+					if( need + 10 <= cap ){
 						per = 50;
 					}
 					if( apdat_.save_.ints[ 60 ] == 0 ){
@@ -27,8 +27,8 @@ namespace game
 					}
 					if( AppData.Random( 100 ) < per ){
 						special_ = true;
-						SetFukidashi( GetFacilityFukidashi( visit_.model_ ), SCR_IDLE );
-						script[ 2 ] += SCR_SET_QUEUE;
+						SetFukidashi( GetFacilityFukidashi( visit_.model_ ), 20 );
+						script[ 2 ] += 30;
 					}
 				}
 				scrEnd = -1;
@@ -48,7 +48,7 @@ namespace game
 			if( visit_.model_.id_ == 65 ){ // 転売屋
 				if( scrBegin != -1 && script[ 1 ] == scrBegin ){
 					data.Character ch = GetCharacter();
-					int getMoney = AppData.ClampMin( ch.money_ * 25 / 100, ATM_MIN );
+					int getMoney = AppData.ClampMin( ch.money_ * ATM_RATE / 100, ATM_MIN );
 					money_ += getMoney;
 				
 					int effX = headCenterX_;
@@ -63,9 +63,9 @@ namespace game
 			}
 
 			// 通常の施設
-			if( customerType_ == 2 && special_ && apdat_.map_.modelTable_[ SCR_RETURN ].elementCount > 0 ){ // カウンターあり
+			if( customerType_ == 2 && special_ && apdat_.map_.modelTable_[ 13 ].elementCount > 0 ){ // カウンターあり
 				if( script[ 1 ] == script[ 2 ] - 25 ){
-					SetFukidashi( SCR_DRINK, SCR_IDLE );
+					SetFukidashi( 33, 20 );
 				}
 
 				if( ret ){
@@ -73,14 +73,14 @@ namespace game
 					RouteNode[][] map = apdat_.map_.GetRouteMapDFS( cell[ 0 ], cell[ 1 ] );
 					MapChip[] buildings = apdat_.AdjustLinkedBuildings(
 							apdat_.BuildingFastVectorToArray(
-									apdat_.map_.modelTable_[ SCR_RETURN ] ), map, false );
+									apdat_.map_.modelTable_[ 13 ] ), map, false );
 					int[] hiQue = new int[ buildings.Length ];
 					for( int i = 0; i < buildings.Length; i++ ){
 						MapChip build = buildings[ i ];
 
 						RouteNode node = apdat_.GetNearNeighborNode( map, build.xi_, build.yi_, 0 );
 						int queueNum = apdat_.GetQueueNum( (int)build.xi_, (int)build.yi_, 1, 2 );
-						int dist = node.cost_ / SCR_PICK;
+						int dist = node.cost_ / 10;
 						hiQue[ i ] = queueNum * 2 + dist;
 					}
 					int min = AppData.GetMinIndex( hiQue );
@@ -98,9 +98,9 @@ namespace game
 					}
 				}
 			}
-			if( visit_.model_.id_ == FLAG_SEAT_OFF ){ // 立ち去る・休憩場
+			if( visit_.model_.id_ == 64 ){ // 立ち去る・休憩場
 				int si = script[ 1 ];
-				if( si == SCR_SHOPOUT || si == SCR_CLEANING ){
+				if( si == 45 || si == 46 ){
 					x_ -= 2.0f;
 					y_ -= 1.0f;
 				}
@@ -110,10 +110,10 @@ namespace game
 				case 64: // だるまごはん
 					if( script[ 1 ] == script[ 2 ] - 30 ){
 						if( script[ 5 ] == 0 && AppData.Random( 3 ) == 0 ){
-							SetFukidashi( 32, SCR_IDLE );
+							SetFukidashi( 32, 20 );
 						}
 						else if( script[ 5 ] == 1 ){
-							SetFukidashi( SCR_CLEAR_QUEUE, SCR_IDLE);
+							SetFukidashi( 19, 20);
 						}
 					}
 					break;
@@ -121,42 +121,42 @@ namespace game
 					if( script[ 1 ] == script[ 2 ] - 5 ){
 						int rnd = AppData.Random( 6 );
 						if( rnd == 0 ){
-							SetFukidashi( SCR_RETURN, SCR_IDLE, SCR_EVENT );
+							SetFukidashi( 13, 20, 15 );
 						}
 						if( rnd == 1 ){
-							SetFukidashi( SCR_COOK_SUSHI, SCR_IDLE, SCR_EVENT );
+							SetFukidashi( 36, 20, 15 );
 						}
 					}
 					break;
 				case 59: // フードコート
 					if( script[ 1 ] == script[ 2 ] - 5 && AppData.Random( 8 ) == 0 ){
-						SetFukidashi( SCR_STANDUP_SEAT, SCR_IDLE, SCR_PICK );
+						SetFukidashi( 51, 20, 10 );
 					}
 					break;
 				case 61: // キャプテンシー
 					if( script[ 1 ] == script[ 2 ] - 5 && AppData.Random( 8 ) == 0 ){
 						int rnd = AppData.Random( 10 );
 						if( rnd == 0 ){
-							SetFukidashi( SCR_RETURN, SCR_IDLE, SCR_EVENT );
+							SetFukidashi( 13, 20, 15 );
 						}
 						if( rnd == 1 ){
-							SetFukidashi( SCR_COOK_SUSHI, SCR_IDLE, SCR_EVENT );
+							SetFukidashi( 36, 20, 15 );
 						}
 					}
 					break;
 				case 66: // わくわく
 					if( script[ 1 ] == script[ 2 ] - 5 && AppData.Random( 8 ) == 0 ){
-						SetFukidashi( SCR_STANDUP_SEAT, SCR_IDLE, SCR_PICK );
+						SetFukidashi( 51, 20, 10 );
 					}
 					break;
 				case 69: // ハンバーガー
 					if( script[ 1 ] == script[ 2 ] - 5 && AppData.Random( 5 ) == 0 ){
-						SetFukidashi( SCR_STANDUP_SEAT, SCR_IDLE, SCR_PICK );
+						SetFukidashi( 51, 20, 10 );
 					}
 					break;
 				case 70: // ピザハット
 					if( script[ 1 ] == script[ 2 ] - 5 && AppData.Random( 8 ) == 0 ){
-						SetFukidashi( SCR_STANDUP_SEAT, SCR_IDLE, SCR_PICK );
+						SetFukidashi( 51, 20, 10 );
 					}
 					break;
 				}
@@ -351,7 +351,7 @@ namespace game
 				}
 				appetiteTime_ += addTime;
 			}
-			if( apdat_.save_.ints[ SCR_SET_NODE_ARG ] == 3 ){ // 全プレイヤーが安全
+			if( apdat_.save_.ints[ 26 ] == 3 ){ // 全プレイヤーが安全
 				power_ = ch.status_[ 0 ];
 				powerWait_ = 0;
 			}
@@ -441,10 +441,10 @@ namespace game
 			vy_ = 0f;
 
 			// 敷地内に入ったとき
-			if( type_ == 1 && Check( 8 ) && !Check( 2 ) && apdat_.save_.ints[ SCR_SET_NODE_ARG ] == 1 ){ // プレイヤー状態
+			if( type_ == 1 && Check( 8 ) && !Check( 2 ) && apdat_.save_.ints[ 26 ] == 1 ){ // プレイヤー状態
 				if( map.xi_ != map2.xi_ || map.yi_ != map2.yi_ ){
-					if( map.GetModelId() != SCR_FLAG_OFF && map2.GetModelId() == SCR_FLAG_OFF ){
-						apdat_.PlaySe( SCR_PICK );
+					if( map.GetModelId() != 18 && map2.GetModelId() == 18 ){
+						apdat_.PlaySe( 10 );
 						if( !Check( FLAG_VISITOR_COUNT ) ){
 							apdat_.save_.lngs[ 3 ]++;
 							flag_ |= FLAG_VISITOR_COUNT;
@@ -455,7 +455,7 @@ namespace game
 
 			// DA用新規入場
 			int seasonHour = apdat_.GetSeasonHour();
-			if( type_ == 1 && !Check( 8 ) && apdat_.save_.ints[ SCR_SET_NODE_ARG ] == 1 && SCR_PUT <= seasonHour && seasonHour < 69 ){ // プレイヤー状態
+			if( type_ == 1 && !Check( 8 ) && apdat_.save_.ints[ 26 ] == 1 && 11 <= seasonHour && seasonHour < 69 ){ // プレイヤー状態
 				if( map.xi_ != map2.xi_ || map.yi_ != map2.yi_ ){
 					Building beforeDoor = null;
 					Building afterDoor = null;
@@ -463,7 +463,7 @@ namespace game
 					if( afterDoor != null ){
 						beforeDoor = GetEntranceDoor( (int)map.xi_, (int)map.yi_ );
 					}
-					if( afterDoor != null && (object)beforeDoor != (object)afterDoor && apdat_.map_.modelTable_[ SCR_RETURN ].elementCount > 0 ){ // カウンターあり
+					if( afterDoor != null && (object)beforeDoor != (object)afterDoor && apdat_.map_.modelTable_[ 13 ].elementCount > 0 ){ // カウンターあり
 						int eatCur = apdat_.GetEatPurposeCustomers();
 						int rnd2 = AppData.Random( 2 );
 						if( eatCur == 0 ){
@@ -474,11 +474,11 @@ namespace game
 							int max = 0;
 							if( important_ == 0 ){
 								if( eatCur <= eatMax - 4 ){
-									max = POWER_WAIT_MAX;
+									max = 100;
 								}else if( eatCur <= eatMax - 3 ){
-									max = SCR_SET_VISIT;
+									max = 50;
 								}else if( eatCur <= eatMax - 2 ){
-									max = SCR_IDLE;
+									max = 20;
 								}else if( eatCur <= eatMax - 1 ){
 									max = 5;
 								}else if( eatCur <= eatMax ){
@@ -501,14 +501,14 @@ namespace game
 								RouteNode[][] map3 = apdat_.map_.GetRouteMapDFS( (int)map2.xi_, (int)map2.yi_ );
 								MapChip[] buildings = apdat_.AdjustLinkedBuildings(
 										apdat_.BuildingFastVectorToArray(
-												apdat_.map_.modelTable_[ SCR_RETURN ] ), map3, false );
+												apdat_.map_.modelTable_[ 13 ] ), map3, false );
 								int[] hiQue = new int[ buildings.Length ];
 								for( int i = 0; i < buildings.Length; i++ ){
 									MapChip build = buildings[ i ];
 									int queueNum = apdat_.GetQueueNum( (int)build.xi_, (int)build.yi_, 1, 2 );
 	
 									RouteNode node = apdat_.GetNearNeighborNode( map3, build.xi_, build.yi_, 0 );
-									int dist = node.cost_ / SCR_PICK;
+									int dist = node.cost_ / 10;
 									if( queueNum > 5 ){
 										hiQue[ i ] = int.MaxValue;
 									}
@@ -539,11 +539,11 @@ namespace game
 							int eatMax2 = apdat_.GetFacilityCustomersMax();
 							int max = 0;
 							if( eatCur <= eatMax2 - 4 ){
-								max = SCR_IDLE;
+								max = 20;
 							}else if( eatCur <= eatMax2 - 3 ){
-								max = SCR_EVENT;
+								max = 15;
 							}else if( eatCur <= eatMax2 - 2 ){
-								max = SCR_PICK;
+								max = 10;
 							}else if( eatCur <= eatMax2 - 1 ){
 								max = 5;
 							}else if( eatCur <= eatMax2 ){
@@ -586,7 +586,7 @@ namespace game
 
 			if( slipFrame_ > 0 ){
 				slipFrame_++;
-				if( slipFrame_ > SCR_REGI ){
+				if( slipFrame_ > 40 ){
 					slipFrame_ = 0;
 				}
 			}
@@ -595,7 +595,7 @@ namespace game
 			if( addSatisfactionFrame_ > 0 ){
 				addSatisfactionFrame_++;
 				int satMax = ch.GetSatisfactionMax();
-				if( addSatisfactionFrame_ >= SCR_SCRIPT_BIND && addSatisfactionValue_ != 0 ){
+				if( addSatisfactionFrame_ >= 21 && addSatisfactionValue_ != 0 ){
 					int addSat = addSatisfactionValue_ / 5;
 					if( addSat == 0 ){
 						if( 0 < addSatisfactionValue_ ){
@@ -606,7 +606,7 @@ namespace game
 						}
 					}
 					addSatisfactionValue_-=addSat;
-					addSatisfactionFrame_ = SCR_IDLE;
+					addSatisfactionFrame_ = 20;
 					satisfaction_ = AppData.ClampMin( satisfaction_ + addSat, 0 );
 					estimation_ = AppData.ClampMin( estimation_ + addSat, 0 );
 
@@ -619,7 +619,7 @@ namespace game
 						addSatisfactionValue_ = 0;
 					}
 				}
-				if( addSatisfactionFrame_ >= SCR_REGI ){
+				if( addSatisfactionFrame_ >= 40 ){
 					addSatisfactionFrame_ = 0;
 				}
 			}
@@ -627,7 +627,7 @@ namespace game
 			if( addAppetiteFrame_ > 0 ){
 				addAppetiteFrame_++;
 				int appMax = ch.GetAppetitePointMax();
-				if( addAppetiteFrame_ >= SCR_SCRIPT_BIND && addAppetiteValue_ != 0 ){
+				if( addAppetiteFrame_ >= 21 && addAppetiteValue_ != 0 ){
 					int addApp = addAppetiteValue_ / 5;
 					if( addApp == 0 ){
 						if( 0 < addAppetiteValue_ ){
@@ -638,7 +638,7 @@ namespace game
 						}
 					}
 					addAppetiteValue_-=addApp;
-					addAppetiteFrame_ = SCR_IDLE;
+					addAppetiteFrame_ = 20;
 					appetitePoints_ = AppData.ClampMin( appetitePoints_ + addApp, 0 );
 
 					if( ch.appetite_ >= 100 ){
@@ -650,7 +650,7 @@ namespace game
 						addAppetiteValue_ = 0;
 					}
 				}
-				if( addAppetiteFrame_ >= SCR_REGI ){
+				if( addAppetiteFrame_ >= 40 ){
 					addAppetiteFrame_ = 0;
 				}
 			}
@@ -697,7 +697,7 @@ namespace game
 				}
 				MapChip mapc = map.mapchips_[ yi ][ xi ];
 				if( mapc.GetModelType() == 2 ) break;
-				if( mapc.GetModelId() == SCR_FLAG_OFF ){
+				if( mapc.GetModelId() == 18 ){
 					return mapc.GetBuilding();
 				}
 			}

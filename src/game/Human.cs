@@ -314,7 +314,7 @@ namespace game
         private int[] moveStart_tmp = new int[2];
         internal static FastVector moveStart_lines = new FastVector();
         internal static FastVector moveStart_way = new FastVector();
-        internal static int[][] moveStart_buf = JTool.MakeArray<int[][]>(new int[] { SCR_PICK, 2 });
+        internal static int[][] moveStart_buf = JTool.MakeArray<int[][]>(new int[] { 10, 2 });
         internal static int moveStart_count;
         public static int[][] evadeNodeMap_ = null;
         public static RouteNode[][] evadeRouteMap_ = null;
@@ -330,36 +330,36 @@ namespace game
         private int deserializeWorkshop_;
         private int deserializeTrialRoom_;
         private int[] deserializeSushi_;
-        internal static bool[] arriveQueue_tmp = new bool[SCR_PICK];
-        internal static int[] arriveQueue_list = new int[SCR_PICK];
+        internal static bool[] arriveQueue_tmp = new bool[10];
+        internal static int[] arriveQueue_list = new int[10];
         private static readonly int[][] VISIT_PARAM = new int[][]{};
         private static Recipe[] setMake_RecipeBuf_;
         private static int[][] setMake_RecipeData_;
         internal static readonly int[] specialSatisfaction_RATIO = {
 			0,
 			5,
-			SCR_CHARA_STATE,
-			SCR_IDLE,
-			SCR_SET_VISIT_NODE,
-			SCR_NODE_QUEUE,
+			14,
+			20,
+			24,
+			28,
 			32
 		};
         internal static readonly int[] specialSatisfaction_ORDER_RATIO = {
-			SCR_SET_QUEUE,
-			SCR_REGI,
-			SCR_SET_VISIT,
+			30,
+			40,
+			50,
 			60,
 			70,
 			80,
 			90
 		};
         private static readonly int[] SATISFACTION_CLAIM = {
-			SCR_PICK,
-			SCR_ACTION,
-			SCR_EAT_SUSHI,
-			SCR_PLACE_SUSHI,
-			SCR_CHANGE_MEALMODE,
-			SCR_SHOPOUT_START,
+			10,
+			22,
+			34,
+			38,
+			42,
+			47,
 			52,
 			57,
 			62,
@@ -424,17 +424,17 @@ namespace game
         private void _init(int type, int charaIndex)
         {
             _init();
-            id_ = apdat_.save_.ints[SCR_RETURN];
+            id_ = apdat_.save_.ints[13];
 
             while (true)
             {
-                apdat_.save_.ints[SCR_RETURN] = (apdat_.save_.ints[SCR_RETURN] + 1) % 2147483647;
+                apdat_.save_.ints[13] = (apdat_.save_.ints[13] + 1) % 2147483647;
                 bool flag = true;
                 int j = 0;
                 while (j < apdat_.allHumans_.elementCount && flag)
                 {
                     Human human = (Human)apdat_.allHumans_.elementData[j];
-                    if (human.id_ == apdat_.save_.ints[SCR_RETURN])
+                    if (human.id_ == apdat_.save_.ints[13])
                     {
                         flag = false;
                     }

@@ -226,7 +226,7 @@ namespace game
 								this.AddCommandState (2);
 							} else {
 								var wlrate = this.GetIndicateLaneRatio ();
-								if (lrv1 < ((wlrate * 65) / POWER_WAIT_MAX)) {
+								if (lrv1 < ((wlrate * 65) / 100)) {
 									this.AddCommandState (2);
 								}
 							}

@@ -169,13 +169,13 @@ namespace game
                             if (mapChip.GetModelId() == 65 || mapChip.Check(512))
                             {
                                 int seasonHour = apdat_.GetSeasonHour();
-                                if (seasonHour < SCR_PUT || 71 <= seasonHour)
+                                if (seasonHour < 11 || 71 <= seasonHour)
                                 {
                                     ReturnQueue(false);
                                     return true;
                                 }
 
-                                if (70 <= seasonHour && AppData.Random(SCR_SET_VISIT) == 0)
+                                if (70 <= seasonHour && AppData.Random(50) == 0)
                                 {
                                     ReturnQueue(false);
                                     return true;
@@ -245,7 +245,7 @@ namespace game
                                                 continue;
                                             }
 
-                                            num3 = nearNeighborNode.cost_ / SCR_PICK;
+                                            num3 = nearNeighborNode.cost_ / 10;
                                             if (num3 < num2)
                                             {
                                                 num2 = num3;
@@ -268,7 +268,7 @@ namespace game
                                 int num4 = orderPosition[0] - (int)x_;
                                 int num5 = orderPosition[1] - (int)y_;
                                 int num6 = num4 * num4 + num5 * num5;
-                                if (queueIndex_ != 0 || (queueIndex_ == 0 && POWER_WAIT_MAX < num6))
+                                if (queueIndex_ != 0 || (queueIndex_ == 0 && 100 < num6))
                                 {
                                     int[] array2 = MoveStart(orderPosition[0], orderPosition[1], 0, false, 0);
                                     if (array2[0] != orderPosition[0] || array2[1] != orderPosition[1])
@@ -308,7 +308,7 @@ namespace game
                                         break;
                                     }
 
-                                    script[2] = (5 + AppData.Random(SCR_IDLE));
+                                    script[2] = (5 + AppData.Random(20));
                                 }
                                 else
                                 {
@@ -321,7 +321,7 @@ namespace game
                                 if (queueIndex_ <= 0)
                                 {
                                     Building building4 = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
-                                    if (mapChip.GetModelId() == SCR_RETURN)
+                                    if (mapChip.GetModelId() == 13)
                                     {
                                         bool flag4 = true;
                                         for (int k = 0; k < apdat_.humans_[1].elementCount; k++)
@@ -421,7 +421,7 @@ namespace game
                                             continue;
                                         }
 
-                                        if (building7.model_.id_ == SCR_RETURN && queueType_ != human4.queueType_)
+                                        if (building7.model_.id_ == 13 && queueType_ != human4.queueType_)
                                         {
                                             continue;
                                         }
@@ -446,7 +446,7 @@ namespace game
                                                 continue;
                                             }
 
-                                            if (building7.model_.id_ == SCR_RETURN && queueType_ != human5.queueType_)
+                                            if (building7.model_.id_ == 13 && queueType_ != human5.queueType_)
                                             {
                                                 continue;
                                             }
@@ -561,18 +561,18 @@ namespace game
                         {
                             if (Visit(script))
                             {
-                                if (TEST && (visit_.model_.id_ == SCR_SET_QUEUE || visit_.model_.id_ == SCR_HEAD_DIR))
+                                if (TEST && (visit_.model_.id_ == 30 || visit_.model_.id_ == 29))
                                 {
                                     AddMoney(money_, 1);
                                     apdat_.AddEffectExplosion((int)x_, (int)y_, 0, 0f, 0f, 0f);
-                                    characterIndex_ = SCR_STANDUP_SEAT;
+                                    characterIndex_ = 51;
                                     dir_ = 2;
                                     y_ += 8f;
                                 }
 
                                 if (visit_ != null && visit_.model_.specialEffect_ == 0 && AppData.Random(5) == 0)
                                 {
-                                    SetFukidashi(SCR_COOK_SUSHI, SCR_IDLE, SCR_IDLE);
+                                    SetFukidashi(36, 20, 20);
                                 }
 
                                 script_.RemoveElementAt(0);
@@ -625,7 +625,7 @@ namespace game
 
                                 Sushi sushi = (obj != null) ? (Sushi)((object[])obj)[2] : null;
                                 int seasonHour2 = apdat_.GetSeasonHour();
-                                if (obj != null && (seasonHour2 < SCR_PUT || 71 <= seasonHour2))
+                                if (obj != null && (seasonHour2 < 11 || 71 <= seasonHour2))
                                 {
                                     apdat_.orderQueue_.RemoveElement(obj);
                                     obj = null;
@@ -652,8 +652,8 @@ namespace game
                                         sushi.order_ = null;
                                     }
 
-                                    SetFukidashi(SCR_SCRIPT_BIND, SCR_IDLE);
-                                    AddCommandWait(SCR_SET_QUEUE);
+                                    SetFukidashi(21, 20);
+                                    AddCommandWait(30);
                                     script_.RemoveElementAt(0);
                                     continue;
                                 }
@@ -938,7 +938,7 @@ namespace game
 
                             if (sushi_ == null)
                             {
-                                AddCommandWait(SCR_IDLE);
+                                AddCommandWait(20);
                                 script_.RemoveElementAt(0);
                                 continue;
                             }
@@ -954,7 +954,7 @@ namespace game
                             }
 
                             int num25 = 0;
-                            num25 = ((teaCount_ != 0) ? SCR_SET_VISIT : 75);
+                            num25 = ((teaCount_ != 0) ? 50 : 75);
                             script[1]++;
                             if (teaCount_ == 0)
                             {
@@ -963,12 +963,12 @@ namespace game
                                     SpecialSatisfaction(visit_);
                                 }
 
-                                if (script[1] == num25 - SCR_REGI)
+                                if (script[1] == num25 - 40)
                                 {
                                     PayVisitEffect(visit_);
                                 }
 
-                                if (script[1] == num25 - SCR_EVENT)
+                                if (script[1] == num25 - 15)
                                 {
                                     PayVisitCharge(visit_);
                                 }
@@ -998,10 +998,10 @@ namespace game
                             switch (mealMode_)
                             {
                                 case 0:
-                                    num26 = SCR_REGI;
+                                    num26 = 40;
                                     break;
                                 case 1:
-                                    num26 = SCR_SET_VISIT;
+                                    num26 = 50;
                                     break;
                                 case 2:
                                     num26 = 60;
@@ -1009,9 +1009,9 @@ namespace game
                             }
 
                             script[1]++;
-                            if (script[1] == num26 - SCR_PICK)
+                            if (script[1] == num26 - 10)
                             {
-                                eraseWait_ = SCR_IDLE;
+                                eraseWait_ = 20;
                             }
 
                             if (script[1] == num26 - 25)
@@ -1019,7 +1019,7 @@ namespace game
                                 SpecialSatisfaction(eat_);
                             }
 
-                            if (script[1] == num26 - SCR_PICK)
+                            if (script[1] == num26 - 10)
                             {
                                 AddSatisfaction(eat_, special_);
                             }
@@ -1058,9 +1058,9 @@ namespace game
                             }
 
                             script[1]++;
-                            if (script[1] == num27 - SCR_PICK)
+                            if (script[1] == num27 - 10)
                             {
-                                eraseWait_ = SCR_IDLE;
+                                eraseWait_ = 20;
                             }
 
                             if (script[1] == num27 - 55)
@@ -1068,7 +1068,7 @@ namespace game
                                 SpecialSatisfaction(eat_);
                             }
 
-                            if (script[1] == num27 - SCR_SET_QUEUE)
+                            if (script[1] == num27 - 30)
                             {
                                 AddSatisfaction(eat_, special_);
                             }
@@ -1100,9 +1100,9 @@ namespace game
                                     break;
                             }
 
-                            if (script[1] >= num28 - SCR_PICK)
+                            if (script[1] >= num28 - 10)
                             {
-                                eraseWait_ = SCR_IDLE;
+                                eraseWait_ = 20;
                             }
 
                             if (script[1] == num28 - 55)
@@ -1110,7 +1110,7 @@ namespace game
                                 SpecialSatisfaction(sushi_.recipe_);
                             }
 
-                            if (script[1] == num28 - SCR_SET_QUEUE)
+                            if (script[1] == num28 - 30)
                             {
                                 AddSatisfaction(sushi_.recipe_, special_);
                             }
@@ -1141,7 +1141,7 @@ namespace game
                             int num29 = cookTime_;
                             if (script[2] == 1)
                             {
-                                if (script[1] == 1 || script[1] == num29 * SCR_QUEUE)
+                                if (script[1] == 1 || script[1] == num29 * 12)
                                 {
                                     object[] recvOrder2 = GetRecvOrder();
                                     if (recvOrder2 == null || recvOrder2[0] == null)
@@ -1180,7 +1180,7 @@ namespace game
                                 sushi_.On(2);
                             }
 
-                            if (script[1] == num29 * SCR_PICK)
+                            if (script[1] == num29 * 10)
                             {
                                 sushi_.On(2);
                                 int num30 = -1;
@@ -1200,7 +1200,7 @@ namespace game
                                 sushi_ = null;
                             }
 
-                            if (script[1] >= num29 * SCR_QUEUE)
+                            if (script[1] >= num29 * 12)
                             {
                                 if (script[2] == 0)
                                 {
@@ -1254,7 +1254,7 @@ namespace game
                                 sushi_ = null;
                             }
 
-                            if (SCR_CHARA_STATE <= script[1])
+                            if (14 <= script[1])
                             {
                                 int makedSushi2 = visit_.GetMakedSushi();
                                 if (makedSushi2 < visit_.sushi_.Length)
@@ -1275,9 +1275,9 @@ namespace game
                             Lane provideLane = GetProvideLane();
                             if (provideLane == null)
                             {
-                                if (script[2] % 80 == SCR_IDLE)
+                                if (script[2] % 80 == 20)
                                 {
-                                    SetFukidashi(4, SCR_IDLE);
+                                    SetFukidashi(4, 20);
                                 }
 
                                 break;
@@ -1296,7 +1296,7 @@ namespace game
                                 }
 
                                 bool flag10 = false;
-                                if (script[2] >= POWER_WAIT_MAX && GetRecvOrder() != null)
+                                if (script[2] >= 100 && GetRecvOrder() != null)
                                 {
                                     for (int num37 = 0; num37 < provideLane.sushi_.elementCount; num37++)
                                     {
@@ -1345,7 +1345,7 @@ namespace game
 
                             int num38 = 2;
                             int num39 = 4;
-                            if (workshop_ != null && workshop_.model_.id_ == SCR_FLAG_ON)
+                            if (workshop_ != null && workshop_.model_.id_ == 17)
                             {
                                 num38 *= 3;
                                 num39 *= 3;
@@ -1366,11 +1366,11 @@ namespace game
                                 visit_.sushi_[num40] = null;
                                 if (sushi_.order_ != null)
                                 {
-                                    SetFukidashi(SCR_VISIT, SCR_IDLE);
+                                    SetFukidashi(23, 20);
                                 }
                                 else if (0 < sushi_.recipe_.newNoticeWait_ && 0 < apdat_.GetSeatCustoemrs(provideLane))
                                 {
-                                    SetFukidashi(SCR_NODE_QUEUE, SCR_IDLE);
+                                    SetFukidashi(28, 20);
                                     sushi_.recipe_.newNoticeWait_ = AppData.ClampMin(sushi_.recipe_.newNoticeWait_ - 600, 0);
                                 }
                             }
@@ -1415,25 +1415,25 @@ namespace game
                         case 39:
                         {
                             Building building11 = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
-                            if (building11 == null || building11.model_ == null || building11.model_.id_ != SCR_RETURN)
+                            if (building11 == null || building11.model_ == null || building11.model_.id_ != 13)
                             {
                                 ReturnExit();
                                 return true;
                             }
 
-                            if (script[1] == 0 && (apdat_.GetSeasonHour() < SCR_PUT || 69 <= apdat_.GetSeasonHour()))
+                            if (script[1] == 0 && (apdat_.GetSeasonHour() < 11 || 69 <= apdat_.GetSeasonHour()))
                             {
                                 ReturnExit();
                                 return true;
                             }
 
-                            if (script[1] < SCR_SET_VISIT)
+                            if (script[1] < 50)
                             {
                                 script[1] += 1;
                             }
-                            else if (script[1] == SCR_SET_VISIT && seat_ == null)
+                            else if (script[1] == 50 && seat_ == null)
                             {
-                                if (script[2] % SCR_IDLE == 0)
+                                if (script[2] % 20 == 0)
                                 {
                                     RouteNode[][] array5 = null;
                                     if (apdat_.waitHumans_.elementCount == 0)
@@ -1451,7 +1451,7 @@ namespace game
                                             array5 = apdat_.map_.GetRouteMap(cellLocation3[0], cellLocation3[1]);
                                         }
 
-                                        FastVector fastVector = apdat_.map_.modelTable_[SCR_CHARA_STATE];
+                                        FastVector fastVector = apdat_.map_.modelTable_[14];
                                         FastVector fastVector2 = new FastVector();
                                         for (int num42 = 0; num42 < fastVector.elementCount; num42++)
                                         {
@@ -1475,22 +1475,22 @@ namespace game
                                 {
                                     if (script[2] == 200)
                                     {
-                                        SetFukidashi(8, SCR_IDLE);
+                                        SetFukidashi(8, 20);
                                         ClearScript();
-                                        AddCommandWait(SCR_PICK);
+                                        AddCommandWait(10);
                                         AddCommandReturn();
                                         return true;
                                     }
 
-                                    if (script[2] == POWER_WAIT_MAX)
+                                    if (script[2] == 100)
                                     {
-                                        SetFukidashi(7, SCR_IDLE);
+                                        SetFukidashi(7, 20);
                                     }
 
-                                    if (script[2] == POWER_WAIT_MAX && apdat_.save_.ints[SCR_SHOPIN] == 0 && apdat_.GetPopupMessage(1) == null)
+                                    if (script[2] == 100 && apdat_.save_.ints[44] == 0 && apdat_.GetPopupMessage(1) == null)
                                     {
-                                        apdat_.AddPopupMessage(0, "<co=c80000>座席が不足しています</co>", 1, 0, SCR_SHOPIN, 0, false);
-                                        apdat_.save_.ints[SCR_SHOPIN] = 1;
+                                        apdat_.AddPopupMessage(0, "<co=c80000>座席が不足しています</co>", 1, 0, 44, 0, false);
+                                        apdat_.save_.ints[44] = 1;
                                     }
                                 }
 
@@ -1524,7 +1524,7 @@ namespace game
                                 }
                                 else
                                 {
-                                    if (seat_.model_.id_ == SCR_CHARA_STATE)
+                                    if (seat_.model_.id_ == 14)
                                     {
                                         AddCommandSetQueue(0, (int)seat_.mapchip_.xi_, (int)seat_.mapchip_.yi_, 0, -1);
                                         visit_ = seat_;
@@ -1554,11 +1554,11 @@ namespace game
                                 int num44 = 84;
                                 if (script[2] == 1)
                                 {
-                                    num44 -= SCR_EVENT;
+                                    num44 -= 15;
                                 }
                                 else if (script[2] == 2)
                                 {
-                                    num44 = SCR_SHOPOUT;
+                                    num44 = 45;
                                 }
 
                                 if (num44 <= (script[1] += 1))
@@ -1571,7 +1571,7 @@ namespace game
                             }
 
                             Building building13 = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
-                            if (building13 == null || building13.model_ == null || building13.model_.id_ != SCR_RETURN)
+                            if (building13 == null || building13.model_ == null || building13.model_.id_ != 13)
                             {
                                 ReturnQueue(false);
                                 return true;
@@ -1583,24 +1583,24 @@ namespace game
                             }
 
                             int num45 = 8;
-                            int num46 = SCR_EVENT;
-                            int num47 = SCR_SET_QUEUE;
+                            int num46 = 15;
+                            int num47 = 30;
                             int num48 = 61;
                             int num49 = 74;
                             if (script[2] == 1)
                             {
                                 num45 = 8;
-                                num46 = SCR_PICK;
-                                num47 = SCR_VISIT;
-                                num48 = SCR_CLEANING;
+                                num46 = 10;
+                                num47 = 23;
+                                num48 = 46;
                                 num49 = 59;
                             }
                             else if (script[2] == 2)
                             {
                                 num45 = -1;
                                 num47 = 5;
-                                num48 = SCR_ACTION;
-                                num49 = SCR_EAT_DESSERT;
+                                num48 = 22;
+                                num49 = 35;
                             }
 
                             if (script[1] == 0)
@@ -1625,7 +1625,7 @@ namespace game
                                 if (human11 != null && plates_.elementCount > 0)
                                 {
                                     human11.plates_ = plates_;
-                                    human11.SetFukidashi(SCR_PLACE_SUSHI, num46);
+                                    human11.SetFukidashi(38, num46);
                                 }
                             }
                             else if (script[1] == num47)
@@ -1633,16 +1633,16 @@ namespace game
                                 if (plates_.elementCount > 0)
                                 {
                                     data.Character character3 = GetCharacter();
-                                    int num50 = satisfaction_ * POWER_WAIT_MAX / character3.GetSatisfactionMax();
+                                    int num50 = satisfaction_ * 100 / character3.GetSatisfactionMax();
                                     if (!apdat_.Check(2))
                                     {
-                                        SetFukidashi(SCR_FLAG_ON, SCR_IDLE);
-                                        AddSushiCoin(SCR_PICK);
+                                        SetFukidashi(17, 20);
+                                        AddSushiCoin(10);
                                     }
                                     else
                                     {
                                         int num51 = -1;
-                                        if (num50 < SCR_SET_QUEUE)
+                                        if (num50 < 30)
                                         {
                                             num51 = 5;
                                         }
@@ -1652,13 +1652,13 @@ namespace game
                                         }
                                         else
                                         {
-                                            num51 = SCR_FLAG_ON;
+                                            num51 = 17;
                                         }
 
                                         int num52 = AppData.Random(5);
                                         if (num52 == 0)
                                         {
-                                            SetFukidashi(num51, SCR_IDLE);
+                                            SetFukidashi(num51, 20);
                                             int num53 = AppData.ClampMax(satisfaction_, character3.satisfactionMax_) / 2;
                                             if (0 < num53)
                                             {
@@ -1670,9 +1670,9 @@ namespace game
                                             bool flag11 = CheckGetSushiCoin(building13);
                                             if (flag11)
                                             {
-                                                SetFukidashi(num51, SCR_IDLE);
-                                                num50 = AppData.ClampMax(num50 + 5, POWER_WAIT_MAX);
-                                                int num54 = (1 + character3.expect_ * 3) * num50 / POWER_WAIT_MAX;
+                                                SetFukidashi(num51, 20);
+                                                num50 = AppData.ClampMax(num50 + 5, 100);
+                                                int num54 = (1 + character3.expect_ * 3) * num50 / 100;
                                                 if (0 < num54)
                                                 {
                                                     AddSushiCoin(num54);
@@ -1730,7 +1730,7 @@ namespace game
 
                         case 44:
                         {
-                            if (SCR_IDLE <= (script[1] += 1))
+                            if (20 <= (script[1] += 1))
                             {
                                 script_.RemoveElementAt(0);
                                 continue;
@@ -1741,7 +1741,7 @@ namespace game
 
                         case 45:
                         {
-                            if (SCR_IDLE <= (script[1] += 1))
+                            if (20 <= (script[1] += 1))
                             {
                                 power_ = GetCharacter().status_[0];
                                 script_.RemoveElementAt(0);
@@ -1859,10 +1859,10 @@ namespace game
                                 {
                                     int[] cellLocation5 = apdat_.map_.GetCellLocation((int)x_, (int)y_);
                                     MapChip mapChip3 = apdat_.map_.mapchips_[cellLocation5[1]][cellLocation5[0]];
-                                    apdat_.AddEffectTrialPoint(cellLocation5[0], cellLocation5[1], mapChip3.drawX_ + SCR_REGI - 2, mapChip3.drawY_ + SCR_IDLE + 1 - SCR_SET_QUEUE, script[2], script[3]);
+                                    apdat_.AddEffectTrialPoint(cellLocation5[0], cellLocation5[1], mapChip3.drawX_ + 40 - 2, mapChip3.drawY_ + 20 + 1 - 30, script[2], script[3]);
                                 }
 
-                                if (SCR_RETURN <= script[1] && apdat_.trialRecipe_ != null)
+                                if (13 <= script[1] && apdat_.trialRecipe_ != null)
                                 {
                                     apdat_.trialStatusAdd_[script[2]] += script[3];
                                     apdat_.trialStatusEffect_[script[2]] = 1;
@@ -1876,7 +1876,7 @@ namespace game
 
                         case 49:
                         {
-                            if ((script[1] += 1) >= SCR_IDLE)
+                            if ((script[1] += 1) >= 20)
                             {
                                 script_.RemoveElementAt(0);
                                 continue;

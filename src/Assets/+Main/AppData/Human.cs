@@ -32,36 +32,36 @@ namespace game
 			paint[5] = spos_x + offsetX;
 			paint[6] = spos_y2 + offsetY - h_;
 			paint[0] = 1;
-			paint[2] = ((spos_y2 - h_) * ATM_MIN);
+			paint[2] = ((spos_y2 - h_) * 1000);
 			paint[3] = apdat_.GetRotateBody(2, dir_);
 			paint[4] = apdat_.GetBodyFrame(paint[3], frame_);
 			//
-			if (mapchip != null && mapchip.GetModelId() == SCR_CHARA_STATE)
+			if (mapchip != null && mapchip.GetModelId() == 14)
 			{
 				if (mapchip.GetFrame() == 1 || mapchip.GetFrame() == 2)
 				{
-					int depth = mapchip.GetDepth(SCR_CHARA_STATE);
+					int depth = mapchip.GetDepth(14);
 					{
 						if (paint[2] < depth)
 						{
-							paint[2] = depth + (paint[2] - depth) / SCR_PICK;
+							paint[2] = depth + (paint[2] - depth) / 10;
 						}
 					}
 				}
 			}
 			if (mapchip != null && mapchip.GetModelId() == 71)
 			{
-				int x0 = apdat_.TransormTopViewX(mapchip.drawX_ + SCR_SET_QUEUE - SCR_CHARA_STATE, mapchip.drawY_ + SCR_EVENT - 7);
-				int x1 = apdat_.TransormTopViewX(mapchip.drawX_ + SCR_SET_QUEUE + SCR_CHARA_STATE, mapchip.drawY_ + SCR_EVENT + 7);
+				int x0 = apdat_.TransormTopViewX(mapchip.drawX_ + 30 - 14, mapchip.drawY_ + 15 - 7);
+				int x1 = apdat_.TransormTopViewX(mapchip.drawX_ + 30 + 14, mapchip.drawY_ + 15 + 7);
 				int x2 = apdat_.TransormTopViewX((int)x_, (int)y_);
 				if (x0 < x2 && x2 < x1)
 				{
 					paint[6] -= 16;
 				}
 			}
-			if (mapchip != null && mapchip.GetModelId() == FLAG_SEAT_OFF)
+			if (mapchip != null && mapchip.GetModelId() == 64)
 			{
-				paint[6] -= SCR_QUEUE;
+				paint[6] -= 12;
 			}
 			//
 			if (overwriteSeb_ != -1)
@@ -127,9 +127,9 @@ namespace game
 									localparam_ct = script[1] - 5;
 									if (0 <= localparam_ct && localparam_ct / 6 < 8)
 									{
-										if ((localparam_ct % SCR_QUEUE) < 6)
+										if ((localparam_ct % 12) < 6)
 										{
-											paint[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, dir_);
+											paint[3] = apdat_.GetRotateBody(14, dir_);
 											paint[4] = 0;
 										}
 										else
@@ -163,11 +163,11 @@ namespace game
 									localparam_ct = script[1];
 									paint[4] = 0;
 									localparam_ct -= 5;
-									if (localparam_ct < SCR_PICK)
+									if (localparam_ct < 10)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_RETURN)
+									else if (localparam_ct < 13)
 									{
 										paint[4] = 8;
 									}
@@ -175,27 +175,27 @@ namespace game
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_CLEAR_QUEUE)
+									else if (localparam_ct < 19)
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_ACTION)
+									else if (localparam_ct < 22)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_SET_VISIT_NODE)
+									else if (localparam_ct < 24)
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_SET_NODE_ARG)
+									else if (localparam_ct < 26)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_NODE_QUEUE)
+									else if (localparam_ct < 28)
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_SET_QUEUE)
+									else if (localparam_ct < 30)
 									{
 										paint[4] = 1;
 									}
@@ -203,35 +203,35 @@ namespace game
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_EAT_SUSHI)
+									else if (localparam_ct < 34)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_COOK_SUSHI)
+									else if (localparam_ct < 36)
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_PLACE_SUSHI)
+									else if (localparam_ct < 38)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_REGI)
+									else if (localparam_ct < 40)
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_CHANGE_MEALMODE)
+									else if (localparam_ct < 42)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_SHOPIN)
+									else if (localparam_ct < 44)
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_CLEANING)
+									else if (localparam_ct < 46)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_SET_VISIT)
+									else if (localparam_ct < 50)
 									{
 										paint[4] = 8;
 									}
@@ -274,9 +274,9 @@ namespace game
 									localparam_ct = script[1] - 5;
 									if (0 <= localparam_ct && localparam_ct / 6 < 8)
 									{
-										if ((localparam_ct % SCR_QUEUE) < 6)
+										if ((localparam_ct % 12) < 6)
 										{
-											paint[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, dir_);
+											paint[3] = apdat_.GetRotateBody(14, dir_);
 											paint[4] = 0;
 										}
 										else
@@ -297,7 +297,7 @@ namespace game
 									{
 										paint[4] = 0;
 									}
-									else if (localparam_ct < (time += SCR_REGI))
+									else if (localparam_ct < (time += 40))
 									{
 										paint[4] = 1;
 									}
@@ -347,11 +347,11 @@ namespace game
 								{
 									paint[4] = 0;
 									localparam_ct = script[1] - 5;
-									if (0 <= localparam_ct && localparam_ct / 6 < SCR_CHARA_STATE)
+									if (0 <= localparam_ct && localparam_ct / 6 < 14)
 									{
-										if ((localparam_ct % SCR_QUEUE) < 6)
+										if ((localparam_ct % 12) < 6)
 										{
-											paint[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, dir_);
+											paint[3] = apdat_.GetRotateBody(14, dir_);
 											paint[4] = 0;
 										}
 										else
@@ -369,19 +369,19 @@ namespace game
 								{
 									paint[4] = 0;
 									localparam_ct = script[1];
-									if (localparam_ct < SCR_SCRIPT_BIND)
+									if (localparam_ct < 21)
 									{
 										paint[4] = 0;
 									}
-									else if (localparam_ct < SCR_CLEAR_VISIT)
+									else if (localparam_ct < 41)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_CLEAR_SEAT)
+									else if (localparam_ct < 43)
 									{
 										paint[4] = 2;
 									}
-									else if (localparam_ct < SCR_TRIAL_COOK)
+									else if (localparam_ct < 48)
 									{
 										paint[4] = 3;
 									}
@@ -442,11 +442,11 @@ namespace game
 								{
 									paint[4] = 0;
 									localparam_ct = script[1];
-									if (localparam_ct < SCR_PICK)
+									if (localparam_ct < 10)
 									{
 										paint[4] = 0;
 									}
-									else if (localparam_ct < SCR_IDLE)
+									else if (localparam_ct < 20)
 									{
 										paint[4] = 2;
 									}
@@ -454,11 +454,11 @@ namespace game
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_SET_QUEUE)
+									else if (localparam_ct < 30)
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_REGI)
+									else if (localparam_ct < 40)
 									{
 										paint[4] = 9;
 									}
@@ -490,25 +490,25 @@ namespace game
 								if (script0 == SCR_VISIT)
 								{
 									localparam_ct = script[1];
-									if (localparam_ct < SCR_PICK)
+									if (localparam_ct < 10)
 									{
 										paint[4] = 0;
 									}
-									else if (localparam_ct < SCR_IDLE)
+									else if (localparam_ct < 20)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_SET_QUEUE)
+									else if (localparam_ct < 30)
 									{
 										paint[4] = 2;
 									}
-									else if (localparam_ct < SCR_REGI)
+									else if (localparam_ct < 40)
 									{
 										paint[4] = 3;
 									}
 									else
 									{
-										paint[4] = 4 + (localparam_ct - SCR_REGI) / SCR_PICK % 2;
+										paint[4] = 4 + (localparam_ct - 40) / 10 % 2;
 									}
 								}
 							}
@@ -521,11 +521,11 @@ namespace game
 									{
 										paint[3] = 8;
 									}
-									else if (script[1] < SCR_PICK)
+									else if (script[1] < 10)
 									{
 										paint[3] = 88;
 									}
-									else if (script[1] < (script[2] - SCR_IDLE) / 3 * 3)
+									else if (script[1] < (script[2] - 20) / 3 * 3)
 									{
 										paint[3] = 88;
 										paint[4] = (script[1] / 3) % apdat_.resBody_.seb[88].GetMaxFrame();
@@ -542,7 +542,7 @@ namespace game
 								if (script0 == SCR_VISIT)
 								{
 									localparam_ct = script[1];
-									if (localparam_ct < SCR_IDLE)
+									if (localparam_ct < 20)
 									{
 										paint[4] = 0;
 									}
@@ -550,7 +550,7 @@ namespace game
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_REGI)
+									else if (localparam_ct < 40)
 									{
 										paint[4] = 9;
 									}
@@ -583,7 +583,7 @@ namespace game
 							break;
 							case 71:
 							{
-								if (script0 == SCR_VISIT && script[1] < (script[2] - SCR_IDLE) / 3 * 3)
+								if (script0 == SCR_VISIT && script[1] < (script[2] - 20) / 3 * 3)
 								{
 									paint[4] = (script[1] / 3) % apdat_.resBody_.seb[89].GetMaxFrame();
 								}
@@ -596,11 +596,11 @@ namespace game
 									paint[4] = 0;
 									int time = 0;
 									localparam_ct = script[1];
-									if (localparam_ct >= (time += SCR_REGI))
+									if (localparam_ct >= (time += 40))
 									{
-										if (localparam_ct < (time += SCR_PICK))
+										if (localparam_ct < (time += 10))
 										{
-											paint[3] = SCR_CHARA_STATE;
+											paint[3] = 14;
 										}
 									}
 								}
@@ -610,33 +610,33 @@ namespace game
 							{
 								if (script0 == SCR_VISIT)
 								{
-									paint[3] = SCR_PICK;
+									paint[3] = 10;
 									paint[4] = 0;
 									if (localparam_ct < 5)
 									{
 										paint[3] = 6;
 									}
-									else if (localparam_ct < SCR_PICK)
+									else if (localparam_ct < 10)
 									{
-										paint[3] = SCR_PICK;
+										paint[3] = 10;
 									}
-									else if (localparam_ct < SCR_FLAG_ON)
-									{
-										paint[4] = 1;
-									}
-									else if (localparam_ct < SCR_SET_VISIT_NODE)
-									{
-										paint[4] = 8;
-									}
-									else if (localparam_ct < SCR_GET_PLATE)
+									else if (localparam_ct < 17)
 									{
 										paint[4] = 1;
 									}
-									else if (localparam_ct < SCR_PLACE_SUSHI)
+									else if (localparam_ct < 24)
 									{
 										paint[4] = 8;
 									}
-									else if (localparam_ct < SCR_SHOPOUT)
+									else if (localparam_ct < 31)
+									{
+										paint[4] = 1;
+									}
+									else if (localparam_ct < 38)
+									{
+										paint[4] = 8;
+									}
+									else if (localparam_ct < 45)
 									{
 										paint[4] = 1;
 									}
@@ -662,7 +662,7 @@ namespace game
 									}
 									else if (localparam_ct < 85)
 									{
-										paint[3] = SCR_PICK;
+										paint[3] = 10;
 									}
 									else
 									{
@@ -674,7 +674,7 @@ namespace game
 							case 62:
 							default:
 							{
-								if (id == SCR_NODE_QUEUE)
+								if (id == 28)
 								{
 									if (script0 == SCR_VISIT)
 									{
@@ -682,12 +682,12 @@ namespace game
 										int arrive_time = script[4];
 										if (arrive_time - 4 <= localparam_ct && localparam_ct <= arrive_time + 6)
 										{
-											paint[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, dir_);
+											paint[3] = apdat_.GetRotateBody(14, dir_);
 											paint[4] = 0;
 										}
 									}
 								}
-								else if (id == SCR_NODE_QUEUE + 1 || id == SCR_NODE_QUEUE + 2)
+								else if (id == 29 || id == 30)
 								{
 									if (script0 == SCR_VISIT)
 									{
@@ -695,10 +695,10 @@ namespace game
 										int arrive_time = script[4];
 										if (TEST)
 										{
-											if (localparam_ct >= SCR_SET_VISIT)
+											if (localparam_ct >= 50)
 											{
 												paint[3] = 0;
-												paint[4] = SCR_FLAG_OFF;
+												paint[4] = 18;
 											}
 											else
 											{
@@ -708,19 +708,19 @@ namespace game
 										}
 										else
 										{
-											if (arrive_time <= localparam_ct && localparam_ct <= (arrive_time + SCR_PICK))
+											if (arrive_time <= localparam_ct && localparam_ct <= (arrive_time + 10))
 											{
-												paint[3] = apdat_.GetRotateBody(SCR_CHARA_STATE, dir_);
+												paint[3] = apdat_.GetRotateBody(14, dir_);
 												paint[4] = 0;
 											}
 										}
 									}
 								}
-								else if (id == SCR_CHARA_STATE)
+								else if (id == 14)
 								{
 									paint[4] = 3;
 									localparam_ct = localparam_ct % 220;
-									localparam_ct -= POWER_WAIT_MAX;
+									localparam_ct -= 100;
 									if (localparam_ct >= 0)
 									{
 										if (localparam_ct < 4)
@@ -735,7 +735,7 @@ namespace game
 										{
 											paint[4] = 6;
 										}
-										else if (localparam_ct < SCR_IDLE)
+										else if (localparam_ct < 20)
 										{
 											paint[4] = 5;
 										}
@@ -743,15 +743,15 @@ namespace game
 										{
 											paint[4] = 4;
 										}
-										else if (localparam_ct < SCR_COOK_SUSHI)
+										else if (localparam_ct < 36)
 										{
 											paint[4] = 5;
 										}
-										else if (localparam_ct < SCR_SHOPIN)
+										else if (localparam_ct < 44)
 										{
 											paint[4] = 6;
 										}
-										else if (localparam_ct < SCR_TRIAL_COOK)
+										else if (localparam_ct < 48)
 										{
 											paint[4] = 5;
 										}
@@ -759,7 +759,7 @@ namespace game
 										{
 											paint[4] = 4;
 										}
-										else if (localparam_ct < FLAG_SEAT_OFF)
+										else if (localparam_ct < 64)
 										{
 											paint[4] = 5;
 										}
@@ -779,7 +779,7 @@ namespace game
 										{
 											paint[4] = 5;
 										}
-										else if (localparam_ct < POWER_WAIT_MAX)
+										else if (localparam_ct < 100)
 										{
 											paint[4] = 6;
 										}
@@ -797,7 +797,7 @@ namespace game
 				else if (state_ == 5)
 				{
 					paint[6] += -6;
-					paint[3] = apdat_.GetRotateBody(SCR_PICK, dir_);
+					paint[3] = apdat_.GetRotateBody(10, dir_);
 					paint[4] = 0;
 					if (dir_ == 2 || dir_ == 1)
 					{
@@ -816,10 +816,10 @@ namespace game
 				{
 					paint[3] = apdat_.GetRotateBody(78, dir_);
 					paint[4] = 0;
-					if (frame_ >= SCR_IDLE)
+					if (frame_ >= 20)
 					{
-						int exit_time = ((frame_ - SCR_IDLE) % SCR_NODE_QUEUE);
-						if (exit_time < SCR_QUEUE)
+						int exit_time = ((frame_ - 20) % 28);
+						if (exit_time < 12)
 						{
 							paint[4] = 1;
 						}
@@ -827,7 +827,7 @@ namespace game
 						{
 							paint[4] = 2;
 						}
-						else if (exit_time < SCR_SET_VISIT_NODE)
+						else if (exit_time < 24)
 						{
 							paint[4] = 3;
 						}
@@ -852,7 +852,7 @@ namespace game
 					}
 					else
 					{
-						paint[3] = apdat_.GetRotateBody(SCR_STANDUP_SEAT, dir_);
+						paint[3] = apdat_.GetRotateBody(51, dir_);
 						paint[4] = 2 + (frame_ / 8) % 2;
 					}
 					if (trialRoom_ != null && apdat_.trialRecipe_ != null)
@@ -860,9 +860,9 @@ namespace game
 						int[] paintcook = AddPaintInfo();
 						MapChip mapChip = trialRoom_.mapchip_;
 						paintcook[0] = 9;
-						paintcook[2] = trialRoom_.mapchip_.GetDepth(SCR_ACTION);
-						paintcook[5] = offsetX + mapChip.drawX_ + SCR_REGI - 2;
-						paintcook[6] = offsetY + mapChip.drawY_ + SCR_IDLE + 1 - SCR_PUT - 7;
+						paintcook[2] = trialRoom_.mapchip_.GetDepth(22);
+						paintcook[5] = offsetX + mapChip.drawX_ + 40 - 2;
+						paintcook[6] = offsetY + mapChip.drawY_ + 20 + 1 - 11 - 7;
 						// トライアルシェフが料理中の状態ならば皿を出現させない。
 						if (script0 != SCR_TRIAL_COOK || script1 == -1 || script1 > 8)
 						{
@@ -895,11 +895,11 @@ namespace game
 						}
 						else
 						{
-							if (script[1] >= ATM_MIN)
+							if (script[1] >= 1000)
 							{
-								if ((script[1] % SCR_IDLE) < SCR_PICK)
+								if ((script[1] % 20) < 10)
 								{
-									paint[4] = SCR_PICK;
+									paint[4] = 10;
 								}
 								else
 								{
@@ -908,9 +908,9 @@ namespace game
 							}
 							else
 							{
-								if ((script[1] % SCR_SET_VISIT) < 25)
+								if ((script[1] % 50) < 25)
 								{
-									paint[4] = SCR_PICK;
+									paint[4] = 10;
 								}
 								else
 								{
@@ -938,11 +938,11 @@ namespace game
 					break;
 					case 32:
 					{
-						paint[3] = apdat_.GetRotateBody(SCR_FLAG_OFF, dir_);
+						paint[3] = apdat_.GetRotateBody(18, dir_);
 						paint[4] = 3;
 						if (teaCount_ == 0)
 						{
-							if (script1 < SCR_EVENT)
+							if (script1 < 15)
 							{
 								paint[4] = 1;
 							}
@@ -957,15 +957,15 @@ namespace game
 						}
 						else
 						{
-							if (script1 < SCR_PICK)
+							if (script1 < 10)
 							{
 								paint[4] = 1;
 							}
-							else if (script1 < SCR_REGI)
+							else if (script1 < 40)
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_SET_VISIT)
+							else if (script1 < 50)
 							{
 								paint[4] = 2;
 							}
@@ -974,7 +974,7 @@ namespace game
 					break;
 					case 33:
 					{
-						paint[3] = apdat_.GetRotateBody(SCR_FLAG_OFF, dir_);
+						paint[3] = apdat_.GetRotateBody(18, dir_);
 						paint[4] = 3;
 						if (mealMode_ == 0)
 						{
@@ -986,33 +986,33 @@ namespace game
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_REGI)
+							else if (script1 < 40)
 							{
 								paint[4] = 2;
 							}
 						}
 						else if (mealMode_ == 1)
 						{
-							if (script1 < SCR_PICK)
+							if (script1 < 10)
 							{
 								paint[4] = 1;
 							}
-							else if (script1 < SCR_REGI)
+							else if (script1 < 40)
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_SET_VISIT)
+							else if (script1 < 50)
 							{
 								paint[4] = 2;
 							}
 						}
 						else if (mealMode_ == 2)
 						{
-							if (script1 < SCR_QUEUE)
+							if (script1 < 12)
 							{
 								paint[4] = 1;
 							}
-							else if (script1 < SCR_TRIAL_COOK)
+							else if (script1 < 48)
 							{
 								paint[4] = 0;
 							}
@@ -1025,30 +1025,30 @@ namespace game
 					break;
 					case 34:
 					{
-						paint[3] = apdat_.GetRotateBody(SCR_ACTION, dir_);
+						paint[3] = apdat_.GetRotateBody(22, dir_);
 						if (mealMode_ == 0)
 						{
 							if (script1 < 6)
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_QUEUE)
+							else if (script1 < 12)
 							{
 								paint[4] = 2;
 							}
-							else if (script1 < SCR_SCRIPT_BIND)
+							else if (script1 < 21)
 							{
 								paint[4] = 4;
 							}
-							else if (script1 < SCR_SET_QUEUE)
+							else if (script1 < 30)
 							{
 								paint[4] = 5;
 							}
-							else if (script1 < SCR_RECEIPT)
+							else if (script1 < 39)
 							{
 								paint[4] = 4;
 							}
-							else if (script1 < SCR_TRIAL_COOK)
+							else if (script1 < 48)
 							{
 								paint[4] = 5;
 							}
@@ -1079,11 +1079,11 @@ namespace game
 							{
 								paint[4] = 2;
 							}
-							else if (script1 < SCR_NODE_QUEUE)
+							else if (script1 < 28)
 							{
 								paint[4] = 4;
 							}
-							else if (script1 < SCR_REGI)
+							else if (script1 < 40)
 							{
 								paint[4] = 5;
 							}
@@ -1091,7 +1091,7 @@ namespace game
 							{
 								paint[4] = 4;
 							}
-							else if (script1 < FLAG_SEAT_OFF)
+							else if (script1 < 64)
 							{
 								paint[4] = 5;
 							}
@@ -1103,7 +1103,7 @@ namespace game
 							{
 								paint[4] = 5;
 							}
-							else if (script1 < POWER_WAIT_MAX)
+							else if (script1 < 100)
 							{
 								paint[4] = 4;
 							}
@@ -1122,19 +1122,19 @@ namespace game
 						}
 						else if (mealMode_ == 2)
 						{
-							if (script1 < SCR_PICK)
+							if (script1 < 10)
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_IDLE)
+							else if (script1 < 20)
 							{
 								paint[4] = 2;
 							}
-							else if (script1 < SCR_EAT_DESSERT)
+							else if (script1 < 35)
 							{
 								paint[4] = 4;
 							}
-							else if (script1 < SCR_SET_VISIT)
+							else if (script1 < 50)
 							{
 								paint[4] = 5;
 							}
@@ -1175,7 +1175,7 @@ namespace game
 					break;
 					case 35:
 					{
-						paint[3] = apdat_.GetRotateBody(SCR_SET_NODE_ARG, dir_);
+						paint[3] = apdat_.GetRotateBody(26, dir_);
 						paint[4] = 0;
 						if (mealMode_ == 0)
 						{
@@ -1183,15 +1183,15 @@ namespace game
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_EVENT)
+							else if (script1 < 15)
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_CLEAR_QUEUE)
+							else if (script1 < 19)
 							{
 								paint[4] = 1;
 							}
-							else if (script1 < SCR_VISIT)
+							else if (script1 < 23)
 							{
 								paint[4] = 2;
 							}
@@ -1199,15 +1199,15 @@ namespace game
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_COOK_SUSHI)
+							else if (script1 < 36)
 							{
 								paint[4] = 1;
 							}
-							else if (script1 < SCR_REGI)
+							else if (script1 < 40)
 							{
 								paint[4] = 2;
 							}
-							else if (script1 < SCR_WAKEUP)
+							else if (script1 < 49)
 							{
 								paint[4] = 0;
 							}
@@ -1243,7 +1243,7 @@ namespace game
 							{
 								paint[4] = 2;
 							}
-							else if (script1 < POWER_WAIT_MAX)
+							else if (script1 < 100)
 							{
 								paint[4] = 0;
 							}
@@ -1262,23 +1262,23 @@ namespace game
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_FLAG_OFF)
+							else if (script1 < 18)
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_SET_VISIT_NODE)
+							else if (script1 < 24)
 							{
 								paint[4] = 1;
 							}
-							else if (script1 < SCR_SET_QUEUE)
+							else if (script1 < 30)
 							{
 								paint[4] = 2;
 							}
-							else if (script1 < SCR_CHANGE_MEALMODE)
+							else if (script1 < 42)
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_TRIAL_COOK)
+							else if (script1 < 48)
 							{
 								paint[4] = 1;
 							}
@@ -1341,15 +1341,15 @@ namespace game
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_ACTION)
+							else if (script1 < 22)
 							{
 								paint[4] = 0;
 							}
-							else if (script1 < SCR_SET_QUEUE)
+							else if (script1 < 30)
 							{
 								paint[4] = 1;
 							}
-							else if (script1 < SCR_PLACE_SUSHI)
+							else if (script1 < 38)
 							{
 								paint[4] = 2;
 							}
@@ -1420,7 +1420,7 @@ namespace game
 					case 36:
 					{
 						int cook_ct = cookTime_;
-						int chara_dir = SCR_SET_VISIT;
+						int chara_dir = 50;
 						if (apdat_.cookTypeData_[makeRecipe_.cookType_].Check(4))
 						{
 							chara_dir = 54;
@@ -1454,8 +1454,8 @@ namespace game
 									paint_[5] = paint[5];
 									paint_[6] = paint[6];
 									paint_[5] += (5 * AppData.DIRECT4[dir][0] * 2);
-									paint_[6] += (5 * AppData.DIRECT4[dir][1] * 1 - SCR_PICK);
-									if (workshop_.model_.id_ == SCR_FLAG_ON)
+									paint_[6] += (5 * AppData.DIRECT4[dir][1] * 1 - 10);
+									if (workshop_.model_.id_ == 17)
 									{
 										bririlin.unity.ui.Seb kadoCook = workshop_.model_.GetSeb();
 										int[] kadoCookSprite = kadoCook.GetSprite(workshop_.frame_, 0);
@@ -1472,7 +1472,7 @@ namespace game
 									}
 									else
 									{
-										paint_[2] -= (ATM_MIN);
+										paint_[2] -= (1000);
 									}
 								}
 							}
@@ -1489,11 +1489,11 @@ namespace game
 						else
 						{
 							int add = 2;
-							if (workshop_ != null && workshop_.model_.id_ == SCR_FLAG_ON)
+							if (workshop_ != null && workshop_.model_.id_ == 17)
 							{
 								add *= 3;
 							}
-							paint[3] = apdat_.GetRotateBody(SCR_SET_QUEUE, dir_);
+							paint[3] = apdat_.GetRotateBody(30, dir_);
 							paint[4] = 1;
 							paint[2] += 20000;
 							int time = 0;
@@ -1536,27 +1536,27 @@ namespace game
 							paint_[6] = paint[6];
 							if (img_id == 0)
 							{
-								paint_[5] += SCR_PUT;
+								paint_[5] += 11;
 								paint_[6] += -16;
-								paint_[2] -= SCR_PICK;
+								paint_[2] -= 10;
 							}
 							else if (img_id == 1)
 							{
 								paint_[5] += -9;
 								paint_[6] += -13;
-								paint_[2] += SCR_PICK;
+								paint_[2] += 10;
 							}
 							else if (img_id == 2)
 							{
 								paint_[5] += -11;
 								paint_[6] += -13;
-								paint_[2] += SCR_PICK;
+								paint_[2] += 10;
 							}
 							else if (img_id == 3)
 							{
-								paint_[5] += SCR_PICK;
+								paint_[5] += 10;
 								paint_[6] += -16;
-								paint_[2] -= SCR_PICK;
+								paint_[2] -= 10;
 							}
 						}
 					}
@@ -1569,43 +1569,43 @@ namespace game
 							if (script1 < 5)
 							{
 							}
-							else if (script1 < SCR_EVENT)
+							else if (script1 < 15)
 							{
-								paint[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, dir_);
+								paint[3] = apdat_.GetRotateBody(35, dir_);
 							}
-							else if (script1 < SCR_IDLE)
-							{
-							}
-							else if (script1 < SCR_SET_QUEUE)
-							{
-								paint[3] = apdat_.GetRotateBody(SCR_EVENT, dir_);
-							}
-							else if (script1 < SCR_EAT_DESSERT)
+							else if (script1 < 20)
 							{
 							}
-							else if (script1 < SCR_SHOPOUT_START)
+							else if (script1 < 30)
 							{
-								paint[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, dir_);
+								paint[3] = apdat_.GetRotateBody(15, dir_);
+							}
+							else if (script1 < 35)
+							{
+							}
+							else if (script1 < 47)
+							{
+								paint[3] = apdat_.GetRotateBody(35, dir_);
 							}
 						}
 						else
 						{
 							paint[4] = 0;
 							int time = 0;
-							if (script1 < (time += SCR_PICK))
+							if (script1 < (time += 10))
 							{
 							}
-							else if (script1 < (time += SCR_IDLE))
+							else if (script1 < (time += 20))
 							{
-								paint[3] = apdat_.GetRotateBody(SCR_FLAG_ON, dir_);
+								paint[3] = apdat_.GetRotateBody(17, dir_);
 								paint[4] = script1 / 4 % 2;
 							}
-							else if (script1 < (time += SCR_SCRIPT_BIND))
+							else if (script1 < (time += 21))
 							{
 							}
-							else if (script1 < (time += SCR_PICK))
+							else if (script1 < (time += 10))
 							{
-								paint[3] = apdat_.GetRotateBody(SCR_FLAG_ON, dir_);
+								paint[3] = apdat_.GetRotateBody(17, dir_);
 								paint[4] = 1;
 							}
 						}
@@ -1616,7 +1616,7 @@ namespace game
 						if (type_ == 0)
 						{
 							int data = paint[3];
-							paint[3] = apdat_.GetRotateBody(SCR_PLACE_SUSHI, dir_);
+							paint[3] = apdat_.GetRotateBody(38, dir_);
 							paint[4] = 0;
 							if (script[2] == 0)
 							{
@@ -1624,43 +1624,43 @@ namespace game
 								{
 									paint[3] = data;
 								}
-								else if (script1 < SCR_FLAG_OFF)
+								else if (script1 < 18)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_EVENT, dir_);
+									paint[3] = apdat_.GetRotateBody(15, dir_);
 								}
-								else if (script1 < SCR_START_NODE_QUEUE)
+								else if (script1 < 27)
 								{
 									paint[3] = data;
 								}
-								else if (script1 < SCR_SET_QUEUE)
+								else if (script1 < 30)
 								{
 									paint[4] = 0;
 								}
-								else if (script1 < SCR_DRINK)
+								else if (script1 < 33)
 								{
 									paint[4] = 1;
 								}
-								else if (script1 < SCR_COOK_SUSHI)
+								else if (script1 < 36)
 								{
 									paint[4] = 0;
 								}
-								else if (script1 < SCR_RECEIPT)
+								else if (script1 < 39)
 								{
 									paint[4] = 1;
 								}
-								else if (script1 < SCR_CHANGE_MEALMODE)
+								else if (script1 < 42)
 								{
 									paint[4] = 0;
 								}
-								else if (script1 < SCR_SHOPOUT)
+								else if (script1 < 45)
 								{
 									paint[4] = 1;
 								}
-								else if (script1 < SCR_TRIAL_COOK)
+								else if (script1 < 48)
 								{
 									paint[4] = 0;
 								}
-								else if (script1 < SCR_STANDUP_SEAT)
+								else if (script1 < 51)
 								{
 									paint[4] = 1;
 								}
@@ -1670,7 +1670,7 @@ namespace game
 								}
 								else if (script1 < 70)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_EVENT, dir_);
+									paint[3] = apdat_.GetRotateBody(15, dir_);
 								}
 								else if (script1 < 75)
 								{
@@ -1678,7 +1678,7 @@ namespace game
 								}
 								else
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, dir_);
+									paint[3] = apdat_.GetRotateBody(35, dir_);
 								}
 							}
 							else if (script[2] == 1)
@@ -1687,45 +1687,45 @@ namespace game
 								{
 									paint[3] = data;
 								}
-								else if (script1 < SCR_FLAG_OFF)
+								else if (script1 < 18)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_EVENT, dir_);
+									paint[3] = apdat_.GetRotateBody(15, dir_);
 								}
-								else if (script1 < SCR_START_NODE_QUEUE)
+								else if (script1 < 27)
 								{
 									paint[3] = data;
 								}
-								else if (script1 < SCR_HEAD_DIR)
+								else if (script1 < 29)
 								{
 									paint[4] = 0;
 								}
-								else if (script1 < SCR_GET_PLATE)
+								else if (script1 < 31)
 								{
 									paint[4] = 1;
 								}
-								else if (script1 < SCR_DRINK)
+								else if (script1 < 33)
 								{
 									paint[4] = 0;
 								}
-								else if (script1 < SCR_EAT_DESSERT)
+								else if (script1 < 35)
 								{
 									paint[4] = 1;
 								}
-								else if (script1 < SCR_PROVIDE_SUSHI)
+								else if (script1 < 37)
 								{
 									paint[4] = 0;
 								}
-								else if (script1 < SCR_RECEIPT)
+								else if (script1 < 39)
 								{
 									paint[4] = 1;
 								}
-								else if (script1 < SCR_SHOPOUT)
+								else if (script1 < 45)
 								{
 									paint[3] = data;
 								}
 								else if (script1 < 55)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_EVENT, dir_);
+									paint[3] = apdat_.GetRotateBody(15, dir_);
 								}
 								else if (script1 < 60)
 								{
@@ -1733,7 +1733,7 @@ namespace game
 								}
 								else
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, dir_);
+									paint[3] = apdat_.GetRotateBody(35, dir_);
 								}
 							}
 							else if (script[2] == 2)
@@ -1750,29 +1750,29 @@ namespace game
 								{
 									paint[4] = 1;
 								}
-								else if (script1 < SCR_PUT)
+								else if (script1 < 11)
 								{
 									paint[4] = 0;
 								}
-								else if (script1 < SCR_RETURN)
+								else if (script1 < 13)
 								{
 									paint[4] = 1;
 								}
-								else if (script1 < SCR_IDLE)
+								else if (script1 < 20)
 								{
 									paint[3] = data;
 								}
-								else if (script1 < SCR_SET_QUEUE)
+								else if (script1 < 30)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_EVENT, dir_);
+									paint[3] = apdat_.GetRotateBody(15, dir_);
 								}
-								else if (script1 < SCR_EAT_DESSERT)
+								else if (script1 < 35)
 								{
 									paint[3] = data;
 								}
 								else
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_EAT_DESSERT, dir_);
+									paint[3] = apdat_.GetRotateBody(35, dir_);
 								}
 							}
 						}
@@ -1784,16 +1784,16 @@ namespace game
 								if (script1 < 5)
 								{
 								}
-								else if (script1 < SCR_EVENT)
+								else if (script1 < 15)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_FLAG_ON, dir_);
+									paint[3] = apdat_.GetRotateBody(17, dir_);
 								}
 								else if (script1 < 58)
 								{
 								}
 								else if (script1 < 68)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_FLAG_ON, dir_);
+									paint[3] = apdat_.GetRotateBody(17, dir_);
 								}
 							}
 							else if (script[2] == 1)
@@ -1801,26 +1801,26 @@ namespace game
 								if (script1 < 5)
 								{
 								}
-								else if (script1 < SCR_EVENT)
+								else if (script1 < 15)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_FLAG_ON, dir_);
+									paint[3] = apdat_.GetRotateBody(17, dir_);
 								}
-								else if (script1 < SCR_CLEAR_SEAT)
+								else if (script1 < 43)
 								{
 								}
 								else if (script1 < 53)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_FLAG_ON, dir_);
+									paint[3] = apdat_.GetRotateBody(17, dir_);
 								}
 							}
 							else if (script[2] == 2)
 							{
-								if (script1 < SCR_CLEAR_QUEUE)
+								if (script1 < 19)
 								{
 								}
-								else if (script1 < SCR_HEAD_DIR)
+								else if (script1 < 29)
 								{
-									paint[3] = apdat_.GetRotateBody(SCR_FLAG_ON, dir_);
+									paint[3] = apdat_.GetRotateBody(17, dir_);
 								}
 							}
 						}
@@ -1880,7 +1880,7 @@ namespace game
 			{
 				int[] paint_ = AddPaintInfo();
 				paint_[0] = 9;
-				paint_[2] = paint[2] - ATM_MIN;
+				paint_[2] = paint[2] - 1000;
 				int x = 0;
 				int y = 0;
 				if (sushi_.state_ == 1)
@@ -1889,12 +1889,12 @@ namespace game
 					{
 						if (paint[4] == 1)
 						{
-							x = SCR_CHARA_STATE;
+							x = 14;
 							y = -13;
 						}
 						else if (paint[4] == 2)
 						{
-							x = SCR_CHARA_STATE;
+							x = 14;
 							y = -17;
 						}
 					}
@@ -1928,12 +1928,12 @@ namespace game
 					{
 						if (paint[4] == 1)
 						{
-							x = SCR_QUEUE;
+							x = 12;
 							y = 76 - 84;
 						}
 						else if (paint[4] == 2)
 						{
-							x = SCR_EVENT;
+							x = 15;
 							y = 71 - 75;
 						}
 					}
@@ -1942,7 +1942,7 @@ namespace game
 					if (paint[4] == 2)
 					{
 						int[] laneSprite = apdat_.resLane_.seb[0].GetSprite(visit_.frame_, 0);
-						paint_[2] = visit_.mapchip_.GetDepth(laneSprite[7]) + ATM_MIN + (spos_y2 + y) - visit_.mapchip_.drawY_;
+						paint_[2] = visit_.mapchip_.GetDepth(laneSprite[7]) + 1000 + (spos_y2 + y) - visit_.mapchip_.drawY_;
 					}
 				}
 				else if (sushi_.state_ == 3)
@@ -1955,25 +1955,25 @@ namespace game
 					{
 						paint_[5] += 1 * 3;
 						paint_[6] += -5 * 2;
-						paint_[2] += SCR_PICK;
+						paint_[2] += 10;
 					}
 					else if (dir == 2)
 					{
 						paint_[5] += -1 * 15;
 						paint_[6] += -11;
-						paint_[2] += SCR_PICK;
+						paint_[2] += 10;
 					}
 					else if (dir == 0)
 					{
-						paint_[5] += SCR_QUEUE;
+						paint_[5] += 12;
 						paint_[6] += -17;
-						paint_[2] -= SCR_PICK;
+						paint_[2] -= 10;
 					}
 					else if (dir == 3)
 					{
 						paint_[5] += 1 * -10;
 						paint_[6] += -22;
-						paint_[2] -= SCR_PICK;
+						paint_[2] -= 10;
 					}
 				}
 				else
@@ -1986,7 +1986,7 @@ namespace game
 					x = state * main.AppData.DIRECT4[dir_][0] * 2;
 					y = state * main.AppData.DIRECT4[dir_][1] * 1;
 					paint_[5] = paint[5] + x;
-					paint_[6] = y + spos_y + offsetY - SCR_PICK;
+					paint_[6] = y + spos_y + offsetY - 10;
 				}
 			}
 		}

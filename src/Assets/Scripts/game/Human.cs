@@ -14,7 +14,7 @@ namespace game {
 				int[][] a = paintInfo_;
 				paintInfo_ = new int[paintNum_ + 1][];
 				JSystem.Arraycopy(a, 0, paintInfo_, 0, paintNum_);
-				paintInfo_[paintNum_] = new int[SCR_PICK];
+				paintInfo_[paintNum_] = new int[10];
 			}
 			JSystem.Arraycopy(PAINT_INITIALIZE, 0, paintInfo_[paintNum_], 0, PAINT_INITIALIZE.Length);
 			paintNum_++;
@@ -260,7 +260,7 @@ namespace game {
 			AddCommand(new int[] {SCR_GET_PLATE, 0});
 		}
 		public void AddCommandDrinkTea() {
-			AddCommand(new int[] {SCR_DRINK - 1, 0});
+			AddCommand(new int[] {SCR_DRINK_TEA, 0});
 		}
 		public void AddCommandDrink() {
 			AddCommand(new int[] {SCR_DRINK, 0});

@@ -8,22 +8,22 @@ namespace game
             data.Character character = GetCharacter();
             int charge = totalCharge;
             int affinity = affinityBonus;
-            charge = charge * affinity / POWER_WAIT_MAX;
+            charge = charge * affinity / 100;
             if (special_)
             {
-                charge = charge * 150 / POWER_WAIT_MAX;
+                charge = charge * 150 / 100;
             }
-            int charge_per = charge * POWER_WAIT_MAX / character.money_;
-            if ((charge_per > SCR_REGI))
+            int charge_per = charge * 100 / character.money_;
+            if ((charge_per > 40))
             {
-                charge_per = SCR_REGI + (charge_per - SCR_REGI) / 2;
+                charge_per = 40 + (charge_per - 40) / 2;
             }
             if ((charge_per > 80))
             {
                 charge_per = 80 + (charge_per - 80) / 2;
             }
-            charge = character.money_ * charge_per / POWER_WAIT_MAX;
-            charge = charge / SCR_PICK * SCR_PICK;
+            charge = character.money_ * charge_per / 100;
+            charge = charge / 10 * 10;
             charge = main.AppData.ClampMin(charge, model.GetInitialSpec(2));
             // 最大所持金
             charge = main.AppData.ClampMax(charge, main.AppData.ClampMin(money_, 0));
@@ -65,11 +65,11 @@ namespace game
             data.Character character = GetCharacter();
             int spec = facility.GetSpec(1);
             int affinity = facility.GetAffinityBonus(character);
-            spec = spec * affinity / POWER_WAIT_MAX;
+            spec = spec * affinity / 100;
             int rank = facility.GetAffinityRank(character);
             int point = AFFINITY_RANGE_MIN[main.AppData.ClampMax(rank, AFFINITY_RANGE_MIN.Length
                  - 1)];
-            spec = spec * (point + main.AppData.Random(SCR_IDLE)) / POWER_WAIT_MAX;
+            spec = spec * (point + main.AppData.Random(20)) / 100;
             if (model.specialEffect_ == 2)
             {
                 AddSatisfaction(spec, special_);
@@ -79,9 +79,9 @@ namespace game
                 if (special_ || CheckGetSushiCoin(facility))
                 {
                     int remain;
-                    remain = spec % SCR_PICK;
-                    spec = main.AppData.ClampMin(spec / SCR_PICK, 1);
-                    if (main.AppData.Random(SCR_PICK) < remain)
+                    remain = spec % 10;
+                    spec = main.AppData.ClampMin(spec / 10, 1);
+                    if (main.AppData.Random(10) < remain)
                     {
                         spec++;
                     }
@@ -103,17 +103,17 @@ namespace game
                 int senhou;
                 int deb;
                 senhou = model.GetDigestionLevel();
-                deb = SCR_SET_QUEUE;
+                deb = 30;
                 int div;
-                div = SCR_IDLE;
+                div = 20;
                 if (senhou >= 2)
                 {
                     deb = 60;
-                    div = SCR_REGI;
+                    div = 40;
                 }
                 int del = deb / (digestionCount_ + 1);
-                int deld = main.AppData.ClampMax(appetiteTime_ * del / POWER_WAIT_MAX, GetAppetiteMaxTime
-                    () * div / POWER_WAIT_MAX);
+                int deld = main.AppData.ClampMax(appetiteTime_ * del / 100, GetAppetiteMaxTime
+                    () * div / 100);
                 appetiteTime_ = main.AppData.ClampMin(appetiteTime_ - deld, 0);
                 digestionCount_++;
             }
@@ -144,11 +144,11 @@ namespace game
                 AddCommandWait(5);
             }
             AddCommandSetVisit(mapchip.xi_, mapchip.yi_);
-            AddCommandWait(SCR_PICK);
+            AddCommandWait(10);
             AddCommandSetQueue(0, mapchip.xi_, mapchip.yi_, 0, -1);
             data.ChipModel model = mapchip.GetModel();
             int score;
-            score = SCR_IDLE;
+            score = 20;
             for (int i = 0; i < apdat_.freeUseModels_.Length; i++)
             {
                 if (model == apdat_.freeUseModels_[i])
@@ -193,7 +193,7 @@ namespace game
                         continue;
                     }
                     if (character.physique_ != 0 && (model.id_ == 66 || model.
-                        id_ == 69 || model.id_ == 71 || model.id_ == FLAG_SEAT_OFF))
+                        id_ == 69 || model.id_ == 71 || model.id_ == 64))
                     {
                         continue;
                     }
@@ -220,13 +220,13 @@ namespace game
                         {
                             int[][] tmp;
                             tmp = java.util.JTool.MakeArray<int[][]>(new[] { choiseFreeUseFacility_tmp
-                                .Length + SCR_PICK, 5 });
+                                .Length + 10, 5 });
                             java.lang.JSystem.Arraycopy(choiseFreeUseFacility_tmp, 
                                 0, tmp, 0, choiseFreeUseFacility_tmp.Length);
                             choiseFreeUseFacility_tmp = tmp;
                         }
                         int dist;
-                        dist = node.cost_ / SCR_PICK;
+                        dist = node.cost_ / 10;
                         int queue;
                         queue = main.AppData.ClampMin(apdat_.GetQueueNum((int)mapchip
                             .xi_, (int)mapchip.yi_, 1) - model.capacity_, 0);
@@ -299,20 +299,20 @@ namespace game
                     power = building.GetSpec(0);
                     {
                         int value;
-                        value = (POWER_WAIT_MAX + power * 5) * rank / POWER_WAIT_MAX;
+                        value = (100 + power * 5) * rank / 100;
                         if (queue == 1)
                         {
-                            value = value * 80 / POWER_WAIT_MAX;
+                            value = value * 80 / 100;
                         }
                         else if (queue >= 2)
                         {
-                            value = value * SCR_SET_QUEUE / POWER_WAIT_MAX;
+                            value = value * 30 / 100;
                         }
-                        if (building.model_.id_ == FLAG_SEAT_OFF)
+                        if (building.model_.id_ == 64)
                         {
                             value *= 2;
                         }
-                        if (facilityCustomer && building.model_.id_ == SCR_NODE_QUEUE)
+                        if (facilityCustomer && building.model_.id_ == 28)
                         {
                             value *= 2;
                         }
@@ -374,13 +374,13 @@ namespace game
                 int senhou;
                 senhou = apdat_.GetSeatCustoemrs();
                 satisfaction_per = main.AppData.ClampMin(satisfaction_per - satisfaction_per
-                     * (senhou * SCR_PICK) / POWER_WAIT_MAX, 0);
+                     * (senhou * 10) / 100, 0);
             }
             bool ret;
-            ret = main.AppData.Random(POWER_WAIT_MAX) < satisfaction_per;
+            ret = main.AppData.Random(100) < satisfaction_per;
             if (ret)
             {
-                SetFukidashi(GetFacilityFukidashi(model), SCR_IDLE);
+                SetFukidashi(GetFacilityFukidashi(model), 20);
                 special_ = true;
             }
             return special_;
@@ -399,7 +399,7 @@ namespace game
                         spec = main.AppData.Random(3);
                         if (spec == 0)
                         {
-                            return SCR_EVENT;
+                            return 15;
                         }
                         if (spec == 1)
                         {
@@ -407,7 +407,7 @@ namespace game
                         }
                         if (spec == 2)
                         {
-                            return SCR_COOK_SUSHI;
+                            return 36;
                         }
                         goto case 30;
                     }
@@ -417,11 +417,11 @@ namespace game
                         spec = main.AppData.Random(2);
                         if (spec == 0)
                         {
-                            return SCR_SET_NODE_ARG;
+                            return 26;
                         }
                         if (spec == 1)
                         {
-                            return SCR_RETURN;
+                            return 13;
                         }
                         goto case 29;
                     }
@@ -431,15 +431,15 @@ namespace game
                         spec = main.AppData.Random(3);
                         if (spec == 0)
                         {
-                            return SCR_SET_NODE_ARG;
+                            return 26;
                         }
                         if (spec == 1)
                         {
-                            return SCR_CHANGE_MEALMODE;
+                            return 42;
                         }
                         if (spec == 2)
                         {
-                            return SCR_CLEAR_QUEUE;
+                            return 19;
                         }
                         goto case 28;
                     }
@@ -449,7 +449,7 @@ namespace game
                         spec = main.AppData.Random(3);
                         if (spec == 0)
                         {
-                            return SCR_SET_NODE_ARG;
+                            return 26;
                         }
                         if (spec == 1)
                         {
@@ -457,7 +457,7 @@ namespace game
                         }
                         if (spec == 2)
                         {
-                            return SCR_COOK_SUSHI;
+                            return 36;
                         }
                         goto case 59;
                     }
@@ -467,15 +467,15 @@ namespace game
                         spec = main.AppData.Random(3);
                         if (spec == 0)
                         {
-                            return SCR_CHANGE_MEALMODE;
+                            return 42;
                         }
                         if (spec == 1)
                         {
-                            return SCR_SHOPIN;
+                            return 44;
                         }
                         if (spec == 2)
                         {
-                            return SCR_CLEANING;
+                            return 46;
                         }
                         goto case 60;
                     }
@@ -485,15 +485,15 @@ namespace game
                         spec = main.AppData.Random(3);
                         if (spec == 0)
                         {
-                            return SCR_CLEAR_SEAT;
+                            return 43;
                         }
                         if (spec == 1)
                         {
-                            return SCR_SET_NODE_ARG;
+                            return 26;
                         }
                         if (spec == 2)
                         {
-                            return SCR_RETURN;
+                            return 13;
                         }
                         goto case 61;
                     }
@@ -503,11 +503,11 @@ namespace game
                         spec = main.AppData.Random(3);
                         if (spec == 0)
                         {
-                            return SCR_CHANGE_MEALMODE;
+                            return 42;
                         }
                         if (spec == 1)
                         {
-                            return SCR_FLAG_OFF;
+                            return 18;
                         }
                         if (spec == 2)
                         {
@@ -518,7 +518,7 @@ namespace game
 
                 case 63:
                     {
-                        return SCR_CHANGE_MEALMODE;
+                        return 42;
                     }
 
                 case 64:
@@ -526,11 +526,11 @@ namespace game
                         spec = main.AppData.Random(2);
                         if (spec == 0)
                         {
-                            return SCR_WAKEUP;
+                            return 49;
                         }
                         if (spec == 1)
                         {
-                            return SCR_FLAG_OFF;
+                            return 18;
                         }
                         goto case 66;
                     }
@@ -544,7 +544,7 @@ namespace game
                         }
                         if (spec == 1)
                         {
-                            return SCR_CLEANING;
+                            return 46;
                         }
                         goto case 67;
                     }
@@ -554,13 +554,13 @@ namespace game
                         spec = main.AppData.Random(3);
                         if (spec == 0)
                         {
-                            return SCR_SHOPIN;
+                            return 44;
                         }
                         if (spec == 1)
                         {
-                            return SCR_CHANGE_MEALMODE;
+                            return 42;
                         }
-                        return SCR_PROVIDE_SUSHI;
+                        return 37;
                     }
 
                 case 68:
@@ -573,13 +573,13 @@ namespace game
                         spec = main.AppData.Random(3);
                         if (spec == 0)
                         {
-                            return SCR_TRIAL_COOK;
+                            return 48;
                         }
                         if (spec == 1)
                         {
-                            return SCR_CHANGE_MEALMODE;
+                            return 42;
                         }
-                        return SCR_SHOPOUT;
+                        return 45;
                     }
 
                 case 70:
@@ -587,9 +587,9 @@ namespace game
                         spec = main.AppData.Random(2);
                         if (spec == 0)
                         {
-                            return SCR_CLEAR_SEAT;
+                            return 43;
                         }
-                        return SCR_SHOPIN;
+                        return 44;
                     }
 
                 case 71:
@@ -597,24 +597,24 @@ namespace game
                         spec = main.AppData.Random(2);
                         if (spec == 0)
                         {
-                            return SCR_TRIAL_COOK;
+                            return 48;
                         }
-                        return SCR_SHOPOUT;
+                        return 45;
                     }
 
                 case 72:
                     {
-                        return SCR_SET_VISIT;
+                        return 50;
                     }
 
                 case 73:
                     {
-                        return SCR_SHOPOUT_START;
+                        return 47;
                     }
 
                 default:
                     {
-                        return SCR_CHANGE_MEALMODE;
+                        return 42;
                     }
             }
         }
@@ -625,14 +625,14 @@ namespace game
             {
                 return;
             }
-            apdat_.save_.ints[SCR_SHOPOUT] = main.AppData.Clamp(apdat_.save_.ints[
-                SCR_SHOPOUT] + point, 0, 999);
+            apdat_.save_.ints[45] = main.AppData.Clamp(apdat_.save_.ints[
+                45] + point, 0, 999);
             int y;
             y = headTopY_ - 6;
             if ((fukidashiNo_ != -1 && fukidashiDelay_ <= 0) || drawFukidashiNo_
                  != -1)
             {
-                y -= SCR_IDLE;
+                y -= 20;
             }
             int[] cell;
             cell = apdat_.map_.GetCellLocation((int)x_, (int)y_);
@@ -648,7 +648,7 @@ namespace game
             data.Character character;
             character = GetCharacter();
             int expect;
-            expect = main.AppData.ClampMin(character.expect_, 1) * SCR_PICK;
+            expect = main.AppData.ClampMin(character.expect_, 1) * 10;
             if (expect < point)
             {
                 point = expect + (point - expect) / 2;
@@ -685,24 +685,24 @@ namespace game
             int customers;
             customers = apdat_.GetEatAllCustomers();
             int threshold;
-            threshold = SCR_SET_QUEUE;
-            if (apdat_.save_.ints[SCR_SHOPOUT] < SCR_PICK)
+            threshold = 30;
+            if (apdat_.save_.ints[45] < 10)
             {
                 threshold = 90;
             }
-            else if (apdat_.save_.ints[SCR_SHOPOUT] < SCR_SET_QUEUE)
+            else if (apdat_.save_.ints[45] < 30)
             {
                 threshold = 70;
             }
-            else if (apdat_.save_.ints[SCR_SHOPOUT] < 60)
+            else if (apdat_.save_.ints[45] < 60)
             {
                 threshold = 60;
             }
             else
             {
-                threshold = SCR_SET_VISIT;
+                threshold = 50;
             }
-            if (main.AppData.Random(POWER_WAIT_MAX) < threshold)
+            if (main.AppData.Random(100) < threshold)
             {
                 if (apdat_.save_.ints[76] > 0)
                 {
@@ -761,7 +761,7 @@ namespace game
             lane = GetProvideLane();
             int result;
             result = 60;
-            if (lane == null || apdat_.save_.ints[SCR_SET_NODE_ARG] == 0)
+            if (lane == null || apdat_.save_.ints[26] == 0)
             {
                 return result;
             }
@@ -769,7 +769,7 @@ namespace game
             minute = apdat_.GetSeasonHour();
             int queue;
             queue = apdat_.GetSeatCustoemrs(lane, false);
-            if (minute >= 69 || minute < SCR_PUT)
+            if (minute >= 69 || minute < 11)
             {
                 if (queue == 0 && apdat_.waitHumans_.elementCount == 0)
                 {
@@ -777,11 +777,11 @@ namespace game
                 }
                 else if (queue <= 4)
                 {
-                    result = SCR_EVENT;
+                    result = 15;
                 }
                 else
                 {
-                    result = SCR_SET_QUEUE;
+                    result = 30;
                 }
             }
             return result;
@@ -789,7 +789,7 @@ namespace game
 
         public int GetEatSpeef()
         {
-            return bririlin.unity.graph.Graph.Easing(2, SCR_IDLE, POWER_WAIT_MAX, GetCharacter
+            return bririlin.unity.graph.Graph.Easing(2, 20, 100, GetCharacter
                 ().appetite_, 0);
         }
 
@@ -797,7 +797,7 @@ namespace game
         {
             int ratio;
             ratio = GetEatFullRatio();
-            if (ratio < SCR_SET_QUEUE)
+            if (ratio < 30)
             {
                 return 0;
             }
@@ -813,7 +813,7 @@ namespace game
             int keikaku;
             keikaku = main.AppData.ClampMin(GetAppetiteMaxTime() / 200, 1);
             int ratio;
-            ratio = plates_.elementCount * POWER_WAIT_MAX / keikaku;
+            ratio = plates_.elementCount * 100 / keikaku;
             return ratio;
         }
 
@@ -822,16 +822,16 @@ namespace game
             data.Character character;
             character = GetCharacter();
             int max;
-            max = SCR_EVENT;
+            max = 15;
             int rawbonus;
             rawbonus = 0;
-            if (character.appetite_ < SCR_SET_VISIT)
+            if (character.appetite_ < 50)
             {
                 rawbonus += character.appetite_;
             }
             else
             {
-                rawbonus += SCR_SET_VISIT + (character.appetite_ - SCR_SET_VISIT) / 2;
+                rawbonus += 50 + (character.appetite_ - 50) / 2;
             }
             int seatbonus;
             seatbonus = 0;
@@ -839,15 +839,15 @@ namespace game
             {
                 if (seat_.chairLevel_ <= 1)
                 {
-                    seatbonus += seat_.chairLevel_ * SCR_PICK;
+                    seatbonus += seat_.chairLevel_ * 10;
                 }
                 else
                 {
-                    seatbonus += SCR_PICK + (seat_.chairLevel_ - 1) * 5;
+                    seatbonus += 10 + (seat_.chairLevel_ - 1) * 5;
                 }
             }
             int result;
-            result = (max + rawbonus + seatbonus + appetiteBonusTime_) * SCR_IDLE;
+            result = (max + rawbonus + seatbonus + appetiteBonusTime_) * 20;
             return result;
         }
     }
