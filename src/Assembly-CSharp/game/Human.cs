@@ -1289,14 +1289,12 @@ namespace game
                             int num36 = num35 + 5;
                             if (script[1] == -1 || script[1] == 0)
                             {
-                                if (CheckLockPushLane(ribbonType, index, num35))
+                                bool flag10 = CheckLockPushLane(ribbonType, index, num35);	// 流せる
+                                if (flag10)
                                 {
                                     script[1] = 0;
-                                    goto provide;	// 流せる (Java の break ラベル)
                                 }
-
-                                bool flag10 = false;
-                                if (script[2] >= 100 && GetRecvOrder() != null)
+                                else if (script[2] >= 100 && GetRecvOrder() != null)
                                 {
                                     for (int num37 = 0; num37 < provideLane.sushi_.elementCount; num37++)
                                     {
@@ -1319,7 +1317,6 @@ namespace game
                                 }
                             }
 
-                            provide:
                             if (ribbonType != -1)
                             {
                                 if (SCR_PROVIDE_SUSHI_lock == null)
