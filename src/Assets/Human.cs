@@ -80,7 +80,7 @@ public partial class Human{
 				model = visit_.model_;
 			}
 			if(model.id_ == 13){ //外に並ぶ時、レーンあき状況をみる(外だけ特殊)
-				int emptyLaneCount = apdat_.GetQueueNum((int)queueXi_,(int)queueYi_,1,0);
+				int emptyLaneCount = apdat_.GetQueueNum(queueXi_,queueYi_,1,0);
 				if(emptyLaneCount < 2){
 					AddCommandRegi(0);
 				}else if(emptyLaneCount < 4){
@@ -868,14 +868,14 @@ public partial class Human{
 			MapChip n = mcs[i];
 			RouteNode r = apdat_.GetNearNeighborNode(map, n.xi_, n.yi_, 0);
 			int rc = r.cost_ / 10;
-			int qn = apdat_.GetQueueNum((int)n.xi_, (int)n.yi_, 1);
+			int qn = apdat_.GetQueueNum(n.xi_, n.yi_, 1);
 			cost[i] = rc + qn * 2;
 		}
 		int m = AppData.GetMinIndex(cost);
 		if(m == -1){ //到達不可能だった場合はどうやって出るか考える
 			ReturnExit();
 		}else{
-			SetQueue(0, (int)mcs[m].xi_, (int)mcs[m].yi_, 0);
+			SetQueue(0, mcs[m].xi_, mcs[m].yi_, 0);
 		}
 		sushi_ = null;
 	}

@@ -79,7 +79,7 @@ namespace game
 						MapChip build = buildings[ i ];
 
 						RouteNode node = apdat_.GetNearNeighborNode( map, build.xi_, build.yi_, 0 );
-						int queueNum = apdat_.GetQueueNum( (int)build.xi_, (int)build.yi_, 1, 2 );
+						int queueNum = apdat_.GetQueueNum( build.xi_, build.yi_, 1, 2 );
 						int dist = node.cost_ / 10;
 						hiQue[ i ] = queueNum * 2 + dist;
 					}
@@ -88,13 +88,13 @@ namespace game
 						apdat_.save_.ints[ 60 ]++;
 						if( !apdat_.CheckAlreadyEvent( 212 ) ){
 							apdat_.save_.ints[ 9 ] = characterIndex_;
-							apdat_.ExecEvent( 212, visit_.model_.name_, (int[])null );
+							apdat_.ExecEvent( 212, visit_.model_.name_, null );
 						}
 
 						MapChip core = buildings[ min ];
 						visit_ = core.GetBuilding();
 						customerType_ = 1;
-						AddCommandSetQueue( 2, (int)core.xi_, (int)core.yi_, 0, 200 );
+						AddCommandSetQueue( 2, core.xi_, core.yi_, 0, 200 );
 					}
 				}
 			}
@@ -459,11 +459,11 @@ namespace game
 				if( map.xi_ != map2.xi_ || map.yi_ != map2.yi_ ){
 					Building beforeDoor = null;
 					Building afterDoor = null;
-					afterDoor = GetEntranceDoor( (int)map2.xi_, (int)map2.yi_ );
+					afterDoor = GetEntranceDoor( map2.xi_, map2.yi_ );
 					if( afterDoor != null ){
-						beforeDoor = GetEntranceDoor( (int)map.xi_, (int)map.yi_ );
+						beforeDoor = GetEntranceDoor( map.xi_, map.yi_ );
 					}
-					if( afterDoor != null && (object)beforeDoor != (object)afterDoor && apdat_.map_.modelTable_[ 13 ].elementCount > 0 ){ // カウンターあり
+					if( afterDoor != null && beforeDoor != afterDoor && apdat_.map_.modelTable_[ 13 ].elementCount > 0 ){ // カウンターあり
 						int eatCur = apdat_.GetEatPurposeCustomers();
 						int rnd2 = AppData.Random( 2 );
 						if( eatCur == 0 ){
@@ -498,14 +498,14 @@ namespace game
 							}
 							int rnd = AppData.Random( 100 );
 							if( rnd < max ){
-								RouteNode[][] map3 = apdat_.map_.GetRouteMapDFS( (int)map2.xi_, (int)map2.yi_ );
+								RouteNode[][] map3 = apdat_.map_.GetRouteMapDFS( map2.xi_, map2.yi_ );
 								MapChip[] buildings = apdat_.AdjustLinkedBuildings(
 										apdat_.BuildingFastVectorToArray(
 												apdat_.map_.modelTable_[ 13 ] ), map3, false );
 								int[] hiQue = new int[ buildings.Length ];
 								for( int i = 0; i < buildings.Length; i++ ){
 									MapChip build = buildings[ i ];
-									int queueNum = apdat_.GetQueueNum( (int)build.xi_, (int)build.yi_, 1, 2 );
+									int queueNum = apdat_.GetQueueNum( build.xi_, build.yi_, 1, 2 );
 	
 									RouteNode node = apdat_.GetNearNeighborNode( map3, build.xi_, build.yi_, 0 );
 									int dist = node.cost_ / 10;
@@ -523,12 +523,12 @@ namespace game
 									flag_ |= 8;
 									ClearScript();
 									ClearQueue();
-									SetQueue( 2, (int)core.xi_, (int)core.yi_, 0, 200 );
+									SetQueue( 2, core.xi_, core.yi_, 0, 200 );
 
 									apdat_.save_.ints[ 70 ]+=1;
 									if( apdat_.save_.ints[ 70 ] >= 50 ){
 										if( !apdat_.CheckAlreadyEvent( 211 ) ){
-											apdat_.ExecEvent( 211, (string)null, (int[])null );
+											apdat_.ExecEvent( 211, null, null );
 										}
 									}
 								}
@@ -565,16 +565,16 @@ namespace game
 									ClearScript();
 									ClearQueue();
 									visit_ = core.GetBuilding();
-									SetQueue( 0, (int)core.xi_, (int)core.yi_, 0, 400 );
+									SetQueue( 0, core.xi_, core.yi_, 0, 400 );
 									if( !apdat_.CheckAlreadyEvent( 210 ) ){
 										apdat_.save_.ints[ 9 ] = characterIndex_;
-										apdat_.ExecEvent( 210, visit_.model_.name_, (int[])null );
+										apdat_.ExecEvent( 210, visit_.model_.name_, null );
 									}
 									apdat_.save_.ints[ 59 ]+=1;
 									apdat_.save_.ints[ 70 ]+=1;
 									if( apdat_.save_.ints[ 70 ] >= 50 ){
 										if( !apdat_.CheckAlreadyEvent( 211 ) ){
-											apdat_.ExecEvent( 211, (string)null, (int[])null );
+											apdat_.ExecEvent( 211, null, null );
 										}
 									}
 								}

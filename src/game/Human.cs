@@ -475,7 +475,7 @@ namespace game
 
         public void SetPosition(int[] pos, int dir)
         {
-            SetPosition((float)pos[0], (float)pos[1], dir);
+            SetPosition(pos[0], pos[1], dir);
         }
 
         private void _setup()
@@ -505,8 +505,8 @@ namespace game
             }
             if (positionListNum_ > 0)
             {
-                num /= (float)positionListNum_;
-                num2 /= (float)positionListNum_;
+                num /= positionListNum_;
+                num2 /= positionListNum_;
             }
             float num3 = 6f;
             float num4 = num - x_;
@@ -519,7 +519,7 @@ namespace game
             {
                 num2 = y_;
             }
-            num4 = num - (float)((int)num);
+            num4 = num - (int)num;
             if (0.5f <= num4)
             {
                 num += 1f;
@@ -528,7 +528,7 @@ namespace game
             {
                 num -= 1f;
             }
-            num5 = num2 - (float)((int)num2);
+            num5 = num2 - (int)num2;
             if (0.5f <= num5)
             {
                 num2 += 1f;

@@ -178,7 +178,7 @@ namespace game
 										var k1 = AppData.Random (apdat_.freeze_.elementCount);
 										var r1 = (Recipe)apdat_.freeze_.elementData [k1];
 										apdat_.freeze_.RemoveElementAt (k1);
-										var sh1 = new game.Sushi ((Lane)null, r1);
+										var sh1 = new game.Sushi (null, r1);
 										sh1.state_ = 3;
 										this.visit_.sushi_ [i] = sh1;
 									}
@@ -198,7 +198,7 @@ namespace game
 							}
 						}
 					} else if (this.state_ == 6) {
-						var pw1 = (int)this.power_ * 100 / ch1.status_ [0];
+						var pw1 = this.power_ * 100 / ch1.status_ [0];
 						if (this.frame_ >= 20) {
 							var rem1 = ((this.frame_ - 20) % 28);
 							if (((20 <= rem1) && (rem1 < 24) && (pw1 >= 95))) {
@@ -386,7 +386,7 @@ namespace game
 								}
 								var cst1 = 0;
 								var rt_cost1 = 0;
-								var q1 = apdat_.GetQueueNum ((int)bmp1.xi_, (int)bmp1.yi_, 1);
+								var q1 = apdat_.GetQueueNum (bmp1.xi_, bmp1.yi_, 1);
 								var nd1 = apdat_.GetNearNeighborNode (rt1, bmp1.xi_, bmp1.yi_, 0);
 								if (nd1 != null) {
 									rt_cost1 = nd1.cost_ / 10;
@@ -473,7 +473,7 @@ namespace game
 						}
 						return true;
 					}
-					var div1 = (int)this.visit_.lane_.GetLength () / 2;
+					var div1 = this.visit_.lane_.GetLength () / 2;
 					var ssh1 = Human.choiseSushi_vec;
 					ssh1.RemoveAllElementsKeep ();
 					var len = this.visit_.lane_;
@@ -542,7 +542,7 @@ namespace game
 							this.sushi_ = (game.Sushi)ssh1.elementData [ri1];
 							for (int k = 0; k < ri1; k++) {
 								var s1 = (game.Sushi)ssh1.elementData [k];
-								if (((object)this.sushi_.recipe_ == (object)s1.recipe_) && (pts1 [k] > 0)) {
+								if ((this.sushi_.recipe_ == s1.recipe_) && (pts1 [k] > 0)) {
 									this.sushi_ = s1;
 									break;
 								}

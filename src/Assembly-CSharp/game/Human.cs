@@ -221,7 +221,7 @@ namespace game
                                         {
                                             Building building3 = (Building)apdat_.map_.modelTable_[65].elementData[j];
                                             MapChip mapchip_ = building3.mapchip_;
-                                            int queueNum = apdat_.GetQueueNum((int)mapchip_.xi_, (int)mapchip_.yi_, 1, queueType_);
+                                            int queueNum = apdat_.GetQueueNum(mapchip_.xi_, mapchip_.yi_, 1, queueType_);
                                             if (queueNum > 0)
                                             {
                                                 continue;
@@ -258,7 +258,7 @@ namespace game
                                             ClearQueue();
                                             ClearScript();
                                             visit_ = mapChip2.GetBuilding();
-                                            SetQueue(0, (int)mapChip2.xi_, (int)mapChip2.yi_, 0);
+                                            SetQueue(0, mapChip2.xi_, mapChip2.yi_, 0);
                                             return true;
                                         }
                                     }
@@ -1453,7 +1453,7 @@ namespace game
                                         for (int num42 = 0; num42 < fastVector.elementCount; num42++)
                                         {
                                             Building building12 = (Building)fastVector.elementData[num42];
-                                            int queueNum2 = apdat_.GetQueueNum((int)building12.mapchip_.xi_, (int)building12.mapchip_.yi_, 1);
+                                            int queueNum2 = apdat_.GetQueueNum(building12.mapchip_.xi_, building12.mapchip_.yi_, 1);
                                             if (queueNum2 < building12.model_.capacity_)
                                             {
                                                 fastVector2.AddElement(building12);
@@ -1506,7 +1506,7 @@ namespace game
                                 {
                                     int[] cellLocation4 = apdat_.map_.GetCellLocation((int)x_, (int)y_);
                                     RouteNode[][] routeMap = apdat_.map_.GetRouteMap(cellLocation4[0], cellLocation4[1]);
-                                    RouteNode nearNeighborNode2 = apdat_.GetNearNeighborNode(routeMap, (int)seat_.mapchip_.xi_, (int)seat_.mapchip_.yi_, 0);
+                                    RouteNode nearNeighborNode2 = apdat_.GetNearNeighborNode(routeMap, seat_.mapchip_.xi_, seat_.mapchip_.yi_, 0);
                                     if (nearNeighborNode2 == null)
                                     {
                                         seat_ = null;
@@ -1523,14 +1523,14 @@ namespace game
                                 {
                                     if (seat_.model_.id_ == 14)
                                     {
-                                        AddCommandSetQueue(0, (int)seat_.mapchip_.xi_, (int)seat_.mapchip_.yi_, 0, -1);
+                                        AddCommandSetQueue(0, seat_.mapchip_.xi_, seat_.mapchip_.yi_, 0, -1);
                                         visit_ = seat_;
                                         seat_ = null;
                                         apdat_.waitHumans_.AddElement(this);
                                     }
                                     else
                                     {
-                                        AddCommandSetQueue(0, (int)seat_.mapchip_.xi_, (int)seat_.mapchip_.yi_, 0, -1);
+                                        AddCommandSetQueue(0, seat_.mapchip_.xi_, seat_.mapchip_.yi_, 0, -1);
                                         visit_ = seat_;
                                         price_ = 0;
                                         seat_.human_ = this;

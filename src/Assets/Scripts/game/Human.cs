@@ -451,7 +451,7 @@ namespace game {
 			if (node == null) {
 				MapChip lowestMapChip = apdat_.GetLowestMapChip(nodeMap, gxi, gyi);
 				if (lowestMapChip != null) {
-					node = nodeMap[(int) lowestMapChip.yi_][(int) lowestMapChip.xi_];
+					node = nodeMap[lowestMapChip.yi_][lowestMapChip.xi_];
 					if ((node.flag_ & 1) == 0) {
 						node = apdat_.GetNearNeighborNode(nodeMap, lowestMapChip.xi_, lowestMapChip.yi_, -1);
 					}
@@ -462,7 +462,7 @@ namespace game {
 				if (node.fromX_ == -1) {
 					break;
 				}
-				node = nodeMap[(int) node.fromY_][(int) node.fromX_];
+				node = nodeMap[node.fromY_][node.fromX_];
 			}
 			if (b1) {
 				way.AddElement(nodeMap[gyi][gxi]);
@@ -471,7 +471,7 @@ namespace game {
 			lines.RemoveAllElementsKeep();
 			for (int i = 0; i < way.elementCount; i++) {
 				node = (RouteNode) way.elementData[i];
-				xy = apdat_.GetCellCenter((int) node.x_, (int) node.y_);
+				xy = apdat_.GetCellCenter(node.x_, node.y_);
 				int[] pos = GetMovePoint();
 				pos[0] = xy[0];
 				pos[1] = xy[1];

@@ -228,8 +228,8 @@ namespace game
                         int dist;
                         dist = node.cost_ / 10;
                         int queue;
-                        queue = main.AppData.ClampMin(apdat_.GetQueueNum((int)mapchip
-                            .xi_, (int)mapchip.yi_, 1) - model.capacity_, 0);
+                        queue = main.AppData.ClampMin(apdat_.GetQueueNum(mapchip
+                            .xi_, mapchip.yi_, 1) - model.capacity_, 0);
                         // 座標
                         choiseFreeUseFacility_tmp[index][0] = mapchip.xi_;
                         choiseFreeUseFacility_tmp[index][1] = mapchip.yi_;
