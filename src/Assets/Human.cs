@@ -162,13 +162,6 @@ public partial class Human{
 	}
 	/** 現金加算(POSへの反映は行わない) */
 	public void AddMoneyReserve(int money){
-		int ey = headTopY_ - 6;
-		if((fukidashiNo_ != -1 && fukidashiDelay_ <= 0) || drawFukidashiNo_ != -1){
-			ey -= 10;
-		}else if(addSatisfactionFrame_ > 0 || addAppetiteFrame_ > 0){
-			ey -= 3;
-		}
-
 		price_ += money;
 		(apdat_.save_.ints[50]) += money;
 		(apdat_.save_.ints[48]) += money;
@@ -746,7 +739,6 @@ public partial class Human{
 				AddCommandRotate(2);
 			}
 		}
-		Character ccc = GetCharacter();
 		int sc = apdat_.save_.ints[26];
 		if(workType_ == 0){
 			if(sc == 2 || sc == 3){

@@ -594,7 +594,6 @@ namespace game
 			// 満足度
 			if( addSatisfactionFrame_ > 0 ){
 				addSatisfactionFrame_++;
-				int satMax = ch.GetSatisfactionMax();
 				if( addSatisfactionFrame_ >= 21 && addSatisfactionValue_ != 0 ){
 					int addSat = addSatisfactionValue_ / 5;
 					if( addSat == 0 ){
@@ -626,7 +625,6 @@ namespace game
 			// 食欲
 			if( addAppetiteFrame_ > 0 ){
 				addAppetiteFrame_++;
-				int appMax = ch.GetAppetitePointMax();
 				if( addAppetiteFrame_ >= 21 && addAppetiteValue_ != 0 ){
 					int addApp = addAppetiteValue_ / 5;
 					if( addApp == 0 ){

@@ -12,8 +12,6 @@ namespace game
 			if (state_ == 8) {
 				return;
 			}
-			var tm1 = apdat_.GetTime (); //時刻
-			var h1 = tm1 / 3600;
 			if (state_ == 4) {
 				if (this.visit_ == null) {
 					this.ReturnQueue (false);

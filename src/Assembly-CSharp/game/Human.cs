@@ -13,7 +13,6 @@ namespace game
         public bool Script()
         {
             MapChip[][] mapchips = apdat_.map_.mapchips_;
-            data.ChipModel chipModel = null;
             while (script_.elementCount > 0)
             {
                 insertScriptIndex_ = 1;
@@ -189,7 +188,6 @@ namespace game
                                 queueIndex_ = num;
                                 if (mapChip.GetModelId() == 65)
                                 {
-                                    chipModel = mapChip.GetModel();
                                     Building building = apdat_.map_.mapchips_[queueYi_][queueXi_].GetBuilding();
                                     bool flag2 = false;
                                     for (int i = 0; i < apdat_.humans_[1].elementCount; i++)
@@ -645,7 +643,6 @@ namespace game
                                         apdat_.ExecEvent(106);
                                     }
 
-                                    data.Character character2 = GetCharacter();
                                     AddEstimation(-10);
                                     if (sushi != null)
                                     {
@@ -769,7 +766,6 @@ namespace game
                                 return true;
                             }
 
-                            chipModel = visit_.model_;
                             int[] node = visit_.GetNode(queueThisNode_);
                             int[] orderNodePosition2 = apdat_.GetOrderNodePosition(visit_, queueThisNode_, queueIndex_, this);
                             bool flag9 = Move(orderNodePosition2[0], orderNodePosition2[1], 0f);
@@ -799,7 +795,6 @@ namespace game
                                         continue;
                                     }
 
-                                    Building building10 = apdat_.map_.mapchips_[human6.queueYi_][human6.queueXi_].GetBuilding();
                                     if (human6.queueIndex_ == queueIndex_ - 1)
                                     {
                                         num19 = -1;

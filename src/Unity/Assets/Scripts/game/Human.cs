@@ -36,7 +36,6 @@ namespace game
             {
                 return 0;
             }
-            int prev = money_;
             int charge = GetVisitCharge(facility);
             if (charge > 0)
             {
@@ -147,8 +146,6 @@ namespace game
             AddCommandWait(10);
             AddCommandSetQueue(0, mapchip.xi_, mapchip.yi_, 0, -1);
             data.ChipModel model = mapchip.GetModel();
-            int score;
-            score = 20;
             for (int i = 0; i < apdat_.freeUseModels_.Length; i++)
             {
                 if (model == apdat_.freeUseModels_[i])
@@ -287,8 +284,6 @@ namespace game
                 {
                     MapChip mapchip;
                     mapchip = apdat_.map_.mapchips_[list[i][1]][list[i][0]];
-                    int dist;
-                    dist = list[i][2];
                     int queue;
                     queue = list[i][3];
                     Building building;
@@ -682,8 +677,6 @@ namespace game
                 apdat_.save_.ints[76] = -1;
                 return true;
             }
-            int customers;
-            customers = apdat_.GetEatAllCustomers();
             int threshold;
             threshold = 30;
             if (apdat_.save_.ints[45] < 10)
