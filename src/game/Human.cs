@@ -428,7 +428,7 @@ namespace game
 
             while (true)
             {
-                apdat_.save_.ints[13] = (apdat_.save_.ints[13] + 1) % 2147483647;
+                apdat_.save_.ints[13] = (apdat_.save_.ints[13] + 1) % int.MaxValue;
                 bool flag = true;
                 int j = 0;
                 while (j < apdat_.allHumans_.elementCount && flag)
