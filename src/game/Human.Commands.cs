@@ -14,7 +14,7 @@ namespace game {
 				int[][] a = paintInfo_;
 				paintInfo_ = new int[paintNum_ + 1][];
 				JSystem.Arraycopy(a, 0, paintInfo_, 0, paintNum_);
-				paintInfo_[paintNum_] = new int[SCR_PICK];
+				paintInfo_[paintNum_] = new int[10];
 			}
 			JSystem.Arraycopy(PAINT_INITIALIZE, 0, paintInfo_[paintNum_], 0, PAINT_INITIALIZE.Length);
 			paintNum_++;
@@ -260,7 +260,7 @@ namespace game {
 			AddCommand(new int[] {SCR_GET_PLATE, 0});
 		}
 		public void AddCommandDrinkTea() {
-			AddCommand(new int[] {SCR_DRINK - 1, 0});
+			AddCommand(new int[] {SCR_DRINK_TEA, 0});
 		}
 		public void AddCommandDrink() {
 			AddCommand(new int[] {SCR_DRINK, 0});
@@ -451,7 +451,7 @@ namespace game {
 			if (node == null) {
 				MapChip lowestMapChip = apdat_.GetLowestMapChip(nodeMap, gxi, gyi);
 				if (lowestMapChip != null) {
-					node = nodeMap[(int) lowestMapChip.yi_][(int) lowestMapChip.xi_];
+					node = nodeMap[lowestMapChip.yi_][lowestMapChip.xi_];
 					if ((node.flag_ & 1) == 0) {
 						node = apdat_.GetNearNeighborNode(nodeMap, lowestMapChip.xi_, lowestMapChip.yi_, -1);
 					}
@@ -462,7 +462,7 @@ namespace game {
 				if (node.fromX_ == -1) {
 					break;
 				}
-				node = nodeMap[(int) node.fromY_][(int) node.fromX_];
+				node = nodeMap[node.fromY_][node.fromX_];
 			}
 			if (b1) {
 				way.AddElement(nodeMap[gyi][gxi]);
@@ -471,7 +471,7 @@ namespace game {
 			lines.RemoveAllElementsKeep();
 			for (int i = 0; i < way.elementCount; i++) {
 				node = (RouteNode) way.elementData[i];
-				xy = apdat_.GetCellCenter((int) node.x_, (int) node.y_);
+				xy = apdat_.GetCellCenter(node.x_, node.y_);
 				int[] pos = GetMovePoint();
 				pos[0] = xy[0];
 				pos[1] = xy[1];

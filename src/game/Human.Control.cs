@@ -12,8 +12,6 @@ namespace game
 			if (state_ == 8) {
 				return;
 			}
-			var tm1 = apdat_.GetTime (); //時刻
-			var h1 = tm1 / 3600;
 			if (state_ == 4) {
 				if (this.visit_ == null) {
 					this.ReturnQueue (false);
@@ -178,7 +176,7 @@ namespace game
 										var k1 = AppData.Random (apdat_.freeze_.elementCount);
 										var r1 = (Recipe)apdat_.freeze_.elementData [k1];
 										apdat_.freeze_.RemoveElementAt (k1);
-										var sh1 = new game.Sushi ((Lane)null, r1);
+										var sh1 = new game.Sushi (null, r1);
 										sh1.state_ = 3;
 										this.visit_.sushi_ [i] = sh1;
 									}
@@ -198,7 +196,7 @@ namespace game
 							}
 						}
 					} else if (this.state_ == 6) {
-						var pw1 = (int)this.power_ * 100 / ch1.status_ [0];
+						var pw1 = this.power_ * 100 / ch1.status_ [0];
 						if (this.frame_ >= 20) {
 							var rem1 = ((this.frame_ - 20) % 28);
 							if (((20 <= rem1) && (rem1 < 24) && (pw1 >= 95))) {
@@ -226,7 +224,7 @@ namespace game
 								this.AddCommandState (2);
 							} else {
 								var wlrate = this.GetIndicateLaneRatio ();
-								if (lrv1 < ((wlrate * 65) / POWER_WAIT_MAX)) {
+								if (lrv1 < ((wlrate * 65) / 100)) {
 									this.AddCommandState (2);
 								}
 							}
@@ -333,7 +331,7 @@ namespace game
 									if (((apr1 >= 80) && (r1.cookType_ == 4))) {
 										rks1 [x] *= 2;
 									}
-									rks1 [x] = r1.GetAffinityBonus (c1) / 100;
+									rks1 [x] = rks1 [x] * r1.GetAffinityBonus (c1) / 100;
 								}
 								for (int y = 0; y < (rks1.Length - 1); y++) {
 									for (int yy = (rks1.Length - 1); yy > y; yy--) {
@@ -386,7 +384,7 @@ namespace game
 								}
 								var cst1 = 0;
 								var rt_cost1 = 0;
-								var q1 = apdat_.GetQueueNum ((int)bmp1.xi_, (int)bmp1.yi_, 1);
+								var q1 = apdat_.GetQueueNum (bmp1.xi_, bmp1.yi_, 1);
 								var nd1 = apdat_.GetNearNeighborNode (rt1, bmp1.xi_, bmp1.yi_, 0);
 								if (nd1 != null) {
 									rt_cost1 = nd1.cost_ / 10;
@@ -473,7 +471,7 @@ namespace game
 						}
 						return true;
 					}
-					var div1 = (int)this.visit_.lane_.GetLength () / 2;
+					var div1 = this.visit_.lane_.GetLength () / 2;
 					var ssh1 = Human.choiseSushi_vec;
 					ssh1.RemoveAllElementsKeep ();
 					var len = this.visit_.lane_;
@@ -542,7 +540,7 @@ namespace game
 							this.sushi_ = (game.Sushi)ssh1.elementData [ri1];
 							for (int k = 0; k < ri1; k++) {
 								var s1 = (game.Sushi)ssh1.elementData [k];
-								if (((object)this.sushi_.recipe_ == (object)s1.recipe_) && (pts1 [k] > 0)) {
+								if ((this.sushi_.recipe_ == s1.recipe_) && (pts1 [k] > 0)) {
 									this.sushi_ = s1;
 									break;
 								}
