@@ -20,8 +20,6 @@ namespace host {
 
 		main.Main app_;
 		int dialogs_;
-		string label_;
-		string url_;
 		readonly TextWriter out_;
 
 		public Program(TextWriter output) {
@@ -104,20 +102,21 @@ namespace host {
 			app_.Update();
 		}
 
-		// 新しいダイアログ、文字入力、ブラウザを知らせる
+		// 新しいダイアログ、文字入力、ブラウザを知らせる (知らせた文字入力とアドレスは消す: 同じものが次に来ても知らせる)
 		void Report() {
 			for (; dialogs_ < Dialog.shown_.Count; dialogs_++) {
 				out_.WriteLine("dialog " + Dialog.shown_[dialogs_]);
 			}
-			if (dalviren.panel.MainPanel.lastLabel_ != label_) {
-				label_ = dalviren.panel.MainPanel.lastLabel_;
-				out_.WriteLine("text entry: " + label_);
+			if (dalviren.panel.MainPanel.lastLabel_ != null) {
+				out_.WriteLine("text entry: " + dalviren.panel.MainPanel.lastLabel_);
+				dalviren.panel.MainPanel.lastLabel_ = null;
 			}
-			string url = Canvas.lastUrl_ ?? UnityEngine.Application.lastUrl_;
-			if (url != url_) {
-				url_ = url;
-				out_.WriteLine("browser: " + url);
+			foreach (string url in new[] { Canvas.lastUrl_, UnityEngine.Application.lastUrl_ }) {
+				if (url != null) {
+					out_.WriteLine("browser: " + url);
+				}
 			}
+			Canvas.lastUrl_ = UnityEngine.Application.lastUrl_ = null;
 		}
 	}
 }

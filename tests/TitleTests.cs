@@ -110,11 +110,11 @@ namespace tests {
 			Assert.EndsWith("terminated", output.Trim());
 		}
 
-		// job 7: the title's サイト soft key hands the official site to the browser
+		// job 7: the title's サイト soft key hands the official site to the browser, each time it is pressed
 		[Fact]
 		public void SiteKeyOpensTheOfficialSite() {
-			string output = Play.Run(Play.NewSaveDir(), "frames 10", "key SOFT1", "frames 2");
-			Assert.Contains("browser: https://kairosoft.co.jp/", output);
+			string output = Play.Run(Play.NewSaveDir(), "frames 10", "key SOFT1", "frames 2", "key SOFT1", "frames 2");
+			Assert.Equal(2, Regex.Matches(output, "browser: https://kairosoft.co.jp/").Count);
 		}
 
 		// job 31: BGM volume and the currency are changed, shown, and kept in the system save for the next start
