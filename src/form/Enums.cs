@@ -3,10 +3,10 @@ namespace form
 	// キー (Canvas のキーのビット)
 	public enum EKey
 	{
-		Input_Item1 = 1 << 16,	// 左
-		Input_Item3 = 1 << 17,	// 上
-		Input_Item2 = 1 << 18,	// 右
-		Input_Item4 = 1 << 19,	// 下
+		Left = 1 << 16,	// 左
+		Up = 1 << 17,	// 上
+		Right = 1 << 18,	// 右
+		Down = 1 << 19,	// 下
 		Ok = 1 << 20,
 	}
 

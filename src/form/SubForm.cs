@@ -9,9 +9,9 @@ namespace form {
     public partial class SubForm : MyFormBase {
         private bool _update2() {
             if (type_ == 28) {
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + tabs_.Length) % tabs_.Length;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + tabs_.Length) % tabs_.Length;
                 }
                 ScrollControl(list1_.Length, 5);
@@ -64,16 +64,16 @@ namespace form {
                     }
                     dialog_ = null;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                     scrollValue_ = ((scrollValue_ - 1) + tabs_.Length) % tabs_.Length;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                     scrollValue_ = ((scrollValue_ + 1) + tabs_.Length) % tabs_.Length;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     select_ = ((select_ - 1) + 2) % 2;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     select_ = ((select_ + 1) + 2) % 2;
                 }
                 if (canvas_.CheckKeyPulse((int) EKey.Ok) && scrollValue_ == 0) {
@@ -135,14 +135,14 @@ namespace form {
                     }
                     dialog_ = null;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + ary1_.elementCount) % ary1_.elementCount;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + ary1_.elementCount) % ary1_.elementCount;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                     scrollValue_ = ((scrollValue_ - 1) + tabs_.Length) % tabs_.Length;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                     scrollValue_ = ((scrollValue_ + 1) + tabs_.Length) % tabs_.Length;
                 }
                 if (canvas_.CheckKeyPulse((int) EKey.Ok) && scrollValue_ == 0) {
@@ -164,14 +164,14 @@ namespace form {
                     }
                     dialog_ = null;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + ary1_.elementCount) % ary1_.elementCount;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + ary1_.elementCount) % ary1_.elementCount;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                     scrollValue_ = ((scrollValue_ - 1) + tabs_.Length) % tabs_.Length;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                     scrollValue_ = ((scrollValue_ + 1) + tabs_.Length) % tabs_.Length;
                 }
                 if (canvas_.CheckKeyPulse((int) EKey.Ok)) {
@@ -186,9 +186,9 @@ namespace form {
                     return Pop();
                 }
             } else if (type_ == TYPE_BEST_RECIPE) {
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                     scrollValue_ = ((scrollValue_ - 1) + tabs_.Length) % tabs_.Length;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                     scrollValue_ = ((scrollValue_ + 1) + tabs_.Length) % tabs_.Length;
                 }
                 if (canvas_.CheckKeyPulse((int) EKey.Ok)) {
@@ -265,14 +265,14 @@ namespace form {
                     }
                     dialog_ = null;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + ary1_.elementCount) % ary1_.elementCount;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + ary1_.elementCount) % ary1_.elementCount;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                     scrollValue_ = ((scrollValue_ - 1) + tabs_.Length) % tabs_.Length;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                     scrollValue_ = ((scrollValue_ + 1) + tabs_.Length) % tabs_.Length;
                 }
                 recipe_ = (Recipe) ary1_.elementData[page_];
@@ -312,14 +312,14 @@ namespace form {
                     }
                     dialog_ = null;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + ary1_.elementCount) % ary1_.elementCount;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + ary1_.elementCount) % ary1_.elementCount;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                     scrollValue_ = ((scrollValue_ - 1) + tabs_.Length) % tabs_.Length;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                     scrollValue_ = ((scrollValue_ + 1) + tabs_.Length) % tabs_.Length;
                 }
                 if (canvas_.CheckKeyPulse((int) EKey.Ok) && scrollValue_ == 0) {
@@ -352,18 +352,18 @@ namespace form {
                     canvas_.CheckKeyPulse((int) EKey.Ok)) {
                     return Pop();
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + tabs_.Length) % tabs_.Length;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + tabs_.Length) % tabs_.Length;
                 }
                 int num3 = tabs_[page_];
                 if (num3 == 1) {
-                    if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                    if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                         scrollValue_ = AppData.Clamp(scrollValue_ - 1,
                             0,
                             human_.history_.elementCount - 6);
-                    } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                    } else if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                         scrollValue_ = AppData.Clamp(scrollValue_ + 1,
                             0,
                             human_.history_.elementCount - 6);
@@ -371,9 +371,9 @@ namespace form {
                 }
             } else if (type_ == TYPE_SHOPINFO) {
                 int num5 = page_;
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + 2) % 2;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + 2) % 2;
                 }
                 if (num5 != page_) {
@@ -381,10 +381,10 @@ namespace form {
                     select_ = 0;
                 }
                 if (page_ == 0) {
-                    if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                    if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                         select_ = ((select_ - 1) + 3) % 3;
                     }
-                    if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                    if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                         select_ = ((select_ + 1) + 3) % 3;
                     }
                     if (canvas_.CheckKeyPulse((int) EKey.Ok)) {
@@ -435,9 +435,9 @@ namespace form {
                 if (dialog_ != null) {
                     return Pop(dialog_.result_);
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + ary1_.elementCount) % ary1_.elementCount;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + ary1_.elementCount) % ary1_.elementCount;
                 }
                 ScrollControl(tabs_.Length, 1);
@@ -506,9 +506,9 @@ namespace form {
                     }
                     dialog_ = null;
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item3)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Up)) {
                     select_ = ((select_ - 1) + 2) % 2;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item4)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Down)) {
                     select_ = ((select_ + 1) + 2) % 2;
                 }
                 if (canvas_.CheckKeyPulse((int) EKey.Ok)) {
@@ -904,9 +904,9 @@ namespace form {
                         }
                     }
                 }
-                if (canvas_.CheckKeyRepeat((int) EKey.Input_Item1)) {
+                if (canvas_.CheckKeyRepeat((int) EKey.Left)) {
                     page_ = ((page_ - 1) + list1_.Length) % list1_.Length;
-                } else if (canvas_.CheckKeyRepeat((int) EKey.Input_Item2)) {
+                } else if (canvas_.CheckKeyRepeat((int) EKey.Right)) {
                     page_ = ((page_ + 1) + list1_.Length) % list1_.Length;
                 }
                 ScrollControl(tabs_.Length, 1);
