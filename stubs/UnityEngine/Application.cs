@@ -5,7 +5,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate;
-		public static string lastUrl_;		// 最後に開こうとしたアドレス
+		public static string lastUrl_;		// 最後に開こうとしたアドレス (ホストが知らせると消す)
 
 		public static void OpenURL(string url) {
 			lastUrl_ = url;

@@ -11,7 +11,7 @@ namespace dalviren.panel
 
 	public class MainPanel
 	{
-		public static string lastLabel_;		// 最後に表示したパネルのラベル
+		public static string lastLabel_;		// 最後に表示したパネルのラベル (ホストが知らせると消す)
 		private static readonly Queue<string> answers_ = new Queue<string>();
 		private static OnFinishMethod waiting_;
 

@@ -6,7 +6,7 @@ namespace bririlin.unity.ui {
 		private static readonly int REPEAT_INTERVAL = 2;
 
 		private static Canvas instance_;
-		public static string lastUrl_;
+		public static string lastUrl_;		// 最後に開こうとしたアドレス (ホストが知らせると消す)
 
 		private readonly Graphics graphics_ = new Graphics();
 		private int held_;		// KeyDown で押されているキー
